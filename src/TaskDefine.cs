@@ -1,0 +1,15 @@
+using UnityEngine;
+
+
+public class TaskDefine
+{
+    /// <summary>
+    /// Status codes. TaskModuleData and UITaskItem compare against the raw values 0, 1 and 2.
+    /// </summary>
+    public static int STATUS_UNDONE = 0;
+    public static int STATUS_GETABLE = 1;
+    public static int STATUS_DONE = 2;
+
+    public static int ACTION_GOTO_RISK = 1;
+
+}
