@@ -111,6 +111,8 @@ public class ConfigData {
         TaskType6 = 6,
         TaskType7 = 7,
         TaskType8 = 8,
+        TaskTypeNone = TaskType0,
+        TaskCode = TaskType0,
     }
     // 路线1：
     // 0:hp剩余XX以下

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Protocol;
 using BriroFen;
 using System;
-using Protocol.RelationProtocol;
+using static Protocol.RelationProtocol;
 
 public class GameData
 {
@@ -780,7 +780,7 @@ public class GameData
             taskData.taskNeedValue = ConfigData.instance.taskConfigs[taskID].taskTypes[i].taskValue;
             taskDatas.Add(taskData);
 
-            if (ConfigData.instance.taskConfigs[taskID].type == ConfigData.TaskType.Task)
+            if (ConfigData.instance.taskConfigs[taskID].type == ConfigData.LevelTypeEnum.LevelTypeNormal)
             {
                 isFirstTimePlayTask = GetMapLevelRecord(taskID) == 0 ? true : false;
             }

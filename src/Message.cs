@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Protocol;
-using Protocol.CharacterProtocol;
-using Protocol.ChatProtocol;
-using Protocol.GuideProtocal;
-using Protocol.PKProtocol;
-using Protocol.RankProtocol;
-using Protocol.RelationProtocol;
-using Protocol.TaskProtocol;
-using Protocol.ActivityProtocol;
+using static Protocol.CharacterProtocol;
+using static Protocol.ChatProtocol;
+using static Protocol.GuideProtocal;
+using static Protocol.PKProtocol;
+using static Protocol.RankProtocol;
+using static Protocol.RelationProtocol;
+using static Protocol.TaskProtocol;
+using static Protocol.ActivityProtocol;
 
 public class Message : MessageManager
 {

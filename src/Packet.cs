@@ -81,6 +81,27 @@ public class WriteMsg
     {
         mWriteMsg = mWriteMsg.Concat(value).ToArray();
     }
+
+    public static void writeStringList(List<string> value)
+    {
+        writeShort((short)value.Count);
+        for (int i = 0; i < value.Count; i++)
+        {
+            writeString(value[i]);
+        }
+    }
+
+    public static void writePTaskItemList(List<PTaskItem> value)
+    {
+        writeShort((short)value.Count);
+        for (int i = 0; i < value.Count; i++)
+        {
+            writeInt(value[i].type);
+            writeInt(value[i].taskID);
+            writeInt(value[i].taskValue);
+            writeInt(value[i].status);
+        }
+    }
 }
 
 public class ReadMsg

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameData;
+using static GameData;
 using BriroFen;
 public class RiskEvent : GuideEvent
 {

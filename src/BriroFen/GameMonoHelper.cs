@@ -23,7 +23,7 @@ namespace BriroFen
             // scene replaces the static instance.
             GameObject.DontDestroyOnLoad(gameObject);
         }
-        public void LoadGameScene(string strSceneName, Action callBack)
+        public void LoadGameScene(string strSceneName, Action callBack = null)
         {
             StartCoroutine(_LoadGameScene(strSceneName, callBack));
         }

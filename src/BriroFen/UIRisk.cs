@@ -70,7 +70,7 @@ namespace BriroFen
             int cnt = 0;
             for (int i = 0; i < ConfigData.instance.taskConfigs.Count; i++)
             {
-                if (ConfigData.instance.taskConfigs[i].type == TaskType.Normal &&
+                if (ConfigData.instance.taskConfigs[i].type == ConfigData.LevelTypeEnum.LevelTypeNormal &&
                     ConfigData.instance.taskConfigs[i].mapId == mapID &&
 
                     GameData.GetMapLevelRecord(ConfigData.instance.taskConfigs[i].id - 1) == 1)

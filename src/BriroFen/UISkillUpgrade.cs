@@ -45,7 +45,7 @@ namespace BriroFen
         /// The index is 1 for props and 2 for car skills. Any other value leaves the grid empty.
         /// The slot is passed through to every prop item.
         /// </summary>
-        public void SetViewIndex(int index,int slotIndex)
+        public void SetViewIndex(int index,int slotIndex = 0)
         {
             viewIndex = index;
             slot = slotIndex;

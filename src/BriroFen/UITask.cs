@@ -118,7 +118,7 @@ namespace BriroFen
                                     TaskObjList[i].NowVal_1.text = (countDown / 1000f).ToString("0.00");
                                     TaskObjList[i].NowVal_2.text = (countDown / 1000f).ToString("0.00");
                                     GameAttribute.gameAttribute.isOver = true;
-                                    GameAttribute.gameAttribute.JugeGameIsSuccess();
+                                    GameAttribute.gameAttribute.JugeGameIsSuccess(false);
                                 }
                             }
                             break;

@@ -65,7 +65,6 @@ public static class NGUITools
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
         GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab);
-        go.name = prefab.name;
         if (parent != null)
         {
             go.transform.parent = parent.transform;
