@@ -69,7 +69,7 @@ public class SocketManager
             }
             else
             {
-                clientSocket.BeginReceive(byteBuffer, 0, MAX_READ, SocketFlags.None, new AsyncCallback(receiveCallback), null);
+                clientSocket.BeginReceive(byteBuffer, 0, MAX_READ, SocketFlags.None, new AsyncCallback(receiveCallback), clientSocket);
             }
 
             
@@ -93,14 +93,19 @@ public class SocketManager
     //接收回调  
     private void receiveCallback(IAsyncResult asyncReceive)
     {
+        // The callback runs on another thread, and a new login may have replaced the socket; it
+        // only reads and closes its own socket, so it cannot close the new one.
+        Socket socket = (Socket)asyncReceive.AsyncState;
+        if (socket != clientSocket)
+            return;
         try
         {  
-            int packetLen = clientSocket.EndReceive(asyncReceive);//已经接收到多少数据包了  
+            int packetLen = socket.EndReceive(asyncReceive);//已经接收到多少数据包了  
             // EndReceive returns 0 when the server closes the connection.
             if (packetLen <= 0)
             {
                 Debug.Log("client socket fail: packetLen <= 0");
-                Closed();
+                Closed(socket);
                 socketState = GameDefine.SocketStatePacketWrong;
                 return;
             }
@@ -125,7 +130,7 @@ public class SocketManager
                 if (msgLen < 8)
                 {
                     Debug.Log("client socket fail: msgLen < 8");
-                    Closed();
+                    Closed(socket);
                     socketState = GameDefine.SocketStatePacketWrong;
                     return;
                 }
@@ -144,12 +149,12 @@ public class SocketManager
                
             Array.Clear(byteBuffer, 0, byteBuffer.Length);  
             // Receiving continues only by re-arming here; any exit above stops further reads.
-            clientSocket.BeginReceive(byteBuffer, 0, MAX_READ, SocketFlags.None, new AsyncCallback(receiveCallback), null);
+            socket.BeginReceive(byteBuffer, 0, MAX_READ, SocketFlags.None, new AsyncCallback(receiveCallback), socket);
         }  
         catch (Exception e)
         {
             Debug.Log("Failed to clientSocket error." + e);  
-            Closed();  
+            Closed(socket);  
             socketState = GameDefine.SocketStateError;
         }
     }
@@ -158,24 +163,30 @@ public class SocketManager
     //关闭  
     public static void Closed()
     {  
-        if (clientSocket != null)
+        Closed(clientSocket);
+    }
+
+    // Closes the socket only while it is still the current one. It is forgotten before the
+    // shutdown, so the receive that the shutdown ends sees that it is no longer current.
+    private static void Closed(Socket socket)
+    {  
+        if (socket != null && System.Threading.Interlocked.CompareExchange(ref clientSocket, null, socket) == socket)
         {
             try
             {
                 Debug.Log("Closed -------------");
                 // Shutdown throws on a socket that is not connected, so it is skipped in that
                 // case.
-                if (clientSocket.Connected)
+                if (socket.Connected)
                 {
-                    clientSocket.Shutdown(SocketShutdown.Both);
+                    socket.Shutdown(SocketShutdown.Both);
                 }  
-                clientSocket.Close();  
+                socket.Close();  
             }  
             catch (Exception e)
             {
                 Debug.Log("Closed Error : " + e.ToString());
             }
-            clientSocket = null;
         }
     }
 

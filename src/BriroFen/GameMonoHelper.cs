@@ -23,6 +23,11 @@ namespace BriroFen
             // scene replaces the static instance.
             GameObject.DontDestroyOnLoad(gameObject);
         }
+        // Handles the oldest message from the server each frame.
+        void Update()
+        {
+            MsgList.GetRecMsg();
+        }
         public void LoadGameScene(string strSceneName, Action callBack = null)
         {
             StartCoroutine(_LoadGameScene(strSceneName, callBack));

@@ -3,8 +3,8 @@ using UnityEngine;
 namespace BriroFen
 {
     /// <summary>
-    /// Window ids. A window's object under UIManager is named "UI" plus the id without
-    /// "WindowID_" and underscores, as its script's class is (UIMainMenu, UILoginMessageBox).
+    /// Window ids. A window's object under UIManager is named as its script's class: "UI" plus
+    /// the id without "WindowID_" and underscores, in any case (UIMainMenu, UISetNickname).
     /// </summary>
     public enum WindowID
     {

@@ -39,11 +39,17 @@ namespace BriroFen
 		{
 			base.ShowWindow ();
 
-			// The login choices appear only when no local account is stored.
+			// The login choices appear only when no local account is stored; a stored account
+			// logs in by itself.
 			if(GameData.localAccount==string.Empty)
 			{
 				UILoginManager.GetInstance().ShowWindow(WindowID.WindowID_Login_Btn);
 			}
+			else
+			{
+				GameData.CheckAutoLogin();
+			}
+			UILoginManager.GetInstance().StartChangeAccountChangeScene();
 		}
 	}
 }

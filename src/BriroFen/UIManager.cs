@@ -57,10 +57,11 @@ namespace BriroFen
             if (window != null || id == WindowID.WindowID_None)
                 return window;
             string name = "UI" + id.ToString().Substring("WindowID_".Length).Replace("_", "");
-            Transform child = GameUtility.FindDeepChild(gameObject, name);
+            Type type = Type.GetType("BriroFen." + name, false, true);
+            Transform child = GameUtility.FindDeepChild(gameObject, type == null ? name : type.Name);
             if (child == null)
                 return null;
-            Type type = Type.GetType("BriroFen." + name, false, true) ?? typeof(UIBaseWindow);
+            type = type ?? typeof(UIBaseWindow);
             window = (UIBaseWindow)(child.GetComponent(type) ?? child.gameObject.AddComponent(type));
             if (!child.gameObject.activeSelf)
             {

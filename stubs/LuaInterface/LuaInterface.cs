@@ -12,6 +12,11 @@ namespace LuaInterface
     {
         internal readonly NLua.Lua lua = new NLua.Lua();
 
+        public LuaState()
+        {
+            lua.State.Encoding = System.Text.Encoding.UTF8;
+        }
+
         public object this[string fullPath]
         {
             get { return Wrap(lua[fullPath]); }

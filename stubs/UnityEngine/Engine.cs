@@ -156,6 +156,21 @@ namespace UnityEngine
             return list;
         }
 
+        internal static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> list = new List<T>();
+            foreach (GameObject root in roots.ToArray())
+            {
+                if (root is T && root.activeInHierarchy) list.Add((T)(Object)root);
+                foreach (Transform t in root.GetComponentsInChildren<Transform>())
+                {
+                    if (t.gameObject != root && t.gameObject is T) list.Add((T)(Object)t.gameObject);
+                    foreach (Component c in t.gameObject.components) if (c is T) list.Add((T)(Object)c);
+                }
+            }
+            return list.ToArray();
+        }
+
         static void Walk(Transform t, List<MonoBehaviour> list)
         {
             if (!t.gameObject.activeSelf) return;

@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using BriroFen;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// Builds the scenes' objects, as the engine would load them: each object with the named
+    /// children its scripts look up and the components they get. Scenes and prefabs are not
+    /// written; art is missing.
+    /// </summary>
+    public static class Scenes
+    {
+        // The named children of each window, as "path" or "path:Component,Component".
+        static readonly Dictionary<string, string> windows = new Dictionary<string, string>
+        {
+            { "UILogin", "" },
+            { "ManulInputWin:UIManulInput", "Account:UIInput Password:UIInput Flag:UIToggle SignUpBtn SignInBtn ReturnBtn" },
+            { "SignUpWin:UISignUp", "Account:UIInput Password:UIInput ConfirmPassWord:UIInput SignUpBtn ReturnBtn" },
+            { "BtnWin:UILoginBtn", "InputAccBtn QQBtn WeixinBtn ServerSelect" },
+            { "UILoginMessageBox", "BG:TweenScale BG/Label:UILabel BG/BtnLeft BG/BtnRight BG/BtnCenter" },
+            { "UISetNickname", "Nickname:UIInput ConfirmBtn" },
+            { "UITopBar", "Coin/cnt:UILabel Diamond/cnt:UILabel Exp/cnt:UILabel Honor/cnt:UILabel" },
+            { "UIMainMenu", "Bottom/btnSkill Bottom/btnSetup Bottom/btnPlay Bottom/btnFriend Bottom/btnTask Bottom/btnTask/Hot " +
+                "Bottom/btnCarModify Bottom/btnActivate Bottom/btnSet Top/Coin/btnPlus Top/Diamond/btnPlus Top/Coin/cnt:UILabel " +
+                "Top/Diamond/cnt:UILabel Top/dikuang_name/Label:UILabel Top/dikuang_name/quality:UISprite " +
+                "Top/Head/headTexture:UITexture Top/Head/headSprite:UISprite Top/GlobalScore/Score:UILabel " +
+                "Top/GlobalScore/levelValue:UILabel Top/UnlockCost/Sprite:UISprite Top/UnlockCost/Label:UILabel " +
+                "Center/lock Center/btnLeft:UIButton Center/btnRight:UIButton Center/Car:UITexture Icons/FriendIcon " +
+                "Icons/FriendIcon/blinkSp Icons/RankIcon/Hot Icons/ActivityIcon/Hot Icons/JdIcon" },
+        };
+
+        /// <summary>Builds the named scene; the engine calls this on a scene load.</summary>
+        public static void Build(string scene)
+        {
+            if (scene == GameDefine.SceneNameLogin)
+            {
+                Root("GlobalGenerator", "SimpleFramework.GlobalGenerator");
+                GameObject helper = Root("GameMonoHelper", "BriroFen.GameMonoHelper");
+                GameMonoHelper monoHelper = helper.GetComponent<GameMonoHelper>();
+                monoHelper.signal = Node(helper, "signal");
+                monoHelper.sinag_up = Node(helper, "signal_up");
+                Root("InternalMsgManager", "InternalMsgManager");
+                Root("SoundManager", "SoundManager");
+                GameObject gui = Root("GUI", "DontDel");
+                Node(gui, "Loading", "UILoadingManager");
+                Children(gui, "Loading/loadTexture:UISprite Loading/desc_1:UILabel Loading/desc_2:UILabel Loading/loadingPro:UIProgressBar");
+                Node(gui, "Waiting", "WaitingManager");
+                Node(gui, "Waiting/waitTexture");
+                GameObject root = Root("UIRoot", "UIRoot", "UIModelEvent", "BriroFen.UIManager");
+                Window(root, "UILogin");
+                GameObject login = Node(root, "UILoginManager", "BriroFen.UILoginManager");
+                foreach (string name in new[] { "ManulInputWin:UIManulInput", "SignUpWin:UISignUp", "BtnWin:UILoginBtn", "UILoginMessageBox" })
+                    Window(login, name);
+                Activate();
+            }
+            else if (scene == GameDefine.SceneNameUI)
+            {
+                Root("CarPoolManager", "CarPoolManager");
+                GameObject root = Root("UIRoot", "UIRoot", "UIModelEvent", "BriroFen.UIManager");
+                foreach (string name in new[] { "UIMainMenu", "UITopBar", "UISetNickname", "UILoginMessageBox" })
+                    Window(root, name);
+                GameObject tips = Node(root, "ShowTips");
+                Children(tips, "BG1/Tips:UILabel BG2:TweenAlpha,TweenPosition BG2/Cnt:UILabel BG2/Icon:UISprite");
+                tips.SetActive(false);
+                Activate();
+            }
+        }
+
+        static readonly List<GameObject> building = new List<GameObject>();
+
+        /// <summary>A scene root, kept inactive until the whole scene is built.</summary>
+        static GameObject Root(string name, params string[] components)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            building.Add(go);
+            Add(go, components);
+            return go;
+        }
+
+        static void Activate()
+        {
+            foreach (GameObject go in building) go.SetActive(true);
+            building.Clear();
+        }
+
+        /// <summary>A window object, inactive, with its named children. The key may name its script after a colon.</summary>
+        static GameObject Window(GameObject parent, string key)
+        {
+            string[] parts = key.Split(':');
+            GameObject go = Node(parent, parts[0]);
+            go.SetActive(false);
+            Children(go, windows[key]);
+            if (parts.Length > 1) Add(go, "BriroFen." + parts[1]);
+            return go;
+        }
+
+        static void Children(GameObject parent, string spec)
+        {
+            foreach (string item in spec.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] parts = item.Split(':');
+                Node(parent, parts[0], parts.Length > 1 ? parts[1].Split(',') : new string[0]);
+            }
+        }
+
+        /// <summary>The object at path under parent, made where missing, with the given components.</summary>
+        public static GameObject Node(GameObject parent, string path, params string[] components)
+        {
+            Transform t = parent.transform;
+            foreach (string name in path.Split('/'))
+            {
+                Transform child = t.Find(name);
+                if (child == null)
+                {
+                    child = new GameObject(name).transform;
+                    child.parent = t;
+                }
+                t = child;
+            }
+            Add(t.gameObject, components);
+            return t.gameObject;
+        }
+
+        static void Add(GameObject go, params string[] components)
+        {
+            foreach (string name in components)
+            {
+                Type type = FindType(name);
+                Component c = go.GetComponent(type) ?? go.AddComponent(type);
+                if (c is UIInput) ((UIInput)c).label = Node(go, "Label", "UILabel").GetComponent<UILabel>();
+                if (c is UITweener) ((UITweener)c).enabled = false;
+            }
+        }
+
+        static Type FindType(string name)
+        {
+            foreach (Assembly assembly in new[] { typeof(UIManager).Assembly, typeof(UILabel).Assembly })
+            {
+                Type type = assembly.GetType(name);
+                if (type != null) return type;
+            }
+            throw new ArgumentException("no component type " + name);
+        }
+
+        /// <summary>An active object whose path ends with the given name or path.</summary>
+        public static GameObject Find(string path)
+        {
+            foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+            {
+                string full = "/" + PathOf(go.transform);
+                if (full.EndsWith("/" + path) && go.activeInHierarchy) return go;
+            }
+            return null;
+        }
+
+        static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
+        /// <summary>A click as NGUI delivers it: only to an active object whose collider and button are enabled.</summary>
+        public static bool Click(GameObject go)
+        {
+            if (go == null || !go.activeInHierarchy) return false;
+            Collider collider = go.GetComponent<Collider>();
+            UIButton button = go.GetComponent<UIButton>();
+            UIEventListener listener = go.GetComponent<UIEventListener>();
+            if ((collider != null && !collider.enabled) || (button != null && !button.isEnabled) || listener == null || listener.onClick == null)
+                return false;
+            listener.onClick(go);
+            return true;
+        }
+
+        /// <summary>The shown windows and the text of their active labels.</summary>
+        public static string Screen()
+        {
+            List<string> lines = new List<string>();
+            foreach (UIBaseWindow window in UnityEngine.Object.FindObjectsOfType<UIBaseWindow>())
+            {
+                List<string> texts = new List<string>();
+                foreach (UILabel label in window.GetComponentsInChildren<UILabel>())
+                    if (!string.IsNullOrEmpty(label.text)) texts.Add(label.name + "=" + label.text);
+                lines.Add(window.GetType().Name + ": " + string.Join(", ", texts));
+            }
+            return string.Join("\n", lines);
+        }
+    }
+}

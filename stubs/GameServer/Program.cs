@@ -1,0 +1,168 @@
+// Plain stand-in for the game server: a console program on 127.0.0.1 that answers each request
+// the client sends with the reply the client decodes, from the accounts it keeps while it runs.
+// Usage: GameServer [port] (default 5000). The game's config is read from src/uLua/MyLua/Main.lua.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace GameServer
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            int port = args.Length > 0 ? int.Parse(args[0]) : 5000;
+            Server server = new Server(Config.Load(), port);
+            server.Start();
+            Console.WriteLine("listening on 127.0.0.1:" + server.Port);
+            string line;
+            while ((line = Console.ReadLine()) != null && line != "quit")
+                Console.WriteLine(server.Command(line));
+        }
+    }
+
+    /// <summary>One connected client.</summary>
+    public class Session
+    {
+        readonly NetworkStream stream;
+        public Account account;
+
+        public Session(TcpClient client) { stream = client.GetStream(); }
+
+        public void Send(int type, Writer body)
+        {
+            byte[] frame = Writer.Frame(type, body.ToArray());
+            lock (this) stream.Write(frame, 0, frame.Length);
+        }
+
+        public byte[] ReadFrame(out int type)
+        {
+            byte[] header = ReadExactly(8);
+            type = 0;
+            if (header == null) return null;
+            Reader r = new Reader(header);
+            int length = r.Short();
+            type = r.Short();
+            return length < 8 ? null : ReadExactly(length - 8);
+        }
+
+        byte[] ReadExactly(int count)
+        {
+            byte[] buffer = new byte[count];
+            int read = 0;
+            while (read < count)
+            {
+                int n = stream.Read(buffer, read, count - read);
+                if (n <= 0) return null;
+                read += n;
+            }
+            return buffer;
+        }
+    }
+
+    public partial class Server
+    {
+        readonly TcpListener listener;
+        readonly object gate = new object();
+        readonly Config config;
+        readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+        readonly List<Session> sessions = new List<Session>();
+        readonly Dictionary<int, Action<Session, Reader>> handlers = new Dictionary<int, Action<Session, Reader>>();
+
+        public Server(Config config, int port)
+        {
+            this.config = config;
+            listener = new TcpListener(IPAddress.Loopback, port);
+            handlers[Msg.CG_ASK_REGISTER] = Register;
+            handlers[Msg.CG_ASK_LOGIN] = Login;
+        }
+
+        public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
+
+        public void Start()
+        {
+            listener.Start();
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    TcpClient client = listener.AcceptTcpClient();
+                    new Thread(() => Serve(new Session(client))) { IsBackground = true }.Start();
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        void Serve(Session session)
+        {
+            lock (gate) sessions.Add(session);
+            try
+            {
+                int type;
+                byte[] body;
+                while ((body = session.ReadFrame(out type)) != null)
+                {
+                    Action<Session, Reader> handler;
+                    lock (gate)
+                        if (handlers.TryGetValue(type, out handler)) handler(session, new Reader(body));
+                }
+            }
+            catch (IOException)
+            {
+            }
+            lock (gate) sessions.Remove(session);
+        }
+
+        /// <summary>A line typed on the console.</summary>
+        public string Command(string line)
+        {
+            return "unknown command: " + line;
+        }
+
+        Session SessionOf(Account account)
+        {
+            return sessions.Find(s => s.account == account);
+        }
+
+        void Register(Session session, Reader r)
+        {
+            string name = r.Str(), pwd = r.Str();
+            int code = 1;
+            if (accounts.ContainsKey(name)) code = 2;
+            else accounts[name] = config.NewAccount(name, pwd, 1);
+            session.Send(Msg.GC_ASK_REGISTER, new Writer().Int(code));
+        }
+
+        void Login(Session session, Reader r)
+        {
+            string name = r.Str(), pwd = r.Str();
+            int type = r.Int();
+            Account account;
+            if (!accounts.TryGetValue(name, out account) && type != 1)
+                accounts[name] = account = config.NewAccount(name, pwd, type);
+            if (account == null || account.pwd != pwd)
+            {
+                session.Send(Msg.GC_ASK_LOGIN, new Writer().Int(3));
+                return;
+            }
+            Session other = SessionOf(account);
+            if (other != null && other != session)
+            {
+                other.account = null;
+                other.Send(Msg.GC_DISCONNECT_NOTIFY, new Writer().Int(1));
+            }
+            session.account = account;
+            session.Send(Msg.GC_ASK_LOGIN, new Writer().Int(account.loggedIn ? 1 : 5));
+            account.loggedIn = true;
+            session.Send(Msg.GC_HUMAN_INFO, account.Info(new Writer()));
+        }
+    }
+
+    public static class Msg
+    {
+        public const int CG_ASK_REGISTER = 10001, GC_ASK_REGISTER = 10002, CG_ASK_LOGIN = 10003, GC_ASK_LOGIN = 10004;
+        public const int GC_HUMAN_INFO = 10005, GC_DISCONNECT_NOTIFY = 10013;
+    }
+}
