@@ -381,7 +381,7 @@ public class GameData
         if (!has)
         {
             var temp = new PBagItem();
-            temp.itemId = itemId + 1;
+            temp.itemId = itemId;
             temp.cnt = cnt;
             bagDB.Add(temp);
         }
@@ -419,7 +419,7 @@ public class GameData
     public static int nowCarType
     {
         get { return _nowCarType; }
-        set { _nowCarType = value; }
+        set { _nowCarType = value; PlayerPrefs.SetInt(GameDefine.REG_NOW_CAR, value); }
     }
 
     private static List<PCarItem> _cars = new List<PCarItem>();

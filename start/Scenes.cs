@@ -23,6 +23,25 @@ namespace Start
             { "UILoginMessageBox", "BG:TweenScale BG/Label:UILabel BG/BtnLeft BG/BtnRight BG/BtnCenter" },
             { "UISetNickname", "Nickname:UIInput ConfirmBtn" },
             { "UITopBar", "Coin/cnt:UILabel Diamond/cnt:UILabel Exp/cnt:UILabel Honor/cnt:UILabel" },
+            { "UICarModify", "BG_carMod/CarMsg/AttrContent/BtnClose BG_carMod/title/viewName:UISprite " +
+                "BG_carMod/CarMsg/Top/LevelBG/LevelImg:UISprite BG_carMod/CarMsg/Top/LevelScoreBG/carLevel:UILabel " +
+                "BG_carMod/CarMsg/Top/LevelScoreBG/carScore:UILabel BG_carMod/CarMsg/UpgradeContent BG_carMod/CarMsg/TupoContent " +
+                "BG_carMod/CarMsg/AttrContent/attr/life/lifePro:UIProgressBar,UISprite BG_carMod/CarMsg/AttrContent/attr/accSpeed/accSpeedPro:UIProgressBar,UISprite " +
+                "BG_carMod/CarMsg/AttrContent/attr/highSpeed/hSpeedPro:UIProgressBar,UISprite BG_carMod/CarMsg/AttrContent/attr/maxSpeed/mSpeedPro:UIProgressBar,UISprite " +
+                "BG_carMod/CarMsg/AttrContent/attr/life/LabelValue:UILabel BG_carMod/CarMsg/AttrContent/attr/accSpeed/LabelValue:UILabel " +
+                "BG_carMod/CarMsg/AttrContent/attr/highSpeed/LabelValue:UILabel BG_carMod/CarMsg/AttrContent/attr/maxSpeed/LabelValue:UILabel " +
+                "BG_carMod/CarMsg/AttrContent/btnToUpgrade BG_carMod/CarMsg/AttrContent/btnToTupo BG_carMod/CarMsg/UpgradeContent/Tips:UILabel " +
+                "BG_carMod/CarMsg/UpgradeContent/needCoinValue:UILabel BG_carMod/CarMsg/UpgradeContent/proBg:UIProgressBar " +
+                "BG_carMod/CarMsg/UpgradeContent/btnUpgrade:UIButton BG_carMod/CarMsg/UpgradeContent/btnCancel BG_carMod/CarMsg/UpgradeContent/lblExp:UILabel " +
+                "BG_carMod/CarMsg/UpgradeContent/btnUpgrade/lbltime:UILabel BG_carMod/CarMsg/TupoContent/Tips:UILabel " +
+                "BG_carMod/CarMsg/TupoContent/needCoinValue:UILabel BG_carMod/CarMsg/TupoContent/proBg:UIProgressBar " +
+                "BG_carMod/CarMsg/TupoContent/btnTupo:UIButton BG_carMod/CarMsg/TupoContent/btnCancel BG_carMod/CarMsg/TupoContent/lblHonor:UILabel " +
+                "BG_carMod/CarMsg/TupoContent/btnTupo/lbltime:UILabel BG_carMod/carPlace " + Slots() },
+            { "UISkillInlay", "BtnClose BtnToUpgrade ItemScrollView/UIGrid:UIGrid" },
+            { "UISkillUpgrade", "BtnClose ItemScrollView:UIScrollView ItemScrollView/UIGrid:UIGrid" },
+            { "UIActivate", "btnActivate Mask InputField/Label:UILabel" },
+            { "UIShop", "BtnClose Grid:UIGrid Grid/Item/cnt:UILabel Grid/Item/cost:UILabel Grid/Item/BtnBuy" },
+            { "UISetup", "Head/Texture:UITexture Head/Sprite:UISprite BtnMale BtnFemale BtnClose" },
             { "UIMainMenu", "Bottom/btnSkill Bottom/btnSetup Bottom/btnPlay Bottom/btnFriend Bottom/btnTask Bottom/btnTask/Hot " +
                 "Bottom/btnCarModify Bottom/btnActivate Bottom/btnSet Top/Coin/btnPlus Top/Diamond/btnPlus Top/Coin/cnt:UILabel " +
                 "Top/Diamond/cnt:UILabel Top/dikuang_name/Label:UILabel Top/dikuang_name/quality:UISprite " +
@@ -58,10 +77,26 @@ namespace Start
             }
             else if (scene == GameDefine.SceneNameUI)
             {
-                Root("CarPoolManager", "CarPoolManager");
+                GameObject pool = Root("CarPoolManager", "CarPoolManager");
+                pool.GetComponent<CarPoolManager>().uicam = Node(pool, "UICamera", "UnityEngine.Camera").GetComponent<Camera>();
                 GameObject root = Root("UIRoot", "UIRoot", "UIModelEvent", "BriroFen.UIManager");
-                foreach (string name in new[] { "UIMainMenu", "UITopBar", "UISetNickname", "UILoginMessageBox" })
+                foreach (string name in new[] { "UIMainMenu", "UITopBar", "UISetNickname", "UILoginMessageBox", "UIActivate", "UIShop", "UISetup" })
                     Window(root, name);
+                GameObject carModify = Window(root, "UICarModify");
+                for (int i = 1; i <= 3; i++)
+                    Node(carModify, "BG_carMod/skillSlot/slot" + i).GetComponent<UISkillSlotItem>().slot = i;
+                UISkillInlay inlay = Window(root, "UISkillInlay").GetComponent<UISkillInlay>();
+                inlay.inlayTemplate = Prefab("InlayItem", "UIInlayItem", "name:UILabel desc:UILabel Icon:UISprite BtnInlayDone");
+                inlay.bagSkillTemplate = Prefab("BagSkillItem", "UIBagSkillItem", "name:UILabel desc:UILabel Icon:UISprite BtnInlay");
+                inlay.bagSkillPieceTemplate = Prefab("BagSkillPieceItem", "UIBagSkillPieceItem", "curCnt:UILabel curCntFull:UILabel " +
+                    "needCnt:UILabel BtnCombine BtnNoCombine Icon:UISprite name:UILabel desc:UILabel Message/Upgrade Message/Tupo Message/Normal");
+                string levels = "";
+                for (int i = 1; i <= 10; i++) levels += " Level/Level_" + i + "/Sprite";
+                GameObject skillItem = Prefab("SkillItem", "UISkillItem", "BtnUp BtnUp/LblCost:UILabel BtnMax name:UILabel Icon:UISprite " +
+                    "max/desc_1/desc:UILabel max/desc_1/maxVal:UILabel max/desc_2/desc:UILabel max/desc_2/maxVal:UILabel " +
+                    "notMax/desc:UILabel notMax/curVal:UILabel notMax/nextVal:UILabel UpEff" + levels);
+                skillItem.GetComponent<UISkillItem>().UpEff = Node(skillItem, "UpEff");
+                Window(root, "UISkillUpgrade").GetComponent<UISkillUpgrade>().skillTemplate = skillItem;
                 GameObject tips = Node(root, "ShowTips");
                 Children(tips, "BG1/Tips:UILabel BG2:TweenAlpha,TweenPosition BG2/Cnt:UILabel BG2/Icon:UISprite");
                 tips.SetActive(false);
@@ -87,15 +122,34 @@ namespace Start
             building.Clear();
         }
 
-        /// <summary>A window object, inactive, with its named children. The key may name its script after a colon.</summary>
+        /// <summary>A window object, inactive, with its named children and its script, named after the object unless the key names it after a colon.</summary>
         static GameObject Window(GameObject parent, string key)
         {
             string[] parts = key.Split(':');
             GameObject go = Node(parent, parts[0]);
             go.SetActive(false);
             Children(go, windows[key]);
-            if (parts.Length > 1) Add(go, "BriroFen." + parts[1]);
+            Add(go, "BriroFen." + parts[parts.Length - 1]);
             return go;
+        }
+
+        /// <summary>A prefab: an object outside the scene, with its script and named children.</summary>
+        static GameObject Prefab(string name, string script, string spec)
+        {
+            GameObject go = Resources.Load<GameObject>(UIResourceDefine.UIPrefabPath + name);
+            Children(go, spec);
+            Add(go, "BriroFen." + script);
+            return go;
+        }
+
+        // The car's three skill slots.
+        static string Slots()
+        {
+            string spec = "";
+            for (int i = 1; i <= 3; i++)
+                foreach (string child in new[] { ":BriroFen.UISkillSlotItem", "/status_full", "/status_empty", "/status_lock", "/status_full/icon:UISprite" })
+                    spec += " BG_carMod/skillSlot/slot" + i + child;
+            return spec;
         }
 
         static void Children(GameObject parent, string spec)
@@ -138,9 +192,9 @@ namespace Start
 
         static Type FindType(string name)
         {
-            foreach (Assembly assembly in new[] { typeof(UIManager).Assembly, typeof(UILabel).Assembly })
+            foreach (Assembly assembly in new[] { typeof(UIManager).Assembly, typeof(UILabel).Assembly, typeof(Camera).Assembly })
             {
-                Type type = assembly.GetType(name);
+                Type type = assembly.GetType(name) ?? assembly.GetType("BriroFen." + name);
                 if (type != null) return type;
             }
             throw new ArgumentException("no component type " + name);

@@ -286,9 +286,8 @@ namespace BriroFen
 			GameData.coin -= lvUpNeedCoin;
 			if(itemType == 1)//镶嵌技能
 			{
-				// The inlaid branch passes itemType, which is always 1 here, where the others pass
-				// the skill type.
-				GameData.SetNowCarSkill(itemType,ConfigData.instance.GetSkillByID(skill_ID).lvUpNextId);
+				// The inlaid branch passes the item's slot, where the others pass the skill type.
+				GameData.SetNowCarSkill(slot,ConfigData.instance.GetSkillByID(skill_ID).lvUpNextId);
 				ConfigData.instance.SaveCars();
 			}
 			else if(itemType == 2)//背包技能

@@ -19,11 +19,38 @@ namespace GameServer
     {
         public string account, pwd, name = "", iconUrl = "";
         public int accType, diamond, coin, exp, honor, nowCarType = 1, pkScore, icon = 1, guideStep = 1;
-        public bool loggedIn;
+        public bool loggedIn, jdBuyer;
         public Dictionary<int, int> records = new Dictionary<int, int>(), playCnts = new Dictionary<int, int>();
         public List<BagItem> bag = new List<BagItem>();
         public List<int> propSkills = new List<int>();
         public List<Car> cars = new List<Car>();
+
+        public Car NowCar()
+        {
+            return cars.Find(c => c.carType == nowCarType);
+        }
+
+        public int Count(int itemId)
+        {
+            BagItem item = bag.Find(b => b.itemId == itemId);
+            return item == null ? 0 : item.cnt;
+        }
+
+        /// <summary>Adds a count (or takes it, when negative) of a currency or a bag item.</summary>
+        public void Add(int itemId, int cnt)
+        {
+            if (itemId == 1) coin += cnt;
+            else if (itemId == 2) diamond += cnt;
+            else if (itemId == 3) exp += cnt;
+            else if (itemId == 4) honor += cnt;
+            else
+            {
+                BagItem item = bag.Find(b => b.itemId == itemId);
+                if (item == null) bag.Add(item = new BagItem { index = bag.Count + 1, itemId = itemId });
+                item.cnt += cnt;
+                if (item.cnt <= 0) bag.Remove(item);
+            }
+        }
 
         public Writer Info(Writer w)
         {

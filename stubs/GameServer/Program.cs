@@ -78,6 +78,7 @@ namespace GameServer
             listener = new TcpListener(IPAddress.Loopback, port);
             handlers[Msg.CG_ASK_REGISTER] = Register;
             handlers[Msg.CG_ASK_LOGIN] = Login;
+            AddCharacterHandlers();
         }
 
         public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
@@ -106,7 +107,15 @@ namespace GameServer
                 {
                     Action<Session, Reader> handler;
                     lock (gate)
-                        if (handlers.TryGetValue(type, out handler)) handler(session, new Reader(body));
+                        try
+                        {
+                            if (handlers.TryGetValue(type, out handler) && (session.account != null || type == Msg.CG_ASK_REGISTER || type == Msg.CG_ASK_LOGIN))
+                                handler(session, new Reader(body));
+                        }
+                        catch (Exception e)
+                        {
+                            Console.Error.WriteLine("message " + type + ": " + e.Message);
+                        }
                 }
             }
             catch (IOException)
@@ -115,9 +124,20 @@ namespace GameServer
             lock (gate) sessions.Remove(session);
         }
 
-        /// <summary>A line typed on the console.</summary>
+        /// <summary>
+        /// A line typed on the console. "jdbuyer ACCOUNT" marks an account as a buyer of the
+        /// crowdfunding gift; only the server's operator (or a test) can.
+        /// </summary>
         public string Command(string line)
         {
+            string[] words = line.Split(' ');
+            Account account;
+            lock (gate)
+                if (words.Length == 2 && words[0] == "jdbuyer" && accounts.TryGetValue(words[1], out account))
+                {
+                    account.jdBuyer = true;
+                    return "ok";
+                }
             return "unknown command: " + line;
         }
 
@@ -163,6 +183,11 @@ namespace GameServer
     public static class Msg
     {
         public const int CG_ASK_REGISTER = 10001, GC_ASK_REGISTER = 10002, CG_ASK_LOGIN = 10003, GC_ASK_LOGIN = 10004;
-        public const int GC_HUMAN_INFO = 10005, GC_DISCONNECT_NOTIFY = 10013;
+        public const int GC_HUMAN_INFO = 10005, CG_CHANGE_NAME = 10006, GC_CHANGE_NAME = 10007, GC_NOW_CAR_INFO = 10008;
+        public const int CG_ASK_ACTIVE = 10010, GC_ASK_ACTIVE = 10011, GC_DISCONNECT_NOTIFY = 10013;
+        public const int CG_CAR_SKILL_INLAY = 10020, CG_CAR_SKILL_TAKE_OFF = 10021, CG_CAR_SKILL_COMPOUND = 10022;
+        public const int CG_CHANGE_ICON = 10027, GC_CHANGE_ICON = 10028, CG_ASK_LOGIN_OK_LATER = 10029;
+        public const int GC_HUMAN_RESOURCE_CHANGE = 10030, CG_CHARGE_BUY = 10033, CG_JD_REWARD = 10034, GC_JD_REWARD = 10035;
+        public const int CG_CHAT = 10100;
     }
 }

@@ -19,6 +19,7 @@ namespace Game.Tests
     {
         public static readonly string Root = FindRoot();
         static readonly Lazy<int> serverPort = new Lazy<int>(StartServer);
+        static Process server;
         static int accounts;
 
         static string FindRoot()
@@ -36,10 +37,32 @@ namespace Game.Tests
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
-            Process server = Process.Start(info);
+            server = Process.Start(info);
             AppDomain.CurrentDomain.ProcessExit += (s, e) => { if (!server.HasExited) server.Kill(); };
             string line = server.StandardOutput.ReadLine();
             return int.Parse(line.Substring(line.LastIndexOf(':') + 1));
+        }
+
+        /// <summary>A command typed on the server stand-in's console, and its answer.</summary>
+        public static string ServerCommand(string line)
+        {
+            server.StandardInput.WriteLine(line);
+            return server.StandardOutput.ReadLine();
+        }
+
+        /// <summary>A GM command through the game's chat, answered by the server.</summary>
+        public static void Gm(string command, Func<bool> done)
+        {
+            ChatManager.SendChatMsg(command);
+            Until(done);
+        }
+
+        /// <summary>The active row under a list whose label "name" shows the given text.</summary>
+        public static GameObject Row(string list, string name)
+        {
+            foreach (UILabel label in Start.Scenes.Find(list).GetComponentsInChildren<UILabel>())
+                if (label.name == "name" && label.text == name) return label.transform.parent.gameObject;
+            return null;
         }
 
         /// <summary>A fresh player: no objects, nothing from the last connection, and no saved data unless kept.</summary>
@@ -96,6 +119,22 @@ namespace Game.Tests
         public static void Click(string path)
         {
             Assert.True(Start.Scenes.Click(Start.Scenes.Find(path)), "could not click " + path);
+        }
+
+        public static void Click(GameObject row, string child)
+        {
+            Assert.True(Start.Scenes.Click(row.transform.Find(child).gameObject), "could not click " + child);
+        }
+
+        public static int BagCount(int itemId)
+        {
+            Protocol.PBagItem item = GameData.bagDB.Find(b => b.itemId == itemId);
+            return item == null ? 0 : item.cnt;
+        }
+
+        public static string Text(string path)
+        {
+            return Start.Scenes.Find(path).GetComponent<UILabel>().text;
         }
 
         public static void Type(string path, string text)
