@@ -1195,7 +1195,9 @@ public class ConfigData {
         }
         else {
             // DayOfYear restarts each year, so this value alone cannot tell two days a year apart.
-            PlayerPrefs.SetInt(GameDefine.REG_LOGIN_DAY, System.DateTime.Now.DayOfYear);
+            // The first day is today, so the first day check does not reset today's progress.
+            GameData.loginDay = System.DateTime.Now.DayOfYear;
+            PlayerPrefs.SetInt(GameDefine.REG_LOGIN_DAY, GameData.loginDay);
         }
 
         // Set only at the very end, so any exception thrown by a parse above leaves the flag

@@ -888,7 +888,7 @@ public class GameData
             }
             for (int i = 0; i < _copyPlayCnts.Count;i++ )
             {
-                _copyPlayCnts[i].value = ConfigData.instance.canPlayCntConfigs[i].cnt;
+                _copyPlayCnts[i].value = 0;
             }
             ConfigData.instance.SavePlayCnt();
             

@@ -42,6 +42,18 @@ namespace Start
             { "UIActivate", "btnActivate Mask InputField/Label:UILabel" },
             { "UIShop", "BtnClose Grid:UIGrid Grid/Item/cnt:UILabel Grid/Item/cost:UILabel Grid/Item/BtnBuy" },
             { "UISetup", "Head/Texture:UITexture Head/Sprite:UISprite BtnMale BtnFemale BtnClose" },
+            { "UIRisk", "Center/btnLeft Center/btnRight btnBack Top/dikuang_chapter/Label:UILabel Bottom/btnGetReward Top/Coin/btnPlus " +
+                "Top/Diamond/btnPlus Top/Coin/cnt:UILabel Top/Diamond/cnt:UILabel btnHeads:UISprite Bottom/StarBg/Label:UILabel " +
+                "ImgHead:UISpecialSprite HeadTexture:UISpecialTexture" + Chapters() },
+            { "UIMissionConfirm", "Content/btnClose Content/btnStart SpecialContent/btnClose SpecialContent/btnStart " +
+                "Content/TiliBg/LeftCnt:UILabel SpecialContent/Record/number:UILabel Content/LabelBg/Label:UILabel " +
+                "SpecialContent/MissionTask/taskTarget_1/Label:UILabel Content/RewardBg/RewardKuang/Table:UITable " +
+                "SpecialContent/RewardBg/RewardKuang/Table:UITable" + Repeat("Content/Tab/StarTab{0}:UISprite Content/Tab/StarTab{0}/emptyStar " +
+                "Content/Tab/StarTab{0}/fullStar Content/Tab/StarTab{0}/lock Content/MissionTask/taskTarget_{0}/Label:UILabel " +
+                "Content/RewardBg/RewardKuang/Table/reward_{0}/firstDone Content/RewardBg/RewardKuang/Table/reward_{0}/multiDone " +
+                "Content/RewardBg/RewardKuang/Table/reward_{0}/Icon:UISprite Content/RewardBg/RewardKuang/Table/reward_{0}/Cnt:UILabel " +
+                "SpecialContent/RewardBg/RewardKuang/Table/reward_{0}/Icon:UISprite SpecialContent/RewardBg/RewardKuang/Table/reward_{0}/Cnt:UILabel", 3) },
+            { "UIAchievement", "BtnClose DailyView/UIGrid:UIGrid AchivView/UIGrid:UIGrid tab1/Hot tab2/Hot" },
             { "UIMainMenu", "Bottom/btnSkill Bottom/btnSetup Bottom/btnPlay Bottom/btnFriend Bottom/btnTask Bottom/btnTask/Hot " +
                 "Bottom/btnCarModify Bottom/btnActivate Bottom/btnSet Top/Coin/btnPlus Top/Diamond/btnPlus Top/Coin/cnt:UILabel " +
                 "Top/Diamond/cnt:UILabel Top/dikuang_name/Label:UILabel Top/dikuang_name/quality:UISprite " +
@@ -97,6 +109,18 @@ namespace Start
                     "notMax/desc:UILabel notMax/curVal:UILabel notMax/nextVal:UILabel UpEff" + levels);
                 skillItem.GetComponent<UISkillItem>().UpEff = Node(skillItem, "UpEff");
                 Window(root, "UISkillUpgrade").GetComponent<UISkillUpgrade>().skillTemplate = skillItem;
+                GameObject risk = Window(root, "UIRisk");
+                GameObject gm = Node(risk, "GMWindow");
+                gm.SetActive(false);
+                GMWindow gmWindow = (GMWindow)gm.AddComponent(typeof(GMWindow));
+                gmWindow.btnOK = Node(gm, "btnOK");
+                gmWindow.btnCancel = Node(gm, "btnCancel");
+                gmWindow.input = Node(gm, "Input", "UIInput").GetComponent<UIInput>();
+                risk.GetComponent<UIRisk>().gmWindow = gm;
+                Window(root, "UIMissionConfirm").GetComponent<UIMissionConfirm>().rewardTemplate =
+                    Prefab("RewardItem", null, "firstDone firstDone/Label:UILabel multiDone multiDone/Label:UILabel Icon:UISprite");
+                Window(root, "UIAchievement").GetComponent<UIAchievement>().taskTemplate = Prefab("TaskItem", "UITaskItem",
+                    "BtnGo BtnGet BtnDone name:UILabel desc:UILabel Reward/Label:UILabel Reward/Sprite:UISprite ProgressBar:UIProgressBar ProgressBar/Label:UILabel");
                 GameObject tips = Node(root, "ShowTips");
                 Children(tips, "BG1/Tips:UILabel BG2:TweenAlpha,TweenPosition BG2/Cnt:UILabel BG2/Icon:UISprite");
                 tips.SetActive(false);
@@ -138,8 +162,29 @@ namespace Start
         {
             GameObject go = Resources.Load<GameObject>(UIResourceDefine.UIPrefabPath + name);
             Children(go, spec);
-            Add(go, "BriroFen." + script);
+            if (script != null) Add(go, "BriroFen." + script);
             return go;
+        }
+
+        static string Repeat(string format, int count)
+        {
+            string spec = "";
+            for (int i = 1; i <= count; i++) spec += " " + string.Format(format, i);
+            return spec;
+        }
+
+        // The map's three chapters with their mission nodes and the path between them.
+        static string Chapters()
+        {
+            string spec = "";
+            for (int map = 1; map <= 3; map++)
+            {
+                spec += Repeat("Charpter_" + map + "/Line/line_{0}/arrow:UISprite", 8);
+                foreach (string mission in new[] { "1", "2", "3", "4", "5", "6", "7", "8", "boss", "Wuxian", "Houzidao", "Kapai" })
+                    foreach (string child in new[] { "disable", "able", "highlight", "star_1", "star_2", "star_3" })
+                        spec += " Charpter_" + map + "/Missions/Mission_" + mission + "/" + child;
+            }
+            return spec;
         }
 
         // The car's three skill slots.

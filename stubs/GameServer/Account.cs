@@ -24,6 +24,8 @@ namespace GameServer
         public List<BagItem> bag = new List<BagItem>();
         public List<int> propSkills = new List<int>();
         public List<Car> cars = new List<Car>();
+        // Reported tasks by type * 1000 + id: type, id, value, status.
+        public Dictionary<int, int[]> tasks = new Dictionary<int, int[]>();
 
         public Car NowCar()
         {

@@ -7,7 +7,11 @@ namespace GameServer
     {
         void AddCharacterHandlers()
         {
-            handlers[Msg.CG_ASK_LOGIN_OK_LATER] = (s, r) => s.Send(Msg.GC_JD_REWARD, new Writer().Int(s.account.jdBuyer ? 1 : 0));
+            handlers[Msg.CG_ASK_LOGIN_OK_LATER] = (s, r) =>
+            {
+                s.Send(Msg.GC_JD_REWARD, new Writer().Int(s.account.jdBuyer ? 1 : 0));
+                SendTaskLists(s);
+            };
             handlers[Msg.CG_CHANGE_NAME] = ChangeName;
             handlers[Msg.CG_CHANGE_ICON] = (s, r) =>
             {

@@ -79,6 +79,7 @@ namespace GameServer
             handlers[Msg.CG_ASK_REGISTER] = Register;
             handlers[Msg.CG_ASK_LOGIN] = Login;
             AddCharacterHandlers();
+            AddTaskHandlers();
         }
 
         public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
@@ -189,5 +190,6 @@ namespace GameServer
         public const int CG_CHANGE_ICON = 10027, GC_CHANGE_ICON = 10028, CG_ASK_LOGIN_OK_LATER = 10029;
         public const int GC_HUMAN_RESOURCE_CHANGE = 10030, CG_CHARGE_BUY = 10033, CG_JD_REWARD = 10034, GC_JD_REWARD = 10035;
         public const int CG_CHAT = 10100;
+        public const int GC_TASK_LIST = 10250, CG_UPDATE_TASK = 10251, GC_UPDATE_TASK = 10252, CG_GET_TASK_REWARD = 10253, GC_GET_TASK_REWARD = 10254;
     }
 }

@@ -81,8 +81,8 @@ end
 
 cfg.MapConfig = {
     {zh_name = "玫瑰王国", en_name = "Kingdom of Rose", needStar = 0},
-    {zh_name = "百合王国", en_name = "Kingdom of Lily", needStar = 9},
-    {zh_name = "雄鹿王国", en_name = "Kingdom of Buck", needStar = 18},
+    {zh_name = "雄鹿王国", en_name = "Kingdom of Buck", needStar = 9},
+    {zh_name = "百合王国", en_name = "Kingdom of Lily", needStar = 18},
 }
 
 -- Levels: rows 1-81 are 3 maps x 9 levels x 3 stars; rows 82-90 the special levels 10-12 of each

@@ -1,0 +1,138 @@
+using System.Collections.Generic;
+using BriroFen;
+using Protocol;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.TestPlayer;
+
+namespace Game.Tests
+{
+    public class RiskTests
+    {
+        static void OpenMap()
+        {
+            LoginToMainMenu();
+            Click("Bottom/btnPlay");
+            Frames(2);
+        }
+
+        [Fact]
+        public void TheMapOpensOnTheCurrentChapterAndTheNextNeedsItsStars()
+        {
+            OpenMap();
+            Assert.Null(Start.Scenes.Find("UITopBar"));
+            Assert.Equal("Kingdom of Rose", Text("Top/dikuang_chapter/Label"));
+            Assert.Equal("0/27", Text("Bottom/StarBg/Label"));
+            Click("UIRisk/Center/btnRight");
+            Assert.Equal("Needs 9 stars", Box());
+            Click("BG/BtnLeft");
+
+            for (int task = 0; task < 9; task++) GameData.SetMapLevelRecord(task, 1);
+            Click("UIRisk/Center/btnRight");
+            Assert.Equal("Kingdom of Buck", Text("Top/dikuang_chapter/Label"));
+            Assert.NotNull(Start.Scenes.Find("Charpter_2"));
+            Click("UIRisk/Center/btnLeft");
+            Assert.Equal("9/27", Text("Bottom/StarBg/Label"));
+            Click("UIRisk/btnBack");
+            Assert.NotNull(Start.Scenes.Find("UIMainMenu"));
+        }
+
+        [Fact]
+        public void AMissionOpensAfterItsFrontMissionAndAtItsCarLevelAndItsStarsUnlockInTurn()
+        {
+            OpenMap();
+            Click("Missions/Mission_3");
+            Assert.Equal("Finish the previous mission first", Box());
+            Click("BG/BtnLeft");
+
+            GameData.SetMapLevelRecord(0, 1);
+            GameData.cars[0].carId = 2;
+            Window<UIRisk>(WindowID.WindowID_Risk).UpdateMapList();
+            GameData.cars[0].carId = 1;
+            Click("Missions/Mission_2");
+            Assert.Equal("The car needs level 2", Box());
+            Click("BG/BtnLeft");
+
+            Click("Missions/Mission_1");
+            Frames(2);
+            UIMissionConfirm confirm = Window<UIMissionConfirm>(WindowID.WindowID_Mission_Confirm);
+            Assert.Equal(1, confirm.taskID);
+            Assert.Equal("5", Text("Content/TiliBg/LeftCnt"));
+            Assert.Equal("Finish the race", Text("Content/MissionTask/taskTarget_1/Label"));
+            Click("Content/Tab/StarTab3");
+            Assert.Equal("Finish the previous mission first", Box());
+            Click("BG/BtnLeft");
+            Click("Content/Tab/StarTab2");
+            Assert.Equal(1, confirm.taskID);
+        }
+
+        [Fact]
+        public void StartingALevelLoadsTheRaceUnlessTodaysPlaysAreUsedUntilTheNextDay()
+        {
+            OpenMap();
+            Click("Missions/Mission_1");
+            Frames(2);
+            GameData.SetLevelPlayCnt(0, 5);
+            Click("Content/btnStart");
+            Assert.Equal("No plays left today", Box());
+            Click("BG/BtnLeft");
+
+            GameData.loginDay = System.DateTime.Now.DayOfYear - 1;
+            GameData.CheckDayChange();
+            Assert.Equal(5, GameData.GetLevelCanPlayCnt(0));
+            Click("Content/btnStart");
+            Assert.Equal(0, GameData.GameTaskId);
+            Until(() => Engine.loadedScene == GameDefine.SceneNameGamePlay);
+        }
+
+        [Fact]
+        public void ASpecialLevelStartsWithoutAPlayCount()
+        {
+            OpenMap();
+            Click("Missions/Mission_Wuxian");
+            Frames(2);
+            Assert.Equal(81, Window<UIMissionConfirm>(WindowID.WindowID_Mission_Confirm).taskID);
+            Click("SpecialContent/btnStart");
+            Assert.Equal(81, GameData.GameTaskId);
+            Until(() => Engine.loadedScene == GameDefine.SceneNameGamePlay);
+        }
+
+        [Fact]
+        public void TaskProgressIsCountedSavedClaimedAndGoesToTheMap()
+        {
+            LoginToMainMenu();
+            GameData.SendTaskMessage(ConfigData.TaskEnum.TASK_DESTROY_CAR, 2);
+            Assert.Equal(0, TaskModuleData.dailyList[0].status);
+            GameData.SendTaskMessage(ConfigData.TaskEnum.TASK_DESTROY_CAR, 1);
+            Assert.Equal(1, TaskModuleData.dailyList[0].status);
+            Assert.StartsWith("1@1@3@1", PlayerPrefs.GetString(GameDefine.REG_DAILY_TASK_PROCESS));
+
+            Click("Bottom/btnTask");
+            Frames(2);
+            Assert.NotNull(Start.Scenes.Find("tab1/Hot"));
+            Click(Row("DailyView/UIGrid", "Destroy 3 cars"), "BtnGet");
+            Assert.Equal(10200, GameData.coin);
+            Assert.Equal(2, TaskModuleData.dailyList[0].status);
+            Frames(2);
+            Assert.NotNull(Start.Scenes.Find("ShowTips(Clone)"));
+            Click(Row("DailyView/UIGrid", "Pass 2 normal levels"), "BtnGo");
+            Assert.NotNull(Start.Scenes.Find("UIRisk"));
+        }
+
+        [Fact]
+        public void TheServersTaskMessagesReachTheTaskLists()
+        {
+            string account = LoginToMainMenu();
+            Message.CG_UPDATE_TASK(new List<PTaskItem> { new PTaskItem { type = 2, taskID = 1, taskValue = 10, status = 1 } });
+            Until(() => TaskModuleData.achivList[0].status == 1);
+            Message.CG_GET_TASK_REWARD(2, 1);
+            Until(() => TaskModuleData.achivList[0].status == 2);
+            Assert.Equal(10500, GameData.coin);
+
+            TaskModuleData.ResetData(2);
+            StartAtLogin(true);
+            Until(() => TaskModuleData.achivList[0].status == 2);
+            Assert.Equal(10, TaskModuleData.achivList[0].taskValue);
+        }
+    }
+}
