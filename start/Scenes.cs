@@ -54,6 +54,26 @@ namespace Start
                 "Content/RewardBg/RewardKuang/Table/reward_{0}/Icon:UISprite Content/RewardBg/RewardKuang/Table/reward_{0}/Cnt:UILabel " +
                 "SpecialContent/RewardBg/RewardKuang/Table/reward_{0}/Icon:UISprite SpecialContent/RewardBg/RewardKuang/Table/reward_{0}/Cnt:UILabel", 3) },
             { "UIAchievement", "BtnClose DailyView/UIGrid:UIGrid AchivView/UIGrid:UIGrid tab1/Hot tab2/Hot" },
+            { "UIFriend", "Head:UISprite HeadTexture:UISpecialTexture Name:UILabel ScoreBg/Score:UILabel BtnClose BtnAdd " +
+                "ItemScrollView:UIScrollView,UIPanel ItemScrollView/UIGrid:UIGrid lblNoFriend:UILabel" },
+            { "UIFriendMsg", "btnReturn btnDelete PlayerMsg/headImg:UISprite PlayerMsg/HeadTexture:UISpecialTexture PlayerMsg/Name:UILabel " +
+                "GlobalScore/Score:UILabel GlobalScore/levelValue:UILabel dikuang_name/carName:UILabel dikuang_name/quality:UISprite " +
+                "btnRight:UIButton btnLeft:UIButton" },
+            { "UIAddFriend", "Head:UISprite HeadTexture:UISpecialTexture Name:UILabel ScoreBg/Score:UILabel SearchBg:UIInput " +
+                "SearchBg/LblName:UILabel BtnSearch BtnClose BtnAddAll ItemScrollView:UIScrollView,UIPanel ItemScrollView/UIGrid:UIGrid " +
+                "ItemScrollView/Tips:UILabel" },
+            { "UIFriendRequest", "ScrollView:UIScrollView,UIPanel ScrollView/Grid:UIGrid BtnClose" },
+            { "UIFriendRisk", "BtnClose ItemScrollView:UIScrollView,UIPanel ItemScrollView/UIGrid:UIGrid" },
+            { "UIRank", "RankPanel/BtnClose RankPanel/Content/BtnRule RankPanel/Content/BtnGetReward:UISprite RankPanel/Content/lblMyRank:UILabel " +
+                "RankPanel/Content/ItemScrollView:UIScrollView,UIPanel RankPanel/Content/ItemScrollView/UIGrid:UIGrid RulePanel RulePanel/BtnClose " +
+                "RulePanel/TitleBG/TitleName:UISprite RulePanel/lblMsg:UILabel RulePanel/RewardContent/RewardScrollView:UIScrollView,UIPanel " +
+                "RulePanel/RewardContent/RewardScrollView/Grid:UIGrid" + Repeat("RankPanel/BtnGrup/Btn{0}:UISprite RankPanel/BtnGrup/Btn{0}/Hot " +
+                "RankPanel/BtnGrup/Btn{0}/btnName:UISprite", 4) },
+            { "UIActivity", "BtnClose Content0 Content1/Tip1/lblTip1:UILabel Content1/ScrollView:UIScrollView,UIPanel Content1/ScrollView/Grid:UIGrid " +
+                "Content2/ScrollView:UIScrollView,UIPanel Content2/ScrollView/Grid:UIGrid CommonContent/Title2/lblName:UILabel " +
+                "CommonContent/BtnGetReward:UISprite BtnSelectGroup/SelectPanel/BtnGrid:UIGrid" + Repeat("BtnSelectGroup/SelectPanel/BtnGrid/BtnSelect{0}:UISprite " +
+                "BtnSelectGroup/SelectPanel/BtnGrid/BtnSelect{0}/name1 BtnSelectGroup/SelectPanel/BtnGrid/BtnSelect{0}/name2 " +
+                "BtnSelectGroup/SelectPanel/BtnGrid/BtnSelect{0}/hot", 2) },
             { "UIMainMenu", "Bottom/btnSkill Bottom/btnSetup Bottom/btnPlay Bottom/btnFriend Bottom/btnTask Bottom/btnTask/Hot " +
                 "Bottom/btnCarModify Bottom/btnActivate Bottom/btnSet Top/Coin/btnPlus Top/Diamond/btnPlus Top/Coin/cnt:UILabel " +
                 "Top/Diamond/cnt:UILabel Top/dikuang_name/Label:UILabel Top/dikuang_name/quality:UISprite " +
@@ -81,7 +101,7 @@ namespace Start
                 Node(gui, "Waiting", "WaitingManager");
                 Node(gui, "Waiting/waitTexture");
                 GameObject root = Root("UIRoot", "UIRoot", "UIModelEvent", "BriroFen.UIManager");
-                Window(root, "UILogin");
+                Window(root, "UILogin").SetActive(true);
                 GameObject login = Node(root, "UILoginManager", "BriroFen.UILoginManager");
                 foreach (string name in new[] { "ManulInputWin:UIManulInput", "SignUpWin:UISignUp", "BtnWin:UILoginBtn", "UILoginMessageBox" })
                     Window(login, name);
@@ -119,6 +139,21 @@ namespace Start
                 risk.GetComponent<UIRisk>().gmWindow = gm;
                 Window(root, "UIMissionConfirm").GetComponent<UIMissionConfirm>().rewardTemplate =
                     Prefab("RewardItem", null, "firstDone firstDone/Label:UILabel multiDone multiDone/Label:UILabel Icon:UISprite");
+                const string player = "Head:UISprite HeadTexture:UISpecialTexture Name:UILabel ScoreBg/Score:UILabel";
+                Window(root, "UIFriend").GetComponent<UIFriend>().itemTemplate = Prefab("FriendItem", "FriendItem", player);
+                Window(root, "UIFriendMsg");
+                GameObject addFriend = Window(root, "UIAddFriend");
+                addFriend.GetComponent<UIAddFriend>().itemTemplate = Prefab("AddFriendItem", "AddFriendItem", player + " BtnAdd Added");
+                Node(addFriend, "SearchBg").GetComponent<UIInput>().label = Node(addFriend, "SearchBg/LblName").GetComponent<UILabel>();
+                Window(root, "UIFriendRequest").GetComponent<UIFriendRequest>().itemTemplate = Prefab("FriendRequestItem", "FriendRequestItem", "BtnRefuse BtnAccept lblMsg:UILabel");
+                Window(root, "UIFriendRisk").GetComponent<UIFriendRisk>().itemTemplate = Prefab("FriendRiskItem", "FriendRiskItem", player);
+                UIRank rank = Window(root, "UIRank").GetComponent<UIRank>();
+                rank.itemTemplate = Prefab("RankItem", "UIRankItem", "RankSp:UISprite RankSp/lblRank:UILabel HeadImg:UISprite HeadTexture:UISpecialTexture PlayerName:UILabel Score:UILabel");
+                rank.rewardItemTemplate = Prefab("RankRewardItem", "RankRewardItem", "rankValue:UILabel" + Repeat("reward/reward{0}/icon:UISprite reward/reward{0}/value:UILabel", 3));
+                UIActivity activity = Window(root, "UIActivity").GetComponent<UIActivity>();
+                activity.signRewardItemTemplate = Prefab("SignRewardItem", "SignRewardItem", "Icon:UISprite Cnt:UILabel SignState:UISprite Mask Light");
+                activity.NewbieRewardItemTemplate = Prefab("NewbieRewardItem", "NewbieRewardItem", "Day/lblDay:UILabel BtnGet BtnState:UISprite" +
+                    Repeat("Item{0}/Icon:UISprite Item{0}/Cnt:UILabel", 2));
                 Window(root, "UIAchievement").GetComponent<UIAchievement>().taskTemplate = Prefab("TaskItem", "UITaskItem",
                     "BtnGo BtnGet BtnDone name:UILabel desc:UILabel Reward/Label:UILabel Reward/Sprite:UISprite ProgressBar:UIProgressBar ProgressBar/Label:UILabel");
                 GameObject tips = Node(root, "ShowTips");

@@ -36,13 +36,15 @@ namespace BriroFen
                 ratio = (float)root.activeHeight / root.manualHeight;
         }
 
+        // A start window stands active in the scene; it is shown when the scene starts.
         void Start()
         {
-            foreach (WindowID id in Enum.GetValues(typeof(WindowID)))
+            foreach (UIBaseWindow window in GetComponentsInChildren<UIBaseWindow>())
             {
-                UIBaseWindow window = GetGameWindow(id);
-                if (window != null && window.windowData.isStartWindow)
-                    ShowWindow(id);
+                if (!window.windowData.isStartWindow)
+                    continue;
+                allWindows[window.windowID] = window;
+                ShowWindow(window.windowID);
             }
         }
 

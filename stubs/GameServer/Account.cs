@@ -26,6 +26,25 @@ namespace GameServer
         public List<Car> cars = new List<Car>();
         // Reported tasks by type * 1000 + id: type, id, value, status.
         public Dictionary<int, int[]> tasks = new Dictionary<int, int[]>();
+        // Friends and the accounts that asked to be one, by account.
+        public List<string> friends = new List<string>(), requests = new List<string>();
+        public List<int> rankRewards = new List<int>(), signed = new List<int>(), newbie = new List<int>();
+        public DateTime created = DateTime.Now;
+
+        /// <summary>The name others see: the nickname, or the account before one is set.</summary>
+        public string Name()
+        {
+            return name == "" ? account : name;
+        }
+
+        /// <summary>
+        /// A billboard's score: 1 the PK score. The endless, gem and card records (2-4) stay on the
+        /// client, which never sends them, so nobody is ranked there.
+        /// </summary>
+        public int Score(int type)
+        {
+            return type == 1 ? pkScore : 0;
+        }
 
         public Car NowCar()
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace GameServer
@@ -11,6 +12,8 @@ namespace GameServer
             {
                 s.Send(Msg.GC_JD_REWARD, new Writer().Int(s.account.jdBuyer ? 1 : 0));
                 SendTaskLists(s);
+                SendRelations(s);
+                s.Send(Msg.GC_ACTIVITY_TYPE_LIST, new Writer().Short(2).Int(1).Int(s.account.signed.Contains(DateTime.Now.Day) ? 0 : 1).Int(2).Int(0));
             };
             handlers[Msg.CG_CHANGE_NAME] = ChangeName;
             handlers[Msg.CG_CHANGE_ICON] = (s, r) =>

@@ -80,6 +80,7 @@ namespace GameServer
             handlers[Msg.CG_ASK_LOGIN] = Login;
             AddCharacterHandlers();
             AddTaskHandlers();
+            AddRelationHandlers();
         }
 
         public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
@@ -190,6 +191,11 @@ namespace GameServer
         public const int CG_CHANGE_ICON = 10027, GC_CHANGE_ICON = 10028, CG_ASK_LOGIN_OK_LATER = 10029;
         public const int GC_HUMAN_RESOURCE_CHANGE = 10030, CG_CHARGE_BUY = 10033, CG_JD_REWARD = 10034, GC_JD_REWARD = 10035;
         public const int CG_CHAT = 10100;
+        public const int CG_FRIEND_LIST = 10200, GC_FRIEND_LIST = 10201, CG_FRIEND_SEARCH = 10202, CG_FRIEND_FIND = 10203, CG_FRIEND_ADD = 10204;
+        public const int GC_FRIEND_OP = 10205, CG_FRIEND_ADD_ALL = 10206, GC_FRIEND_ADD_TIP = 10207, CG_FRIEND_ADD_REPLY = 10208, CG_FRIEND_DELETE = 10209;
+        public const int GC_FRIEND_MAPLEVEL_PROGRESS_LIST = 10210, CG_BILLBOARD_LIST = 10280, GC_BILLBOARD_LIST = 10281;
+        public const int CG_GET_BILLBOARD_REWARD = 10282, GC_GET_BILLBOARD_REWARD = 10283;
+        public const int GC_ACTIVITY_TYPE_LIST = 10300, CG_ACTIVITY_LIST = 10301, GC_ACTIVITY_LIST = 10302, CG_ACTIVITY_SIGN_ON = 10303, GC_ACTIVITY_SIGN_ON = 10304;
         public const int GC_TASK_LIST = 10250, CG_UPDATE_TASK = 10251, GC_UPDATE_TASK = 10252, CG_GET_TASK_REWARD = 10253, GC_GET_TASK_REWARD = 10254;
     }
 }

@@ -1,5 +1,3 @@
-using System.Net.Sockets;
-using System.Text;
 using BriroFen;
 using UnityEngine;
 using Xunit;
@@ -88,14 +86,8 @@ namespace Game.Tests
             Until(() => Start.Scenes.Find("UIMainMenu") != null);
             Assert.False(GameData.isFirstTimeLogin);
 
-            using (TcpClient other = new TcpClient("127.0.0.1", ConfigData.server_port))
+            using (new RawClient(account))
             {
-                WriteMsg.startWrite();
-                WriteMsg.writeString(account); WriteMsg.writeString("secret1"); WriteMsg.writeInt(1); WriteMsg.writeString("");
-                byte[] body = WriteMsg.endWrite();
-                WriteMsg.startWrite();
-                WriteMsg.writeShort((short)(8 + body.Length)); WriteMsg.writeShort((short)MsgType.CG_ASK_LOGIN); WriteMsg.writeUint(0); WriteMsg.writeBytes(body);
-                other.GetStream().Write(WriteMsg.endWrite());
                 Until(() => Box() == "The account logged in elsewhere: log in again");
                 Assert.False(GameData.isLoginOK);
             }

@@ -226,6 +226,7 @@ namespace Game.Tests
             Assert.Null(Start.Scenes.Find("Bottom/btnTask/Hot"));
             TaskModuleData.UpdateTaskList(1, 1, 3, 1);
             GameData.beAddedList.Add("someone");
+            GameData.isFriendIconBlink = true;
             Window<UIMainMenu>(WindowID.WindowID_MainMenu).UpdateWindow(true);
             Assert.NotNull(Start.Scenes.Find("Bottom/btnTask/Hot"));
             bool shown = Start.Scenes.Find("FriendIcon/blinkSp") != null;

@@ -20,6 +20,8 @@ namespace Game.Tests
         public static readonly string Root = FindRoot();
         static readonly Lazy<int> serverPort = new Lazy<int>(StartServer);
         static Process server;
+        // The statics the game starts a process with.
+        static Dictionary<FieldInfo, object> statics;
         static int accounts;
 
         static string FindRoot()
@@ -57,12 +59,37 @@ namespace Game.Tests
             Until(done);
         }
 
-        /// <summary>The active row under a list whose label "name" shows the given text.</summary>
-        public static GameObject Row(string list, string name)
+        /// <summary>The active row under a list whose label (by default "name") shows the given text.</summary>
+        public static GameObject Row(string list, string text, string label = "name")
         {
-            foreach (UILabel label in Start.Scenes.Find(list).GetComponentsInChildren<UILabel>())
-                if (label.name == "name" && label.text == name) return label.transform.parent.gameObject;
+            foreach (UILabel l in Start.Scenes.Find(list).GetComponentsInChildren<UILabel>())
+                if (l.name == label && l.text == text) return l.transform.parent.gameObject;
             return null;
+        }
+
+        /// <summary>A second player: a bare connection to the server stand-in that sends requests.</summary>
+        public class RawClient : IDisposable
+        {
+            readonly System.Net.Sockets.TcpClient tcp = new System.Net.Sockets.TcpClient("127.0.0.1", ConfigData.server_port);
+
+            public RawClient(string account)
+            {
+                Send(MsgType.CG_ASK_REGISTER, w => { WriteMsg.writeString(account); WriteMsg.writeString("secret1"); WriteMsg.writeString(""); });
+                Send(MsgType.CG_ASK_LOGIN, w => { WriteMsg.writeString(account); WriteMsg.writeString("secret1"); WriteMsg.writeInt(1); WriteMsg.writeString(""); });
+            }
+
+            public void Send(int type, Action<object> body)
+            {
+                WriteMsg.startWrite();
+                body(null);
+                byte[] data = WriteMsg.endWrite();
+                WriteMsg.startWrite();
+                WriteMsg.writeShort((short)(8 + data.Length)); WriteMsg.writeShort((short)type); WriteMsg.writeUint(0); WriteMsg.writeBytes(data);
+                tcp.GetStream().Write(WriteMsg.endWrite());
+                Thread.Sleep(50);
+            }
+
+            public void Dispose() { tcp.Dispose(); }
         }
 
         /// <summary>A fresh player: no objects, nothing from the last connection, and no saved data unless kept.</summary>
@@ -77,9 +104,16 @@ namespace Game.Tests
             ConfigData.LANGUAGE = Language.EN_US;
             ConfigData.server_ip = "127.0.0.1";
             ConfigData.server_port = serverPort.Value;
-            GameData.cars.Clear();
-            GameData.isLoginOK = false;
-            ((LinkedList<MsgList.MsgStruct>)typeof(MsgList).GetField("recMsgList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            // The game keeps its state in statics, as a fresh process starts them.
+            if (statics == null)
+            {
+                statics = new Dictionary<FieldInfo, object>();
+                foreach (Type type in new[] { typeof(GameData), typeof(TaskModuleData), typeof(InternalMsgManager), typeof(MsgList), typeof(GameModel) })
+                    foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                        if (!field.IsLiteral && !field.IsInitOnly) statics[field] = field.GetValue(null);
+            }
+            foreach (KeyValuePair<FieldInfo, object> field in statics)
+                field.Key.SetValue(null, field.Value is System.Collections.ICollection ? Activator.CreateInstance(field.Value.GetType()) : field.Value);
         }
 
         /// <summary>A fresh player at the login scene.</summary>
@@ -116,8 +150,9 @@ namespace Game.Tests
             }
         }
 
-        public static void Click(string path)
+        public static void Click(string path, bool required = true)
         {
+            if (!required) { Start.Scenes.Click(Start.Scenes.Find(path)); return; }
             Assert.True(Start.Scenes.Click(Start.Scenes.Find(path)), "could not click " + path);
         }
 

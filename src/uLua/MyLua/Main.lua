@@ -144,7 +144,7 @@ local function billboard()
     return {
         {startRank = 1, endRank = 1, rewardDiamond = 100, rewardCoin = 5000, rewardExp = 500, rewardHonor = 100, rewardItemId = 5, rewardItemCnt = 5},
         {startRank = 2, endRank = 10, rewardDiamond = 50, rewardCoin = 2000, rewardExp = 200, rewardHonor = 50, rewardItemId = 5, rewardItemCnt = 2},
-        {startRank = 11, endRank = 100, rewardDiamond = 10, rewardCoin = 1000, rewardExp = 100, rewardHonor = 10, rewardItemId = 0, rewardItemCnt = 0},
+        {startRank = 11, endRank = 9999, rewardDiamond = 10, rewardCoin = 1000, rewardExp = 100, rewardHonor = 10, rewardItemId = 0, rewardItemCnt = 0},
     }
 end
 cfg.BPKScoreConfig = billboard()
@@ -208,11 +208,11 @@ local texts = {
     {"add_friend_tips_3", "对方好友已满", "Their friend list is full"},
     {"add_friend_tips_4", "{0}已成为你的好友", "{0} is now your friend"},
     {"add_friend_tips_5", "{0}拒绝了你的请求", "{0} declined your request"},
-    {"add_friend_tips_6", "已经是好友", "You are already friends"},
-    {"add_friend_tips_7", "{0}已将你删除", "{0} removed you"},
-    {"add_friend_tips_8", "已发送过请求", "A request was already sent"},
+    {"add_friend_tips_6", "已处理好友请求", "Request answered"},
+    {"add_friend_tips_7", "{0}请求加你为好友", "{0} sent you a friend request"},
+    {"add_friend_tips_8", "已是好友或已发送过请求", "Already friends, or already asked"},
     {"add_friend_tips_9", "已向所有人发送请求", "Requests sent to everyone"},
-    {"add_friend_tips_10", "玩家不存在", "No such player"},
+    {"add_friend_tips_10", "输入玩家名字", "Enter a player name"},
     {"add_friend_tips_11", "不能添加自己", "You can't add yourself"},
     {"add_friend_tips_12", "确定删除好友{0}？", "Remove {0} from your friends?"},
     {"arena_reward_tips", "竞技场奖励", "Arena rewards"},
