@@ -329,11 +329,7 @@ function GetConfig(name)
     return cfg[name]
 end
 
--- What LuaConfigData prints: the folder it was read from and the size of the tables.
+-- What LuaConfigData prints: the folder it was read from and the sizes of the car and level tables.
 function GetValue()
-    local sizes = {}
-    for name, rows in pairs(cfg) do
-        sizes[name] = #rows
-    end
-    return luaPath or "", sizes
+    return luaPath or "", #cfg.CarConfig, #cfg.TaskConfig
 end
