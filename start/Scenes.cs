@@ -74,6 +74,22 @@ namespace Start
                 "CommonContent/BtnGetReward:UISprite BtnSelectGroup/SelectPanel/BtnGrid:UIGrid" + Repeat("BtnSelectGroup/SelectPanel/BtnGrid/BtnSelect{0}:UISprite " +
                 "BtnSelectGroup/SelectPanel/BtnGrid/BtnSelect{0}/name1 BtnSelectGroup/SelectPanel/BtnGrid/BtnSelect{0}/name2 " +
                 "BtnSelectGroup/SelectPanel/BtnGrid/BtnSelect{0}/hot", 2) },
+            { "UICarPlace", "" },
+            { "UITask", "Table/Task_Wuxian/LabelNow_1:UILabel Table/Task_Wuxian/LabelNow_2:UILabel Table/Task_Wuxian/LabelTarget:UILabel" +
+                Repeat("Table/Task_{0}/LabelNow_1:UILabel Table/Task_{0}/LabelNow_2:UILabel Table/Task_{0}/LabelTarget:UILabel", 8) },
+            { "UIMatchingNormal", Hud },
+            { "UIMatchPause", "Content/btnReplay Content/btnContinue Content/btnBack" },
+            { "UIMatchResult", "WinContent/btnReplay WinContent/btnBack LoseContent/btnReplay LoseContent/btnBack SpecialContent/btnBack " +
+                "SpecialContent/btnReplay PKLoseContent/btnBack PKWinContent/btnBack PKWinContent/pkScorePro:UISlider PKLoseContent/pkScorePro:UISlider " +
+                "PKWinContent/pkScorePro/Label:UILabel PKLoseContent/pkScorePro/Label:UILabel PKWinContent/addScore:UILabel " +
+                "PKLoseContent/minusScore:UILabel PKWinContent/pkName:UISprite WinContent/RewardBg/Table:UITable WinContent/TaskTable:MyTable " +
+                "LoseContent/TaskTable:MyTable WinContent/FirstDone WinContent/imageWin SpecialContent/NewRecord SpecialContent/imageWin/MapNameImg:UISprite " +
+                "SpecialContent/imageWin/MissionNameImg:UISprite" + Repeat("WinContent/Stars/star_{0}", 3) +
+                Repeat("WinContent/RewardBg/Table/reward_{0}/Icon:UISprite WinContent/RewardBg/Table/reward_{0}/Cnt:UILabel", 3) +
+                Repeat("WinContent/TaskTable/resultBg_{0}:TaskIndex WinContent/TaskTable/resultBg_{0}/LabelValue:UILabel " +
+                    "LoseContent/TaskTable/resultBg_{0}:TaskIndex LoseContent/TaskTable/resultBg_{0}/Value1:UILabel " +
+                    "LoseContent/TaskTable/resultBg_{0}/Value2:UILabel LoseContent/TaskTable/resultBg_{0}/Value3:UILabel", 8) +
+                Special("Wuxian") + Special("Houzidao") + Special("Kapai") },
             { "UIMainMenu", "Bottom/btnSkill Bottom/btnSetup Bottom/btnPlay Bottom/btnFriend Bottom/btnTask Bottom/btnTask/Hot " +
                 "Bottom/btnCarModify Bottom/btnActivate Bottom/btnSet Top/Coin/btnPlus Top/Diamond/btnPlus Top/Coin/cnt:UILabel " +
                 "Top/Diamond/cnt:UILabel Top/dikuang_name/Label:UILabel Top/dikuang_name/quality:UISprite " +
@@ -110,7 +126,7 @@ namespace Start
             else if (scene == GameDefine.SceneNameUI)
             {
                 GameObject pool = Root("CarPoolManager", "CarPoolManager");
-                pool.GetComponent<CarPoolManager>().uicam = Node(pool, "UICamera", "UnityEngine.Camera").GetComponent<Camera>();
+                pool.GetComponent<CarPoolManager>().uicam = Node(pool, "UICamera", "Camera").GetComponent<Camera>();
                 GameObject root = Root("UIRoot", "UIRoot", "UIModelEvent", "BriroFen.UIManager");
                 foreach (string name in new[] { "UIMainMenu", "UITopBar", "UISetNickname", "UILoginMessageBox", "UIActivate", "UIShop", "UISetup" })
                     Window(root, name);
@@ -161,6 +177,107 @@ namespace Start
                 tips.SetActive(false);
                 Activate();
             }
+            else if (scene == GameDefine.SceneNameGamePlay)
+                BuildRace();
+        }
+
+        // The race HUD's controls.
+        const string Hud = "Bottom/btnRight Bottom/btnLeft Center/btnJump Top/BtnPause Top/LifeBg:UISlider Top/Speed:UILabel Top/DistanceProBg:UISlider";
+
+        static string Special(string mode)
+        {
+            return " SpecialContent/Content_" + mode + "/HistoryBg/lblScore:UILabel SpecialContent/Content_" + mode + "/Distance:UISprite " +
+                "SpecialContent/Content_" + mode + "/Value:UILabel SpecialContent/Content_" + mode + "/rewardBg/Table:UITable" +
+                Repeat("SpecialContent/Content_" + mode + "/rewardBg/Table/reward_{0}/Icon:UISprite SpecialContent/Content_" + mode +
+                    "/rewardBg/Table/reward_{0}/Cnt:UILabel", 3);
+        }
+
+        /// <summary>
+        /// The race scene: the level data (per map and level: its mode and four platforms with a
+        /// row of coins and a traffic car), the player's car, the pickups and the race windows.
+        /// </summary>
+        static void BuildRace()
+        {
+            Root("GameAttribute", "GameAttribute").GetComponent<GameAttribute>().countdownEff = Prefab("Countdown", null, "");
+            GameObject root = Root("UIRoot", "UIRoot", "UIModelEvent", "BriroFen.UIManager");
+            foreach (string name in new[] { "UIRisk", "UICarPlace", "UITask", "UIMatchingNormal", "UIMatchPause", "UILoginMessageBox", "UITopBar" })
+                Window(root, name);
+            Window(root, "UIMatchResult").GetComponent<UIMatchResult>().rewardTemplate = Prefab("ResultReward", null, "Icon:UISprite");
+            Root("SpecialPlatformManager", "SpecialPlatformManager");
+            Root("ExtraItemManager", "ExtraItemManager");
+            Root("EffectManager", "EffectManager");
+            Root("ZhancheAILogic", "ZhancheAILogic");
+            GameObject skill = Root("UIMatchSkill", "UIMatchSkill");
+            Children(skill, "slot_1:BoxCollider" + Repeat("slot_{0}:TweenScale slot_{0}/mask:UISprite slot_{0}/Label:UILabel slot_{0}/skill_{0}:UISprite,TweenScale", 3));
+
+            PatternSystem pattern = Root("PatternSystem", "PatternSystem").GetComponent<PatternSystem>();
+            pattern.platform_Pref.Add(Prefab("Platform", null, "Tx_suduxian"));
+            pattern.spawnObj_Pref = Prefab("SpawnCheck", null, "Check:ColliderSpawnCheck,BoxCollider");
+            pattern.gameOverObj_Pref = Prefab("GameOverCheck", null, "");
+            Add(pattern.gameOverObj_Pref, "GameOverCheck", "BoxCollider");
+            pattern.rewardSpawnObj_Pref = Prefab("RewardSpawnCheck", null, "Check:RewardColliderSpawnCheck,BoxCollider");
+            pattern.rewardOutObj_Pref = Prefab("RewardOutCheck", null, "");
+            Add(pattern.rewardOutObj_Pref, "RewardOutCheck", "BoxCollider");
+            pattern.pool_Pref = Prefab("Pool", null, "");
+            pattern.item_Pref.Add(Item("Coin", "CoinItem", GameDefine.ItemTagCoin));
+            pattern.item_Pref.Add(Item("Car", "CarItem", GameDefine.ItemTagCar));
+            for (int map = 0; map < 4; map++)
+            {
+                PatternSystem.MapItem mapItem = new PatternSystem.MapItem();
+                mapItem.levels.Clear();
+                for (int level = 1; level <= 13; level++)
+                {
+                    PatternSystem.LevelItem levelItem = new PatternSystem.LevelItem();
+                    levelItem.mode = level <= 6 ? GameDefine.GameModePutong : level <= 8 ? GameDefine.GameModeZhanche : level - 6;
+                    levelItem.rewardType = 1;
+                    levelItem.rewardTime = 5000;
+                    for (int platform = 1; platform < 4; platform++) levelItem.platforms.Add(new PatternSystem.PlatformItem());
+                    for (int cell = 20; cell < 25; cell++) levelItem.platforms[1].leftItems[cell] = 1;
+                    levelItem.platforms[2].subrightItems[60] = 2;
+                    mapItem.levels.Add(levelItem);
+                }
+                pattern.maps.Add(mapItem);
+            }
+
+            GameObject player = Prefab("Player", null, "magnet:Magnet magnetGem:MagnetGem changeGem:ChangeGem springShiledOver:SpringShieldOver " +
+                "rewardOut:RewardOut guidedMissileCollision:GuidedMissileCollision combo:Combo sprint comboEffect defenseEffect windEffect " +
+                "Front:FrontColliderCheck,BoxCollider Side:SideColliderCheck,BoxCollider");
+            Add(player, "Controller", "BoxCollider");
+            Controller controller = player.GetComponent<Controller>();
+            controller.magnet = Node(player, "magnet");
+            controller.magnetGem = Node(player, "magnetGem");
+            controller.changeGem = Node(player, "changeGem");
+            controller.springShiledOver = Node(player, "springShiledOver");
+            controller.rewardOut = Node(player, "rewardOut");
+            controller.guidedMissileCollision = Node(player, "guidedMissileCollision");
+            controller.combo = Node(player, "combo");
+            controller.sprintEffectObj = Node(player, "sprint");
+            controller.comboEffectObj = Node(player, "comboEffect");
+            controller.defenseEffectObj = Node(player, "defenseEffect");
+            controller.windEffectObj = Node(player, "windEffect");
+
+            GameController game = Root("GameController", "GameController").GetComponent<GameController>();
+            game.patSysm = pattern;
+            game.playerPref = new[] { player };
+            game.cameraFol = Root("MainCamera", "Camera", "CameraFollow").GetComponent<CameraFollow>();
+            game.pk_cameraFol = Root("PKCamera", "Camera", "CameraFollow").GetComponent<CameraFollow>();
+            game.posStart = new Vector3(0, 0.55f, 0);
+
+            Activate();
+        }
+
+        /// <summary>A pickup or traffic prefab: its item script, a trigger collider, a rigid body and its animation.</summary>
+        static GameObject Item(string name, string script, string tag)
+        {
+            GameObject go = Prefab(name, null, "");
+            go.tag = tag;
+            Add(go, script, "BoxCollider", "Rigidbody", "Animation");
+            Item item = go.GetComponent<Item>();
+            item.itemID = go.GetComponent<CarItem>() != null ? 2 : 1;
+            item.appear_rate = 100;
+            item.m_rigid = go.GetComponent<Rigidbody>();
+            if (item is CoinItem) ((CoinItem)item).m_anim = go.GetComponent<Animation>();
+            return go;
         }
 
         static readonly List<GameObject> building = new List<GameObject>();
@@ -274,7 +391,7 @@ namespace Start
         {
             foreach (Assembly assembly in new[] { typeof(UIManager).Assembly, typeof(UILabel).Assembly, typeof(Camera).Assembly })
             {
-                Type type = assembly.GetType(name) ?? assembly.GetType("BriroFen." + name);
+                Type type = assembly.GetType(name) ?? assembly.GetType("BriroFen." + name) ?? assembly.GetType("UnityEngine." + name);
                 if (type != null) return type;
             }
             throw new ArgumentException("no component type " + name);

@@ -30,8 +30,8 @@ namespace BriroFen
         }
 
         /// <summary>
-        /// Checks once per frame until GameAttribute.gameAttribute exists, then opens the race
-        /// windows and starts the match.
+        /// Checks once per frame until GameAttribute.gameAttribute and the player's car exist, then
+        /// opens the race windows and starts the match.
         /// </summary>
         IEnumerator EnterGame()
         {
@@ -39,7 +39,7 @@ namespace BriroFen
             {
                 yield return 0;
 
-                if (GameAttribute.gameAttribute != null)
+                if (GameAttribute.gameAttribute != null && Controller.instace != null)
                 {
                     UIManager.GetInstance().HideWindow(WindowID.WindowID_CarPlace);
                     if (GameData.gameMode == GameDefine.GameModePK)

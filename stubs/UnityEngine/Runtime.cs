@@ -107,7 +107,13 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.Error.WriteLine(message); }
-        public static void LogException(Exception e) { Console.Error.WriteLine(e); }
+        /// <summary>The exception and where it was thrown, on one line.</summary>
+        public static void LogException(Exception e)
+        {
+            string trace = e.StackTrace ?? "";
+            int end = trace.IndexOf('\n');
+            Console.Error.WriteLine(e.GetType().Name + ": " + e.Message + " " + (end < 0 ? trace : trace.Substring(0, end)).Trim());
+        }
     }
 
     public static class Resources
