@@ -200,13 +200,15 @@ namespace Start
         {
             Root("GameAttribute", "GameAttribute").GetComponent<GameAttribute>().countdownEff = Prefab("Countdown", null, "");
             GameObject root = Root("UIRoot", "UIRoot", "UIModelEvent", "BriroFen.UIManager");
-            foreach (string name in new[] { "UIRisk", "UICarPlace", "UITask", "UIMatchingNormal", "UIMatchPause", "UILoginMessageBox", "UITopBar" })
+            foreach (string name in new[] { "UIRisk", "UICarPlace", "UITask", "UIMatchingNormal", "UILoginMessageBox", "UITopBar" })
                 Window(root, name);
+            Add(Window(root, "UIMatchPause"), "UIPanel");
             Window(root, "UIMatchResult").GetComponent<UIMatchResult>().rewardTemplate = Prefab("ResultReward", null, "Icon:UISprite");
             Root("SpecialPlatformManager", "SpecialPlatformManager");
             Root("ExtraItemManager", "ExtraItemManager");
             Root("EffectManager", "EffectManager");
             Root("ZhancheAILogic", "ZhancheAILogic");
+            Children(Root("UICardObj", "UICardObj"), "bg:UISprite");
             GameObject skill = Root("UIMatchSkill", "UIMatchSkill");
             Children(skill, "slot_1:BoxCollider" + Repeat("slot_{0}:TweenScale slot_{0}/mask:UISprite slot_{0}/Label:UILabel slot_{0}/skill_{0}:UISprite,TweenScale", 3));
 
@@ -276,7 +278,11 @@ namespace Start
             item.itemID = go.GetComponent<CarItem>() != null ? 2 : 1;
             item.appear_rate = 100;
             item.m_rigid = go.GetComponent<Rigidbody>();
-            if (item is CoinItem) ((CoinItem)item).m_anim = go.GetComponent<Animation>();
+            if (item is CoinItem)
+            {
+                ((CoinItem)item).m_anim = go.GetComponent<Animation>();
+                ((CoinItem)item).coinAdd = 1;
+            }
             return go;
         }
 

@@ -7,8 +7,8 @@ namespace Game.Tests
 {
     public class RaceTests
     {
-        /// <summary>Logs in, sets up the save, and starts the given level from the mission window until the race runs.</summary>
-        static void StartRace(int mission = 1)
+        /// <summary>Logs in, starts level 1 from its mission window, and waits for the race to run.</summary>
+        static void StartRace()
         {
             LoginToMainMenu();
             Click("Bottom/btnPlay");
@@ -18,17 +18,76 @@ namespace Game.Tests
             Until(() => GameAttribute.gameAttribute != null && GameAttribute.gameAttribute.gameState == GameState.GAMESTATE_GAME_PLAY, 1500);
         }
 
+        /// <summary>What the engine does when a pickup or a car enters the player's front trigger.</summary>
+        static void HitFront<T>() where T : Item
+        {
+            T item = Object.FindObjectsOfType<T>()[0];
+            Controller.instace.GetComponentInChildren<FrontColliderCheck>().SendMessage("OnTriggerEnter", item.GetComponent<Collider>());
+        }
+
         [Fact]
-        public void ARaceStartsWithItsHudAfterTheCountdown()
+        public void ARaceStartsAfterTheCountdownAndTheCarSteersAndJumps()
         {
             StartRace();
             Assert.Equal(GameDefine.GameModePutong, GameData.gameMode);
             Assert.NotNull(Start.Scenes.Find("UIMatchingNormal"));
             Assert.NotNull(Start.Scenes.Find("UITask"));
-            Assert.NotNull(Controller.instace);
             Frames(30);
             Assert.True(GameAttribute.gameAttribute.speed > 0);
             Assert.True(Controller.instace.transform.position.z > 0);
+
+            GameObject left = Start.Scenes.Find("Bottom/btnLeft");
+            UIEventListener.Get(left).onPress(left, true);
+            Frames(30);
+            UIEventListener.Get(left).onPress(left, false);
+            Assert.True(Controller.instace.transform.position.x < 0);
+            Click("Center/btnJump");
+            Frames(8);
+            Assert.True(Controller.instace.transform.position.y > 0.6f);
+        }
+
+        [Fact]
+        public void CoinsAreCollectedAndACarHitCostsOil()
+        {
+            StartRace();
+            HitFront<CoinItem>();
+            Assert.Equal(1, GameAttribute.gameAttribute.coin);
+            float oil = GameAttribute.gameAttribute.oilChange;
+            HitFront<CarItem>();
+            Assert.True(GameAttribute.gameAttribute.oilChange < oil);
+        }
+
+        [Fact]
+        public void APausedRaceContinuesAfterACountdownOrGoesBackToTheMap()
+        {
+            StartRace();
+            Click("Top/BtnPause");
+            Assert.Equal(GameState.GAMESTATE_GAME_PAUSE, GameAttribute.gameAttribute.gameState);
+            Click("Content/btnContinue");
+            Until(() => GameAttribute.gameAttribute.gameState == GameState.GAMESTATE_GAME_PLAY);
+            Click("Top/BtnPause");
+            Click("Content/btnBack");
+            Until(() => Engine.loadedScene == GameDefine.SceneNameUI && Start.Scenes.Find("UIRisk") != null);
+        }
+
+        [Fact]
+        public void TheFinishGivesTheLevelsRewardsAndTheResultGoesBackOrReplays()
+        {
+            StartRace();
+            int coin = GameData.coin;
+            Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
+            Assert.True(GameAttribute.gameAttribute.isSuccess);
+            Assert.NotNull(Start.Scenes.Find("WinContent"));
+            Assert.Equal(1, GameData.GetMapLevelRecord(0));
+            Assert.Equal(4, GameData.GetLevelCanPlayCnt(0));
+            Assert.Equal(coin + 100, GameData.coin);
+
+            Click("WinContent/btnReplay");
+            Until(() => GameAttribute.gameAttribute.gameState == GameState.GAMESTATE_GAME_PLAY, 1500);
+            Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
+            Assert.Equal(3, GameData.GetLevelCanPlayCnt(0));
+            Click("WinContent/btnBack");
+            Until(() => Engine.loadedScene == GameDefine.SceneNameUI && Start.Scenes.Find("UIRisk") != null);
         }
     }
 }
