@@ -78,6 +78,11 @@ namespace Start
             { "UITask", "Table/Task_Wuxian/LabelNow_1:UILabel Table/Task_Wuxian/LabelNow_2:UILabel Table/Task_Wuxian/LabelTarget:UILabel" +
                 Repeat("Table/Task_{0}/LabelNow_1:UILabel Table/Task_{0}/LabelNow_2:UILabel Table/Task_{0}/LabelTarget:UILabel", 8) },
             { "UIMatchingNormal", Hud },
+            { "UIMatchingZhanche", Hud },
+            { "UIMatchingZhancheBoss", Hud },
+            { "UIMatchingWuxian", Hud + " Top/InfCon/LabelInf:UILabel Top/InfCon/Label:UILabel" },
+            { "UIMatchingHouzidao", Hud + " Top/InfCon/LabelInf:UILabel Top/InfCon/Label:UILabel" + Repeat("Top/GemContainer/gem_{0}:UISprite", 3) },
+            { "UIMatchingKapai", Hud + " Center/KapaiBg:UISprite Top/InfCon/LabelKapai:UILabel Top/InfCon/LabelInf:UILabel Top/InfCon/Label:UILabel" },
             { "UIMatchPause", "Content/btnReplay Content/btnContinue Content/btnBack" },
             { "UIMatchResult", "WinContent/btnReplay WinContent/btnBack LoseContent/btnReplay LoseContent/btnBack SpecialContent/btnBack " +
                 "SpecialContent/btnReplay PKLoseContent/btnBack PKWinContent/btnBack PKWinContent/pkScorePro:UISlider PKLoseContent/pkScorePro:UISlider " +
@@ -200,14 +205,17 @@ namespace Start
         {
             Root("GameAttribute", "GameAttribute").GetComponent<GameAttribute>().countdownEff = Prefab("Countdown", null, "");
             GameObject root = Root("UIRoot", "UIRoot", "UIModelEvent", "BriroFen.UIManager");
-            foreach (string name in new[] { "UIRisk", "UICarPlace", "UITask", "UIMatchingNormal", "UILoginMessageBox", "UITopBar" })
+            foreach (string name in new[] { "UIRisk", "UICarPlace", "UITask", "UIMatchingNormal", "UIMatchingZhanche", "UIMatchingZhancheBoss",
+                "UIMatchingWuxian", "UIMatchingHouzidao", "UIMatchingKapai", "UILoginMessageBox", "UITopBar" })
                 Window(root, name);
             Add(Window(root, "UIMatchPause"), "UIPanel");
             Window(root, "UIMatchResult").GetComponent<UIMatchResult>().rewardTemplate = Prefab("ResultReward", null, "Icon:UISprite");
             Root("SpecialPlatformManager", "SpecialPlatformManager");
             Root("ExtraItemManager", "ExtraItemManager");
             Root("EffectManager", "EffectManager");
-            Root("ZhancheAILogic", "ZhancheAILogic");
+            ZhancheAILogic chariot = Root("ZhancheAILogic", "ZhancheAILogic").GetComponent<ZhancheAILogic>();
+            chariot.playerBulletPref = Prefab("PlayerBullet", null, "");
+            Add(chariot.playerBulletPref, "BulletItem", "BoxCollider", "Rigidbody");
             Children(Root("UICardObj", "UICardObj"), "bg:UISprite");
             GameObject skill = Root("UIMatchSkill", "UIMatchSkill");
             Children(skill, "slot_1:BoxCollider" + Repeat("slot_{0}:TweenScale slot_{0}/mask:UISprite slot_{0}/Label:UILabel slot_{0}/skill_{0}:UISprite,TweenScale", 3));

@@ -7,14 +7,19 @@ namespace Game.Tests
 {
     public class RaceTests
     {
-        /// <summary>Logs in, starts level 1 from its mission window, and waits for the race to run.</summary>
-        static void StartRace()
+        /// <summary>Logs in, starts a level of map 1 from its mission window, and waits for the race to run.</summary>
+        static void StartRace(string mission = "Mission_1", string start = "Content/btnStart")
         {
             LoginToMainMenu();
+            if (mission == "Mission_7")
+            {
+                for (int task = 0; task < 18; task++) GameData.SetMapLevelRecord(task, 1);
+                GameData.cars[0].carId = 7;
+            }
             Click("Bottom/btnPlay");
-            Click("Missions/Mission_1");
+            Click("Missions/" + mission);
             Frames(2);
-            Click("Content/btnStart");
+            Click(start);
             Until(() => GameAttribute.gameAttribute != null && GameAttribute.gameAttribute.gameState == GameState.GAMESTATE_GAME_PLAY, 1500);
         }
 
@@ -88,6 +93,32 @@ namespace Game.Tests
             Assert.Equal(3, GameData.GetLevelCanPlayCnt(0));
             Click("WinContent/btnBack");
             Until(() => Engine.loadedScene == GameDefine.SceneNameUI && Start.Scenes.Find("UIRisk") != null);
+        }
+    
+        [Theory]
+        [InlineData("Mission_Wuxian", 4)]
+        [InlineData("Mission_Houzidao", 5)]
+        [InlineData("Mission_Kapai", 6)]
+        public void ASpecialLevelRunsUntilTheOilRunsOutAndKeepsItsRecord(string mission, int mode)
+        {
+            StartRace(mission, "SpecialContent/btnStart");
+            Assert.Equal(mode, GameData.gameMode);
+            Frames(60);
+            GameAttribute.gameAttribute.oil = 0;
+            Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
+            Assert.False(GameAttribute.gameAttribute.isSuccess);
+            Assert.NotNull(Start.Scenes.Find("SpecialContent"));
+            Assert.Equal(1, GameData.GetLevelPlayCnt(GameData.GameTaskId));
+        }
+
+        [Fact]
+        public void AChariotLevelFiresThePlayersBulletsAndFinishes()
+        {
+            StartRace("Mission_7");
+            Assert.Equal(GameDefine.GameModeZhanche, GameData.gameMode);
+            Until(() => Object.FindObjectsOfType<BulletItem>().Length > 0, 600);
+            Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
+            Assert.True(GameAttribute.gameAttribute.isSuccess);
         }
     }
 }
