@@ -120,5 +120,37 @@ namespace Game.Tests
             Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
             Assert.True(GameAttribute.gameAttribute.isSuccess);
         }
+    
+        [Fact]
+        public void TheCarsSkillFiresOnceUntilItsCountdownEnds()
+        {
+            StartRace();
+            Click("slot_1");
+            Assert.True(Controller.instace.timeSprint > 0);
+            Assert.Equal(1, TaskModuleData.dailyList[2].status);
+            Assert.False(Start.Scenes.Click(Start.Scenes.Find("slot_1")));
+        }
+
+        [Fact]
+        public void ATimedObjectiveCountsDownInTheTaskWindowAndFailsTheRaceWhenItRunsOut()
+        {
+            LoginToMainMenu();
+            GameData.SetMapLevelRecord(0, 1);
+            Click("Bottom/btnPlay");
+            Click("Missions/Mission_1");
+            Frames(2);
+            Click("Content/Tab/StarTab2");
+            Click("Content/btnStart");
+            Until(() => GameAttribute.gameAttribute != null && GameAttribute.gameAttribute.gameState == GameState.GAMESTATE_GAME_PLAY, 1500);
+            Assert.StartsWith("89.", Text("Task_1/LabelNow_1"));
+            Window<UITask>(WindowID.WindowID_Task).countDown = 100;
+            Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
+            Assert.False(GameAttribute.gameAttribute.isSuccess);
+            Assert.NotNull(Start.Scenes.Find("LoseContent"));
+
+            GameData.SetLevelPlayCnt(1, 5);
+            Click("LoseContent/btnReplay");
+            Assert.Equal("No plays left today", Box());
+        }
     }
 }

@@ -58,7 +58,7 @@ namespace Game.Tests
             UIMissionConfirm confirm = Window<UIMissionConfirm>(WindowID.WindowID_Mission_Confirm);
             Assert.Equal(1, confirm.taskID);
             Assert.Equal("5", Text("Content/TiliBg/LeftCnt"));
-            Assert.Equal("Finish the race", Text("Content/MissionTask/taskTarget_1/Label"));
+            Assert.Equal("Finish within 90 s", Text("Content/MissionTask/taskTarget_1/Label"));
             Click("Content/Tab/StarTab3");
             Assert.Equal("Finish the previous mission first", Box());
             Click("BG/BtnLeft");

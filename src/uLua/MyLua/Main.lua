@@ -89,7 +89,7 @@ cfg.MapConfig = {
 -- map (endless, gems, cards); row 91 the PK race. Each row has its own daily play count.
 cfg.TaskConfig = {}
 cfg.MapLevelPlayCntConfig = {}
-local starTasks = {{{0}, {0}}, {{0, 1}, {0, 90000}}, {{0, 3}, {0, 10}}}
+local starTasks = {{{0}, {0}}, {{1}, {90000}}, {{3}, {10}}}
 local function level(mapId, levelId, kind, needLv, front, types, values, plays)
     table.insert(cfg.TaskConfig, {
         mapId = mapId, levelId = levelId, zh_name = mapId .. "-" .. levelId, en_name = mapId .. "-" .. levelId,
