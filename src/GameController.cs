@@ -24,6 +24,10 @@ public class GameController : MonoBehaviour {
 			selectPlayer = PlayerPrefs.GetInt("SelectPlayer");
 
 			instace = this;
+			// A PK race also has the enemy's car on its own lane, which the race's platforms
+			// follow from the start; PatternSystem has set the mode in its Awake.
+			if (GameData.gameMode == GameDefine.GameModePK)
+				InitEnemy();
 			StartCoroutine(WaitLoading());
 		}
 	}

@@ -87,7 +87,7 @@ namespace Start
             { "UIMatchResult", "WinContent/btnReplay WinContent/btnBack LoseContent/btnReplay LoseContent/btnBack SpecialContent/btnBack " +
                 "SpecialContent/btnReplay PKLoseContent/btnBack PKWinContent/btnBack PKWinContent/pkScorePro:UISlider PKLoseContent/pkScorePro:UISlider " +
                 "PKWinContent/pkScorePro/Label:UILabel PKLoseContent/pkScorePro/Label:UILabel PKWinContent/addScore:UILabel " +
-                "PKLoseContent/minusScore:UILabel PKWinContent/pkName:UISprite WinContent/RewardBg/Table:UITable WinContent/TaskTable:MyTable " +
+                "PKLoseContent/minusScore:UILabel PKWinContent/pkName:UISprite PKLoseContent/pkName:UISprite WinContent/RewardBg/Table:UITable WinContent/TaskTable:MyTable " +
                 "LoseContent/TaskTable:MyTable WinContent/FirstDone WinContent/imageWin SpecialContent/NewRecord SpecialContent/imageWin/MapNameImg:UISprite " +
                 "SpecialContent/imageWin/MissionNameImg:UISprite" + Repeat("WinContent/Stars/star_{0}", 3) +
                 Repeat("WinContent/RewardBg/Table/reward_{0}/Icon:UISprite WinContent/RewardBg/Table/reward_{0}/Cnt:UILabel", 3) +
@@ -95,6 +95,9 @@ namespace Start
                     "LoseContent/TaskTable/resultBg_{0}:TaskIndex LoseContent/TaskTable/resultBg_{0}/Value1:UILabel " +
                     "LoseContent/TaskTable/resultBg_{0}/Value2:UILabel LoseContent/TaskTable/resultBg_{0}/Value3:UILabel", 8) +
                 Special("Wuxian") + Special("Houzidao") + Special("Kapai") },
+            { "UIPK", "BtnClose EnemyInf/btnStartMatch EnemyInf/matchingObj/loop1 EnemyInf/matchingObj/loop2" + Player("MyInf") + Player("EnemyInf") },
+            { "UIMatchingPK", Hud + " Top/EnemyProBg:UISlider Top/EnemyProBg/Thumb/car:UISprite PauseContent/btnContinue PauseContent/btnBack " +
+                "Center/bullet Center/btnFire" },
             { "UIMainMenu", "Bottom/btnSkill Bottom/btnSetup Bottom/btnPlay Bottom/btnFriend Bottom/btnTask Bottom/btnTask/Hot " +
                 "Bottom/btnCarModify Bottom/btnActivate Bottom/btnSet Top/Coin/btnPlus Top/Diamond/btnPlus Top/Coin/cnt:UILabel " +
                 "Top/Diamond/cnt:UILabel Top/dikuang_name/Label:UILabel Top/dikuang_name/quality:UISprite " +
@@ -133,7 +136,7 @@ namespace Start
                 GameObject pool = Root("CarPoolManager", "CarPoolManager");
                 pool.GetComponent<CarPoolManager>().uicam = Node(pool, "UICamera", "Camera").GetComponent<Camera>();
                 GameObject root = Root("UIRoot", "UIRoot", "UIModelEvent", "BriroFen.UIManager");
-                foreach (string name in new[] { "UIMainMenu", "UITopBar", "UISetNickname", "UILoginMessageBox", "UIActivate", "UIShop", "UISetup" })
+                foreach (string name in new[] { "UIMainMenu", "UITopBar", "UISetNickname", "UILoginMessageBox", "UIActivate", "UIShop", "UISetup", "UIPK" })
                     Window(root, name);
                 GameObject carModify = Window(root, "UICarModify");
                 for (int i = 1; i <= 3; i++)
@@ -189,6 +192,17 @@ namespace Start
         // The race HUD's controls.
         const string Hud = "Bottom/btnRight Bottom/btnLeft Center/btnJump Top/BtnPause Top/LifeBg:UISlider Top/Speed:UILabel Top/DistanceProBg:UISlider";
 
+        // A PK player's panel, with the three skill slots of the car.
+        static string Player(string side)
+        {
+            string spec = " " + side + "/playerInf/headIcon:UISprite " + side + "/playerInf/pkName:UISprite " + side + "/playerInf/PKPro:UISlider " +
+                side + "/playerInf/PKPro/Thumb/Label:UILabel " + side + "/playerInf/level:UILabel " + side + "/playerInf/name:UILabel " +
+                side + "/playerInf/carQuality:UISprite " + side + "/playerInf/carImg:UITexture " + side + "/playerInf/carName:UILabel";
+            foreach (string child in new[] { ":UISkillSlotItem", "/status_full", "/status_empty", "/status_lock", "/status_full/icon:UISprite" })
+                spec += Repeat(side + "/playerInf/skillSlot/slot{0}" + child, 3);
+            return spec;
+        }
+
         static string Special(string mode)
         {
             return " SpecialContent/Content_" + mode + "/HistoryBg/lblScore:UILabel SpecialContent/Content_" + mode + "/Distance:UISprite " +
@@ -206,7 +220,7 @@ namespace Start
             Root("GameAttribute", "GameAttribute").GetComponent<GameAttribute>().countdownEff = Prefab("Countdown", null, "");
             GameObject root = Root("UIRoot", "UIRoot", "UIModelEvent", "BriroFen.UIManager");
             foreach (string name in new[] { "UIRisk", "UICarPlace", "UITask", "UIMatchingNormal", "UIMatchingZhanche", "UIMatchingZhancheBoss",
-                "UIMatchingWuxian", "UIMatchingHouzidao", "UIMatchingKapai", "UILoginMessageBox", "UITopBar" })
+                "UIMatchingWuxian", "UIMatchingHouzidao", "UIMatchingKapai", "UIMatchingPK", "UILoginMessageBox", "UITopBar" })
                 Window(root, name);
             Add(Window(root, "UIMatchPause"), "UIPanel");
             Window(root, "UIMatchResult").GetComponent<UIMatchResult>().rewardTemplate = Prefab("ResultReward", null, "Icon:UISprite");
@@ -272,6 +286,7 @@ namespace Start
             game.cameraFol = Root("MainCamera", "Camera", "CameraFollow").GetComponent<CameraFollow>();
             game.pk_cameraFol = Root("PKCamera", "Camera", "CameraFollow").GetComponent<CameraFollow>();
             game.posStart = new Vector3(0, 0.55f, 0);
+            game.pk_enemyPref = Prefab("PKEnemy", null, "Car");
 
             Activate();
         }

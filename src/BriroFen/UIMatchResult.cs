@@ -134,7 +134,7 @@ namespace BriroFen
             pkAddScore = GameUtility.FindDeepChild<UILabel>(gameObject, "PKWinContent/addScore");
             pkMinusScore = GameUtility.FindDeepChild<UILabel>(gameObject, "PKLoseContent/minusScore");
             pkWinName = GameUtility.FindDeepChild<UISprite>(gameObject, "PKWinContent/pkName");
-            pkLoseName = GameUtility.FindDeepChild<UISprite>(gameObject, "PKWinContent/pkName");
+            pkLoseName = GameUtility.FindDeepChild<UISprite>(gameObject, "PKLoseContent/pkName");
 
 
 

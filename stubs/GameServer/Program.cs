@@ -81,6 +81,7 @@ namespace GameServer
             AddCharacterHandlers();
             AddTaskHandlers();
             AddRelationHandlers();
+            AddPKHandlers();
         }
 
         public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
@@ -123,7 +124,11 @@ namespace GameServer
             catch (IOException)
             {
             }
-            lock (gate) sessions.Remove(session);
+            lock (gate)
+            {
+                sessions.Remove(session);
+                waiting.Remove(session);
+            }
         }
 
         /// <summary>
@@ -190,7 +195,10 @@ namespace GameServer
         public const int CG_CAR_SKILL_INLAY = 10020, CG_CAR_SKILL_TAKE_OFF = 10021, CG_CAR_SKILL_COMPOUND = 10022;
         public const int CG_CHANGE_ICON = 10027, GC_CHANGE_ICON = 10028, CG_ASK_LOGIN_OK_LATER = 10029;
         public const int GC_HUMAN_RESOURCE_CHANGE = 10030, CG_CHARGE_BUY = 10033, CG_JD_REWARD = 10034, GC_JD_REWARD = 10035;
-        public const int CG_CHAT = 10100;
+        public const int CG_CHAT = 10100, CG_ASK_PLAY_GAME = 10014, GC_ASK_PLAY_GAME_REPLY = 10015;
+        public const int CG_ASK_PK_MATCHING = 10120, GC_ASK_PK_MATCHING = 10121, CG_PK_SEND_POS = 10122, GC_PK_SEND_POS = 10123;
+        public const int CG_PK_FIRE_MISSILE = 10124, GC_PK_FIRE_MISSILE = 10125, CG_UP_MISSILE_RESULT = 10126, GC_UP_MISSILE_RESULT = 10127;
+        public const int CG_PK_SEND_SUCCESS = 10128, GC_PK_SEND_SUCCESS = 10129, CG_QUICK_PK = 10131;
         public const int CG_FRIEND_LIST = 10200, GC_FRIEND_LIST = 10201, CG_FRIEND_SEARCH = 10202, CG_FRIEND_FIND = 10203, CG_FRIEND_ADD = 10204;
         public const int GC_FRIEND_OP = 10205, CG_FRIEND_ADD_ALL = 10206, GC_FRIEND_ADD_TIP = 10207, CG_FRIEND_ADD_REPLY = 10208, CG_FRIEND_DELETE = 10209;
         public const int GC_FRIEND_MAPLEVEL_PROGRESS_LIST = 10210, CG_BILLBOARD_LIST = 10280, GC_BILLBOARD_LIST = 10281;
