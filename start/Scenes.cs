@@ -180,6 +180,21 @@ namespace Start
                     Repeat("Item{0}/Icon:UISprite Item{0}/Cnt:UILabel", 2));
                 Window(root, "UIAchievement").GetComponent<UIAchievement>().taskTemplate = Prefab("TaskItem", "UITaskItem",
                     "BtnGo BtnGet BtnDone name:UILabel desc:UILabel Reward/Label:UILabel Reward/Sprite:UISprite ProgressBar:UIProgressBar ProgressBar/Label:UILabel");
+                GameObject guide = Node(root, "GuideManager");
+                guide.SetActive(false);
+                Children(guide, "mask maskWithBg finger message tips/Label:UILabel tipsWithBtn/Label:UILabel buttonOK");
+                GuideManager guideManager = (GuideManager)guide.AddComponent(typeof(GuideManager));
+                foreach (string part in new[] { "mask", "maskWithBg", "finger", "message", "tips", "tipsWithBtn", "buttonOK" })
+                {
+                    typeof(GuideManager).GetField(part).SetValue(guideManager, Node(guide, part));
+                    Node(guide, part).SetActive(part == "message" || part == "buttonOK");
+                }
+                guide.SetActive(true);
+                GameObject menu = Node(root, "UIMainMenu");
+                MainMenuEvent menuEvent = (MainMenuEvent)menu.AddComponent(typeof(MainMenuEvent));
+                menuEvent.activeBtn = Node(menu, "Bottom/btnActivate");
+                menuEvent.startBtn = Node(menu, "Bottom/btnPlay");
+                menuEvent.modifyBtn = Node(menu, "Bottom/btnCarModify");
                 GameObject tips = Node(root, "ShowTips");
                 Children(tips, "BG1/Tips:UILabel BG2:TweenAlpha,TweenPosition BG2/Cnt:UILabel BG2/Icon:UISprite");
                 tips.SetActive(false);
