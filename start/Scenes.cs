@@ -302,6 +302,11 @@ namespace Start
             game.pk_cameraFol = Root("PKCamera", "Camera", "CameraFollow").GetComponent<CameraFollow>();
             game.posStart = new Vector3(0, 0.55f, 0);
             game.pk_enemyPref = Prefab("PKEnemy", null, "Car");
+            Resources.prefabs["Effect/PKMissile"] = Prefab("PKMissile", null, "");
+            Add((GameObject)Resources.prefabs["Effect/PKMissile"], "PKMissileItem", "BoxCollider");
+            Resources.prefabs["Effect/PKEnemyMissile"] = Prefab("PKEnemyMissile", null, "");
+            Add((GameObject)Resources.prefabs["Effect/PKEnemyMissile"], "PKEnemyMissileItem", "BoxCollider");
+            Resources.prefabs["Effect/Aim"] = Prefab("Aim", null, "");
 
             Activate();
         }

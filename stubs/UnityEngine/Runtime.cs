@@ -118,10 +118,15 @@ namespace UnityEngine
 
     public static class Resources
     {
+        /// <summary>Prefabs the host gives for paths whose scripts the game needs; any other path gets a placeholder.</summary>
+        public static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
+
         public static Object Load(string path) { return Load(path, typeof(GameObject)); }
 
         public static Object Load(string path, Type systemTypeInstance)
         {
+            Object prefab;
+            if (prefabs.TryGetValue(path, out prefab)) return prefab;
             string name = path.Substring(path.LastIndexOf('/') + 1);
             if (systemTypeInstance == typeof(GameObject)) return new GameObject(name, true);
             Object o = (Object)Activator.CreateInstance(systemTypeInstance);

@@ -53,6 +53,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MissilesAreFiredAtTheEnemyAndComeFromIt()
+        {
+            using (RawClient other = MatchAndRace())
+            {
+                Click("Center/btnFire");
+                Assert.NotEmpty(Object.FindObjectsOfType<PKMissileItem>());
+                other.Send(MsgType.CG_PK_FIRE_MISSILE, w => { });
+                Until(() => Object.FindObjectsOfType<PKEnemyMissileItem>().Length > 0);
+            }
+        }
+
+        [Fact]
         public void APKRaceIsLostWhenTheOtherFinishesFirstAndShowsTheLosersTitle()
         {
             using (RawClient other = MatchAndRace())
