@@ -238,6 +238,11 @@ namespace Start
                 "UIMatchingWuxian", "UIMatchingHouzidao", "UIMatchingKapai", "UIMatchingPK", "UILoginMessageBox", "UITopBar" })
                 Window(root, name);
             Add(Window(root, "UIMatchPause"), "UIPanel");
+            UIMatchingKapai cards = Node(root, "UIMatchingKapai").GetComponent<UIMatchingKapai>();
+            cards.rightEff = Prefab("RightEffect", null, "");
+            cards.wrongEff = Prefab("WrongEffect", null, "");
+            cards.bombEff = Prefab("BombEffect", null, "");
+            cards.kaiPaiUIAtalas = Node(root, "CardAtlas", "UIAtlas").GetComponent<UIAtlas>();
             Window(root, "UIMatchResult").GetComponent<UIMatchResult>().rewardTemplate = Prefab("ResultReward", null, "Icon:UISprite");
             Root("SpecialPlatformManager", "SpecialPlatformManager");
             Root("ExtraItemManager", "ExtraItemManager");
@@ -258,8 +263,11 @@ namespace Start
             pattern.rewardOutObj_Pref = Prefab("RewardOutCheck", null, "");
             Add(pattern.rewardOutObj_Pref, "RewardOutCheck", "BoxCollider");
             pattern.pool_Pref = Prefab("Pool", null, "");
-            pattern.item_Pref.Add(Item("Coin", "CoinItem", GameDefine.ItemTagCoin));
-            pattern.item_Pref.Add(Item("Car", "CarItem", GameDefine.ItemTagCar));
+            foreach (string[] item in new[] { new[] { "Coin", "CoinItem", GameDefine.ItemTagCoin }, new[] { "Car", "CarItem", GameDefine.ItemTagCar },
+                new[] { "CardTrigger", "CardTriggerItem", GameDefine.ItemTagCardTrigger }, new[] { "Card1", "CardItem", GameDefine.ItemTagCard },
+                new[] { "Card2", "CardItem", GameDefine.ItemTagCard }, new[] { "Card3", "CardItem", GameDefine.ItemTagCard } })
+                pattern.item_Pref.Add(Item(item[0], item[1], item[2], pattern.item_Pref.Count));
+            pattern.item_Pref[2].GetComponent<CardTriggerItem>().cardItemIDs.AddRange(new[] { 3, 4, 5 });
             for (int map = 0; map < 4; map++)
             {
                 PatternSystem.MapItem mapItem = new PatternSystem.MapItem();
@@ -270,9 +278,12 @@ namespace Start
                     levelItem.mode = level <= 6 ? GameDefine.GameModePutong : level <= 8 ? GameDefine.GameModeZhanche : level - 6;
                     levelItem.rewardType = 1;
                     levelItem.rewardTime = 5000;
-                    for (int platform = 1; platform < 4; platform++) levelItem.platforms.Add(new PatternSystem.PlatformItem());
+                    // A card level keeps drawing from its last six platforms.
+                    int platforms = levelItem.mode == GameDefine.GameModeKapai ? 8 : 4;
+                    for (int platform = 1; platform < platforms; platform++) levelItem.platforms.Add(new PatternSystem.PlatformItem());
                     for (int cell = 20; cell < 25; cell++) levelItem.platforms[1].leftItems[cell] = 1;
                     levelItem.platforms[2].subrightItems[60] = 2;
+                    if (levelItem.mode == GameDefine.GameModeKapai) levelItem.platforms[1].subleftItems[30] = 3;
                     mapItem.levels.Add(levelItem);
                 }
                 pattern.maps.Add(mapItem);
@@ -311,14 +322,14 @@ namespace Start
             Activate();
         }
 
-        /// <summary>A pickup or traffic prefab: its item script, a trigger collider, a rigid body and its animation.</summary>
-        static GameObject Item(string name, string script, string tag)
+        /// <summary>A pickup, traffic or card prefab: its item script, a trigger collider, a rigid body and its animation.</summary>
+        static GameObject Item(string name, string script, string tag, int itemID)
         {
             GameObject go = Prefab(name, null, "");
             go.tag = tag;
             Add(go, script, "BoxCollider", "Rigidbody", "Animation");
             Item item = go.GetComponent<Item>();
-            item.itemID = go.GetComponent<CarItem>() != null ? 2 : 1;
+            item.itemID = itemID;
             item.appear_rate = 100;
             item.m_rigid = go.GetComponent<Rigidbody>();
             if (item is CoinItem)

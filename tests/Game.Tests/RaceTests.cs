@@ -26,7 +26,11 @@ namespace Game.Tests
         /// <summary>What the engine does when a pickup or a car enters the player's front trigger.</summary>
         static void HitFront<T>() where T : Item
         {
-            T item = Object.FindObjectsOfType<T>()[0];
+            HitFront(Object.FindObjectsOfType<T>()[0]);
+        }
+
+        static void HitFront(Item item)
+        {
             Controller.instace.GetComponentInChildren<FrontColliderCheck>().SendMessage("OnTriggerEnter", item.GetComponent<Collider>());
         }
 
@@ -151,6 +155,22 @@ namespace Game.Tests
             GameData.SetLevelPlayCnt(1, 5);
             Click("LoseContent/btnReplay");
             Assert.Equal("No plays left today", Box());
+        }
+    
+        [Fact]
+        public void InCardModeARightCardCountsAndAWrongOneEndsTheRace()
+        {
+            StartRace("Mission_Kapai", "SpecialContent/btnStart");
+            HitFront<CardTriggerItem>();
+            Assert.Equal(3, GameData.GoalCardItemIDs.Count);
+            Frames(2);
+            CardItem[] cards = Object.FindObjectsOfType<CardItem>();
+            float firstRow = System.Linq.Enumerable.Min(cards, c => c.transform.position.z);
+            HitFront(System.Array.Find(cards, c => c.itemID == GameData.GoalCardItemIDs[0] && c.transform.position.z == firstRow));
+            Assert.Equal(1, GameAttribute.gameAttribute.cardNum);
+            HitFront(System.Array.Find(cards, c => c.itemID != GameData.GoalCardItemIDs[0] && c.transform.position.z > firstRow + 10));
+            Assert.True(GameAttribute.gameAttribute.isOver);
+            Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
         }
     }
 }
