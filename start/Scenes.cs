@@ -248,8 +248,12 @@ namespace Start
             Root("ExtraItemManager", "ExtraItemManager");
             Root("EffectManager", "EffectManager");
             ZhancheAILogic chariot = Root("ZhancheAILogic", "ZhancheAILogic").GetComponent<ZhancheAILogic>();
-            chariot.playerBulletPref = Prefab("PlayerBullet", null, "");
-            Add(chariot.playerBulletPref, "BulletItem", "BoxCollider", "Rigidbody");
+            chariot.playerBulletPref = Bullet("PlayerBullet", BulletItem.BulletTypeEnum.BulletTypePlayer);
+            chariot.bossBulletPref = Bullet("BossBullet", BulletItem.BulletTypeEnum.BulletTypeBoss);
+            chariot.bossPref = Prefab("Boss", null, "");
+            chariot.bossPref.tag = GameDefine.ItemTagBoss;
+            Add(chariot.bossPref, "BossItem", "BoxCollider", "Rigidbody");
+            chariot.bossPref.GetComponent<BossItem>().maxHP = 3;
             Children(Root("UICardObj", "UICardObj"), "bg:UISprite");
             GameObject skill = Root("UIMatchSkill", "UIMatchSkill");
             Children(skill, "slot_1:BoxCollider" + Repeat("slot_{0}:TweenScale slot_{0}/mask:UISprite slot_{0}/Label:UILabel slot_{0}/skill_{0}:UISprite,TweenScale", 3));
@@ -265,9 +269,13 @@ namespace Start
             pattern.pool_Pref = Prefab("Pool", null, "");
             foreach (string[] item in new[] { new[] { "Coin", "CoinItem", GameDefine.ItemTagCoin }, new[] { "Car", "CarItem", GameDefine.ItemTagCar },
                 new[] { "CardTrigger", "CardTriggerItem", GameDefine.ItemTagCardTrigger }, new[] { "Card1", "CardItem", GameDefine.ItemTagCard },
-                new[] { "Card2", "CardItem", GameDefine.ItemTagCard }, new[] { "Card3", "CardItem", GameDefine.ItemTagCard } })
+                new[] { "Card2", "CardItem", GameDefine.ItemTagCard }, new[] { "Card3", "CardItem", GameDefine.ItemTagCard },
+                new[] { "BossTrigger", "BossTriggerItem", GameDefine.ItemTagBossTrigger } })
                 pattern.item_Pref.Add(Item(item[0], item[1], item[2], pattern.item_Pref.Count));
             pattern.item_Pref[2].GetComponent<CardTriggerItem>().cardItemIDs.AddRange(new[] { 3, 4, 5 });
+            BossTriggerItem bossTrigger = pattern.item_Pref[6].GetComponent<BossTriggerItem>();
+            bossTrigger.bossAIId = 1;
+            bossTrigger.JingbaoEff = Prefab("Alarm", null, "");
             for (int map = 0; map < 4; map++)
             {
                 PatternSystem.MapItem mapItem = new PatternSystem.MapItem();
@@ -284,6 +292,7 @@ namespace Start
                     for (int cell = 20; cell < 25; cell++) levelItem.platforms[1].leftItems[cell] = 1;
                     levelItem.platforms[2].subrightItems[60] = 2;
                     if (levelItem.mode == GameDefine.GameModeKapai) levelItem.platforms[1].subleftItems[30] = 3;
+                    if (levelItem.mode == GameDefine.GameModeZhancheBoss) levelItem.platforms[1].subleftItems[30] = 7;
                     mapItem.levels.Add(levelItem);
                 }
                 pattern.maps.Add(mapItem);
@@ -320,6 +329,17 @@ namespace Start
             Resources.prefabs["Effect/Aim"] = Prefab("Aim", null, "");
 
             Activate();
+        }
+
+        static GameObject Bullet(string name, BulletItem.BulletTypeEnum type)
+        {
+            GameObject go = Prefab(name, null, "");
+            go.tag = GameDefine.ItemTagBullet;
+            Add(go, "BulletItem", "BoxCollider", "Rigidbody");
+            go.GetComponent<BulletItem>().bulletType = type;
+            go.GetComponent<BulletItem>().hurtHP = 1;
+            go.GetComponent<BulletItem>().flySpeed = 30;
+            return go;
         }
 
         /// <summary>A pickup, traffic or card prefab: its item script, a trigger collider, a rigid body and its animation.</summary>

@@ -11,10 +11,10 @@ namespace Game.Tests
         static void StartRace(string mission = "Mission_1", string start = "Content/btnStart")
         {
             LoginToMainMenu();
-            if (mission == "Mission_7")
+            if (mission == "Mission_7" || mission == "Mission_boss")
             {
-                for (int task = 0; task < 18; task++) GameData.SetMapLevelRecord(task, 1);
-                GameData.cars[0].carId = 7;
+                for (int task = 0; task < (mission == "Mission_7" ? 18 : 24); task++) GameData.SetMapLevelRecord(task, 1);
+                GameData.cars[0].carId = 9;
             }
             Click("Bottom/btnPlay");
             Click("Missions/" + mission);
@@ -171,6 +171,21 @@ namespace Game.Tests
             HitFront(System.Array.Find(cards, c => c.itemID != GameData.GoalCardItemIDs[0] && c.transform.position.z > firstRow + 10));
             Assert.True(GameAttribute.gameAttribute.isOver);
             Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
+        }
+    
+        [Fact]
+        public void TheBossLevelEndsWhenTheBossIsShotDown()
+        {
+            StartRace("Mission_boss");
+            Assert.Equal(GameDefine.GameModeZhancheBoss, GameData.gameMode);
+            HitFront<BossTriggerItem>();
+            Until(() => Object.FindObjectsOfType<BossItem>().Length > 0 && Object.FindObjectsOfType<BulletItem>().Length > 0, 600);
+            BossItem boss = Object.FindObjectsOfType<BossItem>()[0];
+            BulletItem bullet = System.Array.Find(Object.FindObjectsOfType<BulletItem>(), b => b.bulletType == BulletItem.BulletTypeEnum.BulletTypePlayer);
+            for (int shot = 0; shot < 3; shot++) boss.SendMessage("OnTriggerEnter", bullet.GetComponent<Collider>());
+            Assert.True(GameAttribute.gameAttribute.isOver);
+            Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
+            Assert.True(GameAttribute.gameAttribute.isSuccess);
         }
     }
 }
