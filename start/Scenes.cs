@@ -244,7 +244,7 @@ namespace Start
             cards.bombEff = Prefab("BombEffect", null, "");
             cards.kaiPaiUIAtalas = Node(root, "CardAtlas", "UIAtlas").GetComponent<UIAtlas>();
             Window(root, "UIMatchResult").GetComponent<UIMatchResult>().rewardTemplate = Prefab("ResultReward", null, "Icon:UISprite");
-            Root("SpecialPlatformManager", "SpecialPlatformManager");
+            Root("SpecialPlatformManager", "SpecialPlatformManager").GetComponent<SpecialPlatformManager>().SpResultEff = Prefab("BonusResult", null, "Label:UILabel");
             Root("ExtraItemManager", "ExtraItemManager");
             Root("EffectManager", "EffectManager");
             ZhancheAILogic chariot = Root("ZhancheAILogic", "ZhancheAILogic").GetComponent<ZhancheAILogic>();
@@ -270,12 +270,16 @@ namespace Start
             foreach (string[] item in new[] { new[] { "Coin", "CoinItem", GameDefine.ItemTagCoin }, new[] { "Car", "CarItem", GameDefine.ItemTagCar },
                 new[] { "CardTrigger", "CardTriggerItem", GameDefine.ItemTagCardTrigger }, new[] { "Card1", "CardItem", GameDefine.ItemTagCard },
                 new[] { "Card2", "CardItem", GameDefine.ItemTagCard }, new[] { "Card3", "CardItem", GameDefine.ItemTagCard },
-                new[] { "BossTrigger", "BossTriggerItem", GameDefine.ItemTagBossTrigger } })
+                new[] { "BossTrigger", "BossTriggerItem", GameDefine.ItemTagBossTrigger }, new[] { "BonusTrigger", "SpPlatformTriggerItem", "Untagged" } })
                 pattern.item_Pref.Add(Item(item[0], item[1], item[2], pattern.item_Pref.Count));
             pattern.item_Pref[2].GetComponent<CardTriggerItem>().cardItemIDs.AddRange(new[] { 3, 4, 5 });
             BossTriggerItem bossTrigger = pattern.item_Pref[6].GetComponent<BossTriggerItem>();
             bossTrigger.bossAIId = 1;
             bossTrigger.JingbaoEff = Prefab("Alarm", null, "");
+            SpPlatformTriggerItem bonus = pattern.item_Pref[7].GetComponent<SpPlatformTriggerItem>();
+            bonus.type = SpecialPlatformManager.SpecialPlatformType.REWARD_COIN;
+            bonus.useSpScore = true;
+            bonus.originalScore = 100;
             for (int map = 0; map < 4; map++)
             {
                 PatternSystem.MapItem mapItem = new PatternSystem.MapItem();
@@ -291,6 +295,7 @@ namespace Start
                     for (int platform = 1; platform < platforms; platform++) levelItem.platforms.Add(new PatternSystem.PlatformItem());
                     for (int cell = 20; cell < 25; cell++) levelItem.platforms[1].leftItems[cell] = 1;
                     levelItem.platforms[2].subrightItems[60] = 2;
+                    if (levelItem.mode == GameDefine.GameModePutong) levelItem.platforms[2].rightItems[90] = 8;
                     if (levelItem.mode == GameDefine.GameModeKapai) levelItem.platforms[1].subleftItems[30] = 3;
                     if (levelItem.mode == GameDefine.GameModeZhancheBoss) levelItem.platforms[1].subleftItems[30] = 7;
                     mapItem.levels.Add(levelItem);

@@ -187,5 +187,16 @@ namespace Game.Tests
             Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
             Assert.True(GameAttribute.gameAttribute.isSuccess);
         }
+    
+        [Fact]
+        public void ABonusPlatformTakesTheCarOutAndBackWithItsScore()
+        {
+            StartRace();
+            HitFront<SpPlatformTriggerItem>();
+            Assert.True(SpecialPlatformManager.instance.isSpPlatform);
+            Assert.True(Controller.instace.transform.position.z < -9000);
+            Until(() => Controller.instace.transform.position.z > 0 && !SpecialPlatformManager.instance.isSpPlatform, 1500);
+            Assert.True(GameAttribute.gameAttribute.score >= 100);
+        }
     }
 }
