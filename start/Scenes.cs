@@ -250,6 +250,10 @@ namespace Start
             ZhancheAILogic chariot = Root("ZhancheAILogic", "ZhancheAILogic").GetComponent<ZhancheAILogic>();
             chariot.playerBulletPref = Bullet("PlayerBullet", BulletItem.BulletTypeEnum.BulletTypePlayer);
             chariot.bossBulletPref = Bullet("BossBullet", BulletItem.BulletTypeEnum.BulletTypeBoss);
+            chariot.planePref = Prefab("Plane", null, "Body");
+            Add(chariot.planePref, "PlaneItem", "BoxCollider");
+            chariot.planeAimPref = Prefab("PlaneAim", null, "");
+            chariot.planeMissilePref = Bullet("PlaneMissile", BulletItem.BulletTypeEnum.BulletTypePlane);
             chariot.bossPref = Prefab("Boss", null, "");
             chariot.bossPref.tag = GameDefine.ItemTagBoss;
             Add(chariot.bossPref, "BossItem", "BoxCollider", "Rigidbody");
@@ -260,6 +264,7 @@ namespace Start
 
             PatternSystem pattern = Root("PatternSystem", "PatternSystem").GetComponent<PatternSystem>();
             pattern.platform_Pref.Add(Prefab("Platform", null, "Tx_suduxian"));
+            Add(pattern.platform_Pref[0], "Platform");
             pattern.spawnObj_Pref = Prefab("SpawnCheck", null, "Check:ColliderSpawnCheck,BoxCollider");
             pattern.gameOverObj_Pref = Prefab("GameOverCheck", null, "");
             Add(pattern.gameOverObj_Pref, "GameOverCheck", "BoxCollider");
@@ -270,7 +275,8 @@ namespace Start
             foreach (string[] item in new[] { new[] { "Coin", "CoinItem", GameDefine.ItemTagCoin }, new[] { "Car", "CarItem", GameDefine.ItemTagCar },
                 new[] { "CardTrigger", "CardTriggerItem", GameDefine.ItemTagCardTrigger }, new[] { "Card1", "CardItem", GameDefine.ItemTagCard },
                 new[] { "Card2", "CardItem", GameDefine.ItemTagCard }, new[] { "Card3", "CardItem", GameDefine.ItemTagCard },
-                new[] { "BossTrigger", "BossTriggerItem", GameDefine.ItemTagBossTrigger }, new[] { "BonusTrigger", "SpPlatformTriggerItem", "Untagged" } })
+                new[] { "BossTrigger", "BossTriggerItem", GameDefine.ItemTagBossTrigger }, new[] { "BonusTrigger", "SpPlatformTriggerItem", "Untagged" },
+                new[] { "PlaneTrigger", "PlaneTriggerItem", GameDefine.ItemTagPlaneTrigger } })
                 pattern.item_Pref.Add(Item(item[0], item[1], item[2], pattern.item_Pref.Count));
             pattern.item_Pref[2].GetComponent<CardTriggerItem>().cardItemIDs.AddRange(new[] { 3, 4, 5 });
             BossTriggerItem bossTrigger = pattern.item_Pref[6].GetComponent<BossTriggerItem>();
@@ -298,6 +304,7 @@ namespace Start
                     if (levelItem.mode == GameDefine.GameModePutong) levelItem.platforms[2].rightItems[90] = 8;
                     if (levelItem.mode == GameDefine.GameModeKapai) levelItem.platforms[1].subleftItems[30] = 3;
                     if (levelItem.mode == GameDefine.GameModeZhancheBoss) levelItem.platforms[1].subleftItems[30] = 7;
+                    if (levelItem.mode == GameDefine.GameModeZhanche) levelItem.platforms[1].subleftItems[30] = 9;
                     mapItem.levels.Add(levelItem);
                 }
                 pattern.maps.Add(mapItem);

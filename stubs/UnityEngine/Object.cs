@@ -247,6 +247,12 @@ namespace UnityEngine
         public void SetParent(Transform value, bool worldPositionStays = true)
         {
             if (parentTransform == value) return;
+            for (Transform t = value; t != null; t = t.parentTransform)
+                if (t == this)
+                {
+                    Debug.LogError("Cannot make " + name + " a child of itself");
+                    return;
+                }
             bool was = go.activeInHierarchy;
             Vector3 world = position, worldEuler = eulerAngles;
             if (parentTransform != null) parentTransform.children.Remove(this);

@@ -116,11 +116,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AChariotLevelFiresThePlayersBulletsAndFinishes()
+        public void AChariotLevelFiresThePlayersBulletsMeetsAPlaneAndFinishes()
         {
             StartRace("Mission_7");
             Assert.Equal(GameDefine.GameModeZhanche, GameData.gameMode);
             Until(() => Object.FindObjectsOfType<BulletItem>().Length > 0, 600);
+            HitFront<PlaneTriggerItem>();
+            PlaneItem plane = Object.FindObjectsOfType<PlaneItem>()[0];
+            Until(() => System.Array.Exists(Object.FindObjectsOfType<BulletItem>(), b => b.bulletType == BulletItem.BulletTypeEnum.BulletTypePlane));
             Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
             Assert.True(GameAttribute.gameAttribute.isSuccess);
         }
