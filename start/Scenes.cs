@@ -190,11 +190,19 @@ namespace Start
                     Node(guide, part).SetActive(part == "message" || part == "buttonOK");
                 }
                 guide.SetActive(true);
-                GameObject menu = Node(root, "UIMainMenu");
-                MainMenuEvent menuEvent = (MainMenuEvent)menu.AddComponent(typeof(MainMenuEvent));
-                menuEvent.activeBtn = Node(menu, "Bottom/btnActivate");
-                menuEvent.startBtn = Node(menu, "Bottom/btnPlay");
-                menuEvent.modifyBtn = Node(menu, "Bottom/btnCarModify");
+                // The guide's listeners, each on the window whose buttons it clones.
+                MainMenuEvent menuEvent = Listener<MainMenuEvent>(root, "UIMainMenu");
+                menuEvent.activeBtn = Node(root, "UIMainMenu/Bottom/btnActivate");
+                menuEvent.startBtn = Node(root, "UIMainMenu/Bottom/btnPlay");
+                menuEvent.modifyBtn = Node(root, "UIMainMenu/Bottom/btnCarModify");
+                RiskEvent riskEvent = Listener<RiskEvent>(root, "UIRisk");
+                riskEvent.mission_1 = Node(root, "UIRisk/Charpter_1/Missions/Mission_1");
+                riskEvent.back = Node(root, "UIRisk/btnBack");
+                Listener<MissionConfirmEvent>(root, "UIMissionConfirm").start = Node(root, "UIMissionConfirm/Content/btnStart");
+                ModifyEvent modifyEvent = Listener<ModifyEvent>(root, "UICarModify");
+                modifyEvent.dizuo = Node(root, "UICarModify/BG_carMod/carPlace");
+                modifyEvent.up_1 = Node(root, "UICarModify/BG_carMod/CarMsg/AttrContent/btnToUpgrade");
+                modifyEvent.up_2 = Node(root, "UICarModify/BG_carMod/CarMsg/UpgradeContent/btnUpgrade");
                 GameObject tips = Node(root, "ShowTips");
                 Children(tips, "BG1/Tips:UILabel BG2:TweenAlpha,TweenPosition BG2/Cnt:UILabel BG2/Icon:UISprite");
                 tips.SetActive(false);
@@ -238,6 +246,12 @@ namespace Start
                 "UIMatchingWuxian", "UIMatchingHouzidao", "UIMatchingKapai", "UIMatchingPK", "UILoginMessageBox", "UITopBar" })
                 Window(root, name);
             Add(Window(root, "UIMatchPause"), "UIPanel");
+            MatchEvent matchEvent = Listener<MatchEvent>(root, "UIMatchingNormal");
+            matchEvent.leftBtn = Node(root, "UIMatchingNormal/Bottom/btnLeft");
+            matchEvent.rightBtn = Node(root, "UIMatchingNormal/Bottom/btnRight");
+            matchEvent.jumpBtn = Node(root, "UIMatchingNormal/Center/btnJump");
+            Listener<ResultEvent>(root, "UIMatchResult").back = Node(root, "UIMatchResult/WinContent/btnBack");
+            Listener<CarPlaceEvent>(root, "UICarPlace").start = Node(root, "UICarPlace/btnStart");
             UIMatchingKapai cards = Node(root, "UIMatchingKapai").GetComponent<UIMatchingKapai>();
             cards.rightEff = Prefab("RightEffect", null, "");
             cards.wrongEff = Prefab("WrongEffect", null, "");
@@ -399,6 +413,11 @@ namespace Start
             Children(go, windows[key]);
             Add(go, "BriroFen." + parts[parts.Length - 1]);
             return go;
+        }
+
+        static T Listener<T>(GameObject root, string window) where T : Component
+        {
+            return (T)Node(root, window).AddComponent(typeof(T));
         }
 
         /// <summary>A prefab: an object outside the scene, with its script and named children.</summary>

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 using static Game.Tests.TestPlayer;
 
@@ -20,6 +21,14 @@ namespace Game.Tests
             Assert.Equal(2, GameData.guideStep);
             Assert.Equal(2, UnityEngine.PlayerPrefs.GetInt(GameDefine.REG_GUIDE_STEP));
             Assert.Equal("Tap to start", Text("GuideManager/tips/Label"));
+
+            Click("GuideManager/btnPlay(Clone)");
+            Until(() => Start.Scenes.Find("GuideManager/Mission_1(Clone)") != null);
+            Click("GuideManager/Mission_1(Clone)");
+            Until(() => Start.Scenes.Find("GuideManager/btnStart(Clone)") != null);
+            Click("GuideManager/btnStart(Clone)");
+            Assert.Equal(3, GameData.guideStep);
+            Until(() => Engine.loadedScene == GameDefine.SceneNameGamePlay);
         }
     }
 }
