@@ -54,12 +54,12 @@ namespace Start
                 "Content/RewardBg/RewardKuang/Table/reward_{0}/Icon:UISprite Content/RewardBg/RewardKuang/Table/reward_{0}/Cnt:UILabel " +
                 "SpecialContent/RewardBg/RewardKuang/Table/reward_{0}/Icon:UISprite SpecialContent/RewardBg/RewardKuang/Table/reward_{0}/Cnt:UILabel", 3) },
             { "UIAchievement", "BtnClose DailyView/UIGrid:UIGrid AchivView/UIGrid:UIGrid tab1/Hot tab2/Hot" },
-            { "UIFriend", "Head:UISprite HeadTexture:UISpecialTexture Name:UILabel ScoreBg/Score:UILabel BtnClose BtnAdd " +
+            { "UIFriend", "BtnClose BtnAdd " +
                 "ItemScrollView:UIScrollView,UIPanel ItemScrollView/UIGrid:UIGrid lblNoFriend:UILabel" },
             { "UIFriendMsg", "btnReturn btnDelete PlayerMsg/headImg:UISprite PlayerMsg/HeadTexture:UISpecialTexture PlayerMsg/Name:UILabel " +
                 "GlobalScore/Score:UILabel GlobalScore/levelValue:UILabel dikuang_name/carName:UILabel dikuang_name/quality:UISprite " +
                 "btnRight:UIButton btnLeft:UIButton" },
-            { "UIAddFriend", "Head:UISprite HeadTexture:UISpecialTexture Name:UILabel ScoreBg/Score:UILabel SearchBg:UIInput " +
+            { "UIAddFriend", "SearchBg:UIInput " +
                 "SearchBg/LblName:UILabel BtnSearch BtnClose BtnAddAll ItemScrollView:UIScrollView,UIPanel ItemScrollView/UIGrid:UIGrid " +
                 "ItemScrollView/Tips:UILabel" },
             { "UIFriendRequest", "ScrollView:UIScrollView,UIPanel ScrollView/Grid:UIGrid BtnClose" },
