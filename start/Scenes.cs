@@ -180,16 +180,7 @@ namespace Start
                     Repeat("Item{0}/Icon:UISprite Item{0}/Cnt:UILabel", 2));
                 Window(root, "UIAchievement").GetComponent<UIAchievement>().taskTemplate = Prefab("TaskItem", "UITaskItem",
                     "BtnGo BtnGet BtnDone name:UILabel desc:UILabel Reward/Label:UILabel Reward/Sprite:UISprite ProgressBar:UIProgressBar ProgressBar/Label:UILabel");
-                GameObject guide = Node(root, "GuideManager");
-                guide.SetActive(false);
-                Children(guide, "mask maskWithBg finger message tips/Label:UILabel tipsWithBtn/Label:UILabel buttonOK");
-                GuideManager guideManager = (GuideManager)guide.AddComponent(typeof(GuideManager));
-                foreach (string part in new[] { "mask", "maskWithBg", "finger", "message", "tips", "tipsWithBtn", "buttonOK" })
-                {
-                    typeof(GuideManager).GetField(part).SetValue(guideManager, Node(guide, part));
-                    Node(guide, part).SetActive(part == "message" || part == "buttonOK");
-                }
-                guide.SetActive(true);
+                Guide(root);
                 // The guide's listeners, each on the window whose buttons it clones.
                 MainMenuEvent menuEvent = Listener<MainMenuEvent>(root, "UIMainMenu");
                 menuEvent.activeBtn = Node(root, "UIMainMenu/Bottom/btnActivate");
@@ -246,10 +237,13 @@ namespace Start
                 "UIMatchingWuxian", "UIMatchingHouzidao", "UIMatchingKapai", "UIMatchingPK", "UILoginMessageBox", "UITopBar" })
                 Window(root, name);
             Add(Window(root, "UIMatchPause"), "UIPanel");
+            Guide(root);
             MatchEvent matchEvent = Listener<MatchEvent>(root, "UIMatchingNormal");
             matchEvent.leftBtn = Node(root, "UIMatchingNormal/Bottom/btnLeft");
             matchEvent.rightBtn = Node(root, "UIMatchingNormal/Bottom/btnRight");
             matchEvent.jumpBtn = Node(root, "UIMatchingNormal/Center/btnJump");
+            foreach (string hint in new[] { "GuideLeft", "GuideRight", "GuideJump" })
+                Node(root, "UIMatchingNormal/" + hint).SetActive(false);
             Listener<ResultEvent>(root, "UIMatchResult").back = Node(root, "UIMatchResult/WinContent/btnBack");
             Listener<CarPlaceEvent>(root, "UICarPlace").start = Node(root, "UICarPlace/btnStart");
             UIMatchingKapai cards = Node(root, "UIMatchingKapai").GetComponent<UIMatchingKapai>();
@@ -326,7 +320,7 @@ namespace Start
 
             GameObject player = Prefab("Player", null, "magnet:Magnet magnetGem:MagnetGem changeGem:ChangeGem springShiledOver:SpringShieldOver " +
                 "rewardOut:RewardOut guidedMissileCollision:GuidedMissileCollision combo:Combo sprint comboEffect defenseEffect windEffect " +
-                "Front:FrontColliderCheck,BoxCollider Side:SideColliderCheck,BoxCollider");
+                "Front:FrontColliderCheck,BoxCollider Side:SideColliderCheck,BoxCollider GuideCheck:GuideCheckCollision,BoxCollider");
             Add(player, "Controller", "BoxCollider");
             Controller controller = player.GetComponent<Controller>();
             controller.magnet = Node(player, "magnet");
@@ -413,6 +407,21 @@ namespace Start
             Children(go, windows[key]);
             Add(go, "BriroFen." + parts[parts.Length - 1]);
             return go;
+        }
+
+        /// <summary>The tutorial's mask, finger and tips under the UI root.</summary>
+        static void Guide(GameObject root)
+        {
+            GameObject guide = Node(root, "GuideManager");
+            guide.SetActive(false);
+            Children(guide, "mask maskWithBg finger message tips/Label:UILabel tipsWithBtn/Label:UILabel buttonOK");
+            GuideManager guideManager = (GuideManager)guide.AddComponent(typeof(GuideManager));
+            foreach (string part in new[] { "mask", "maskWithBg", "finger", "message", "tips", "tipsWithBtn", "buttonOK" })
+            {
+                typeof(GuideManager).GetField(part).SetValue(guideManager, Node(guide, part));
+                Node(guide, part).SetActive(part == "message" || part == "buttonOK");
+            }
+            guide.SetActive(true);
         }
 
         static T Listener<T>(GameObject root, string window) where T : Component

@@ -68,7 +68,8 @@ namespace BriroFen
         }
 
         /// <summary>
-        /// Hides the window on top of the back sequence and shows again the windows it hid.
+        /// Hides the window on top of the back sequence and shows again the windows it hid, or,
+        /// when it hid none, the window it names as its previous one.
         /// </summary>
         protected bool RealReturnWindow()
         {
@@ -77,10 +78,11 @@ namespace BriroFen
             BackWindowSequenceData data = backSequence.Pop();
             HideWindow(data.hideTargetWindow.GetID, () =>
             {
-                if (data.backShowTargets == null)
-                    return;
-                foreach (WindowID id in data.backShowTargets)
-                    ShowWindow(id);
+                if ((data.backShowTargets == null || data.backShowTargets.Count == 0) && data.hideTargetWindow.preWindowID != WindowID.WindowID_None)
+                    ShowWindow(data.hideTargetWindow.preWindowID);
+                else if (data.backShowTargets != null)
+                    foreach (WindowID id in data.backShowTargets)
+                        ShowWindow(id);
             });
             return true;
         }

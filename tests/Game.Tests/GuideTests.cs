@@ -6,8 +6,15 @@ namespace Game.Tests
 {
     public class GuideTests
     {
+        // A traffic car entering the guide's trigger in front of the player's car.
+        static void CarAhead()
+        {
+            CarItem car = Object.FindObjectsOfType<CarItem>()[0];
+            Controller.instace.GetComponentInChildren<GuideCheckCollision>().SendMessage("OnTriggerEnter", car.GetComponent<Collider>());
+        }
+
         [Fact]
-        public void TheTutorialLeadsANewPlayerFromActivatingACarToStartingAGame()
+        public void TheTutorialLeadsANewPlayerThroughActivatingStartingPlayingAndUpgrading()
         {
             LoginToMainMenu();
             Frames(2);
@@ -28,7 +35,29 @@ namespace Game.Tests
             Until(() => Start.Scenes.Find("GuideManager/btnStart(Clone)") != null);
             Click("GuideManager/btnStart(Clone)");
             Assert.Equal(3, GameData.guideStep);
-            Until(() => Engine.loadedScene == GameDefine.SceneNameGamePlay);
+            Until(() => GameAttribute.gameAttribute != null && GameAttribute.gameAttribute.gameState == GameState.GAMESTATE_GAME_PLAY, 1500);
+
+            foreach (string press in new[] { "btnLeft(Clone)", "btnRight(Clone)" })
+            {
+                CarAhead();
+                Assert.Equal(0f, Time.timeScale);
+                GameObject button = Start.Scenes.Find("GuideManager/" + press);
+                UIEventListener.Get(button).onPress(button, true);
+                Assert.Equal(1f, Time.timeScale);
+            }
+            CarAhead();
+            Click("GuideManager/btnJump(Clone)");
+            Assert.Equal(4, GameData.guideStep);
+
+            Until(() => Start.Scenes.Find("GuideManager/btnBack(Clone)") != null, 1500);
+            Click("GuideManager/btnBack(Clone)");
+            Until(() => Engine.loadedScene == GameDefine.SceneNameUI);
+            foreach (string clone in new[] { "btnBack(Clone)", "btnCarModify(Clone)", "btnToUpgrade(Clone)", "btnUpgrade(Clone)" })
+            {
+                Until(() => Start.Scenes.Find("GuideManager/" + clone) != null);
+                Click("GuideManager/" + clone);
+            }
+            Assert.Equal(5, GameData.guideStep);
         }
     }
 }
