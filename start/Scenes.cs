@@ -284,7 +284,8 @@ namespace Start
                 new[] { "CardTrigger", "CardTriggerItem", GameDefine.ItemTagCardTrigger }, new[] { "Card1", "CardItem", GameDefine.ItemTagCard },
                 new[] { "Card2", "CardItem", GameDefine.ItemTagCard }, new[] { "Card3", "CardItem", GameDefine.ItemTagCard },
                 new[] { "BossTrigger", "BossTriggerItem", GameDefine.ItemTagBossTrigger }, new[] { "BonusTrigger", "SpPlatformTriggerItem", "Untagged" },
-                new[] { "PlaneTrigger", "PlaneTriggerItem", GameDefine.ItemTagPlaneTrigger } })
+                new[] { "PlaneTrigger", "PlaneTriggerItem", GameDefine.ItemTagPlaneTrigger }, new[] { "Diamond", "DiamondItem", GameDefine.ItemTagDiamond },
+                new[] { "OilTank", "OilTankItem", "OilTankItem" }, new[] { "PropBox", "PropBoxItem", GameDefine.ItemTagPrpBox } })
                 pattern.item_Pref.Add(Item(item[0], item[1], item[2], pattern.item_Pref.Count));
             pattern.item_Pref[2].GetComponent<CardTriggerItem>().cardItemIDs.AddRange(new[] { 3, 4, 5 });
             BossTriggerItem bossTrigger = pattern.item_Pref[6].GetComponent<BossTriggerItem>();
@@ -294,6 +295,9 @@ namespace Start
             bonus.type = SpecialPlatformManager.SpecialPlatformType.REWARD_COIN;
             bonus.useSpScore = true;
             bonus.originalScore = 100;
+            pattern.item_Pref[9].GetComponent<DiamondItem>().diamondAdd = 1;
+            pattern.item_Pref[10].GetComponent<OilTankItem>().addOil = 20;
+            pattern.item_Pref[11].GetComponent<PropBoxItem>().propType = PropBoxItem.EPropType.EpropTypeRandom;
             for (int map = 0; map < 4; map++)
             {
                 PatternSystem.MapItem mapItem = new PatternSystem.MapItem();
@@ -310,6 +314,7 @@ namespace Start
                     for (int cell = 20; cell < 25; cell++) levelItem.platforms[1].leftItems[cell] = 1;
                     levelItem.platforms[2].subrightItems[60] = 2;
                     if (levelItem.mode == GameDefine.GameModePutong) levelItem.platforms[2].rightItems[90] = 8;
+                    for (int item = 10; item <= 12; item++) levelItem.platforms[1].rightItems[30 + item] = item;
                     if (levelItem.mode == GameDefine.GameModeKapai) levelItem.platforms[1].subleftItems[30] = 3;
                     if (levelItem.mode == GameDefine.GameModeZhancheBoss) levelItem.platforms[1].subleftItems[30] = 7;
                     if (levelItem.mode == GameDefine.GameModeZhanche) levelItem.platforms[1].subleftItems[30] = 9;

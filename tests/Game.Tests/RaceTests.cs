@@ -67,6 +67,43 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DiamondsOilAndThePropBoxsSkillsArePickedUp()
+        {
+            StartRace();
+            HitFront<DiamondItem>();
+            Assert.Equal(1, GameAttribute.gameAttribute.diamond);
+            GameAttribute.gameAttribute.oilChange = GameData.myCar.oil - 10;
+            HitFront<OilTankItem>();
+            Assert.Equal(GameData.myCar.oil, GameAttribute.gameAttribute.oilChange);
+
+            HitFront(PropBox(PropBoxItem.EPropType.EPropTypeShield));
+            float oil = GameAttribute.gameAttribute.oilChange;
+            HitFront<CarItem>();
+            Assert.Equal(oil, GameAttribute.gameAttribute.oilChange);
+            Assert.Equal(1, GameAttribute.gameAttribute.comboAllNum);
+
+            HitFront(PropBox(PropBoxItem.EPropType.EPropTypeDoubleCoin));
+            float coin = GameAttribute.gameAttribute.coin;
+            HitFront(PatternSystem.instance.GetItem(0).GetComponent<Item>());
+            Assert.Equal(coin + Controller.instace.multiplyRate / 100f, GameAttribute.gameAttribute.coin);
+
+            HitFront(PropBox(PropBoxItem.EPropType.EPropTypeMagnet));
+            Frames(2);
+            Assert.True(Controller.instace.magnet.activeSelf);
+            Assert.True(ExtraItemManager.instance.transform.childCount > 0);
+
+            HitFront(PropBox(PropBoxItem.EPropType.EPropTypeMissile));
+            Assert.True(Controller.instace.guidedMissileCollision.activeSelf);
+        }
+
+        static PropBoxItem PropBox(PropBoxItem.EPropType type)
+        {
+            PropBoxItem box = PatternSystem.instance.GetItem(11).GetComponent<PropBoxItem>();
+            box.propType = type;
+            return box;
+        }
+
+        [Fact]
         public void APausedRaceContinuesAfterACountdownOrGoesBackToTheMap()
         {
             StartRace();

@@ -57,7 +57,7 @@ for t = 1, 14 do
     for lv = 1, 11 do
         table.insert(cfg.SkillConfig, {
             type = t, zh_name = skillNames[t][1], en_name = skillNames[t][2], isPassive = t > 5 and 1 or 0,
-            lv = lv, effectTime = 5 + lv, value = 10 * lv, lvUpNeedLv = 2 * (lv - 1), lvUpNeedCoin = 100 * lv,
+            lv = lv, effectTime = 1000 * (5 + lv), value = 10 * lv, lvUpNeedLv = 2 * (lv - 1), lvUpNeedCoin = 100 * lv,
             lvUpNextId = lv < 11 and #cfg.SkillConfig + 2 or 0,
             zh_desc = skillNames[t][1] .. lv .. "级", en_desc = skillNames[t][2] .. " level " .. lv,
         })
