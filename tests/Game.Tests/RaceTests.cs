@@ -166,13 +166,17 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void TheCarsSkillFiresOnceUntilItsCountdownEnds()
+        public void TheCarsSkillFiresOnceUntilItsCountdownEndsAndASprintDestroysACar()
         {
             StartRace();
             Click("slot_1");
             Assert.True(Controller.instace.timeSprint > 0);
             Assert.Equal(1, TaskModuleData.dailyList[2].status);
             Assert.False(Start.Scenes.Click(Start.Scenes.Find("slot_1")));
+            float oil = GameAttribute.gameAttribute.oilChange;
+            HitFront<CarItem>();
+            Assert.Equal(oil, GameAttribute.gameAttribute.oilChange);
+            Assert.Equal(1, GameAttribute.gameAttribute.comboAllNum);
         }
 
         [Fact]
