@@ -11,7 +11,6 @@ public class OTManager
 
     private Dictionary<string, string> texts = new Dictionary<string, string>();
     private List<string> loadTips = new List<string>();
-    private System.Random random = new System.Random();
 
     public static string Get(string key, params string[] args)
     {
@@ -48,6 +47,6 @@ public class OTManager
 
     public string GetLoadTip()
     {
-        return loadTips.Count == 0 ? string.Empty : loadTips[random.Next(loadTips.Count)];
+        return loadTips.Count == 0 ? string.Empty : loadTips[MyRandom.Range(0, loadTips.Count)];
     }
 }
