@@ -54,7 +54,6 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public float at;
-            public float repeat;
         }
 
         internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -102,8 +101,8 @@ namespace UnityEngine
             foreach (Invocation i in invokes.ToArray())
             {
                 if (i.at > Time.time || !invokes.Contains(i)) continue;
-                if (i.repeat >= 0) i.at += Math.Max(i.repeat, 0.0001f); else invokes.Remove(i);
-                if (!i.target) { invokes.Remove(i); continue; }
+                invokes.Remove(i);
+                if (!i.target) continue;
                 Call(i.target, FindMethod(i.target.GetType(), i.method), null);
             }
             foreach (MonoBehaviour mb in Live()) if (mb.started && mb.isActiveAndEnabled) Send(mb, "LateUpdate");
@@ -121,13 +120,6 @@ namespace UnityEngine
                 additive.Remove(name);
                 if (sceneBuilder != null) sceneBuilder(name);
             }
-        }
-
-        /// <summary>Runs frames of deltaTime seconds until the condition holds or the frames run out.</summary>
-        public static bool StepUntil(Func<bool> condition, int maxFrames = 1000, float deltaTime = 1f / 30)
-        {
-            for (int i = 0; i < maxFrames && !condition(); i++) Step(deltaTime);
-            return condition();
         }
 
         internal static AsyncOperation LoadLevel(string name, bool allowActivation)

@@ -80,12 +80,8 @@ namespace UnityEngine
             System.IO.File.WriteAllLines(File, lines);
         }
 
-        /// <summary>Forgets what was read, so the next read comes from the file under persistentDataPath.</summary>
-        public static void Reload() { prefs = null; }
-
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
         public static void DeleteAll() { Prefs.Clear(); Save(); }
-        public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
