@@ -226,8 +226,9 @@ namespace Start
         }
 
         /// <summary>
-        /// The race scene: the level data (per map and level: its mode and four platforms with a
-        /// row of coins and a traffic car), the player's car, the pickups and the race windows.
+        /// The race scene: the level data (per map and level: its mode and its platforms with
+        /// coins, pickups, a traffic car and the mode's trigger), the player's car, the item
+        /// prefabs and the race windows.
         /// </summary>
         static void BuildRace()
         {
