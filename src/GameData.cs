@@ -882,7 +882,7 @@ public class GameData
                 List<int> ids = ConfigData.instance.GetSpecialTaskId();
                 foreach (int pass in ids)
                 {
-                    SetMapLevelRecord(pass, 0);
+                    SetMapLevelRecord(pass - 1, 0);
                 }
                 ConfigData.instance.SaveMissionRecord();
             }

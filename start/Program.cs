@@ -9,7 +9,7 @@ namespace Start
     /// <summary>
     /// Starts the game against a server: Start [server-ip] [port]. It builds the login scene,
     /// runs 30 frames a second, and takes commands on standard input:
-    ///   click NAME-OR-PATH    click an active object (its UIEventListener.onClick)
+    ///   click NAME-OR-PATH    click an active object (its UIEventListener.onClick); NAME#N: the Nth one
     ///   type NAME TEXT        type text into an active input
     ///   send NAME MESSAGE [ARG]  what a phone plugin sends an object (SendMessage)
     ///   show                  the shown windows and the text of their labels
@@ -24,7 +24,7 @@ namespace Start
             ConfigData.server_ip = args.Length > 0 ? args[0] : "127.0.0.1";
             ConfigData.server_port = args.Length > 1 ? int.Parse(args[1]) : 5000;
             Application.dataPath = Path.Combine(FindRoot(), "src");
-            Application.persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "racing-game");
+            Application.persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "racing-game");
             Engine.sceneBuilder = Scenes.Build;
             Scenes.Build(GameDefine.SceneNameLogin);
 

@@ -38,7 +38,7 @@ namespace Start
                 "BG_carMod/CarMsg/TupoContent/btnTupo:UIButton BG_carMod/CarMsg/TupoContent/btnCancel BG_carMod/CarMsg/TupoContent/lblHonor:UILabel " +
                 "BG_carMod/CarMsg/TupoContent/btnTupo/lbltime:UILabel BG_carMod/carPlace " + Slots() },
             { "UISkillInlay", "BtnClose BtnToUpgrade ItemScrollView/UIGrid:UIGrid" },
-            { "UISkillUpgrade", "BtnClose ItemScrollView:UIScrollView ItemScrollView/UIGrid:UIGrid" },
+            { "UISkillUpgrade", "BtnClose ItemScrollView:UIScrollView ItemScrollView/UIGrid:UIGrid ItemScrollView/UIGrid/Title" },
             { "UIActivate", "btnActivate Mask InputField/Label:UILabel" },
             { "UIShop", "BtnClose Grid:UIGrid Grid/Item/cnt:UILabel Grid/Item/cost:UILabel Grid/Item/BtnBuy" },
             { "UISetup", "Head/Texture:UITexture Head/Sprite:UISprite BtnMale BtnFemale BtnClose" },
@@ -112,6 +112,7 @@ namespace Start
         {
             if (scene == GameDefine.SceneNameLogin)
             {
+                GameObject root = Root("UIRoot", "UIRoot", "UIModelEvent", "BriroFen.UIManager");
                 Root("GlobalGenerator", "SimpleFramework.GlobalGenerator");
                 GameObject helper = Root("GameMonoHelper", "BriroFen.GameMonoHelper");
                 GameMonoHelper monoHelper = helper.GetComponent<GameMonoHelper>();
@@ -124,7 +125,6 @@ namespace Start
                 Children(gui, "Loading/loadTexture:UISprite Loading/desc_1:UILabel Loading/desc_2:UILabel Loading/loadingPro:UIProgressBar");
                 Node(gui, "Waiting", "WaitingManager");
                 Node(gui, "Waiting/waitTexture");
-                GameObject root = Root("UIRoot", "UIRoot", "UIModelEvent", "BriroFen.UIManager");
                 Window(root, "UILogin").SetActive(true);
                 GameObject login = Node(root, "UILoginManager", "BriroFen.UILoginManager");
                 foreach (string name in new[] { "ManulInputWin:UIManulInput", "SignUpWin:UISignUp", "BtnWin:UILoginBtn", "UILoginMessageBox" })
@@ -523,13 +523,16 @@ namespace Start
             throw new ArgumentException("no component type " + name);
         }
 
-        /// <summary>An active object whose path ends with the given name or path.</summary>
+        /// <summary>An active object whose path ends with the given name or path; "path#N" is the Nth such object.</summary>
         public static GameObject Find(string path)
         {
+            int hash = path.LastIndexOf('#'), n;
+            if (hash < 0 || !int.TryParse(path.Substring(hash + 1), out n)) n = 1;
+            else path = path.Substring(0, hash);
             foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
             {
                 string full = "/" + PathOf(go.transform);
-                if (full.EndsWith("/" + path) && go.activeInHierarchy) return go;
+                if (full.EndsWith("/" + path) && go.activeInHierarchy && --n == 0) return go;
             }
             return null;
         }

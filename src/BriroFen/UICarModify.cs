@@ -434,6 +434,7 @@ namespace BriroFen
                     new Vector3(0, -100, 0),
                     2f
                     );
+            UIManager.GetInstance().GetGameWindowScript<UICarModify>(WindowID.WindowID_CarModify).UpdateWindow();
 
             UIManager.GetInstance().GetGameWindowScript<UITopBar>(WindowID.WindowID_TopBar).UpdateWindow();
         }

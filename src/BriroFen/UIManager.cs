@@ -16,6 +16,7 @@ namespace BriroFen
         public static float ratio = 1f;
         private const float RewardTipTime = 2f;
         private Queue<UIRewardData> rewardQueue = new Queue<UIRewardData>();
+        private Coroutine closeMessageBox;
 
         public static UIManager GetInstance()
         {
@@ -51,6 +52,7 @@ namespace BriroFen
         protected override void InitWindowControl()
         {
             managedWindowId = -1L;
+            isNeedWaitHideOver = true;
         }
 
         public override UIBaseWindow GetGameWindow(WindowID id)
@@ -138,7 +140,7 @@ namespace BriroFen
                 return;
             box.SetMsg(msg);
             RealShowWindow(box, WindowID.WindowID_Login_MessageBox);
-            StartCoroutine(GameUtility.DelayToInvokeDo(() => { CloseMessageBox(); }, time));
+            closeMessageBox = StartCoroutine(GameUtility.DelayToInvokeDo(() => { CloseMessageBox(); }, time));
         }
 
         public void ShowMessageBox(string msg, string centerStr, UIEventListener.VoidDelegate callBack, Vector3 pos, NGUIText.Alignment align = NGUIText.Alignment.Center)
@@ -164,7 +166,7 @@ namespace BriroFen
             box.SetRightBtnCallBack(rightStr, rightCallBack);
             RealShowWindow(box, WindowID.WindowID_Login_MessageBox);
             if (depthOrTime > 0)
-                StartCoroutine(GameUtility.DelayToInvokeDo(() => { CloseMessageBox(); }, depthOrTime));
+                closeMessageBox = StartCoroutine(GameUtility.DelayToInvokeDo(() => { CloseMessageBox(); }, depthOrTime));
         }
 
         private UILoginMessageBox PrepareMessageBox(Vector3 pos)
@@ -172,6 +174,8 @@ namespace BriroFen
             UILoginMessageBox box = GetGameWindowScript<UILoginMessageBox>(WindowID.WindowID_Login_MessageBox);
             if (box == null)
                 return null;
+            if (closeMessageBox != null)
+                StopCoroutine(closeMessageBox);
             shownWindows.Remove(WindowID.WindowID_Login_MessageBox);
             NGUITools.SetActive(box.gameObject, true);
             box.transform.localPosition = pos;

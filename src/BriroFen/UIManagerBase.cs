@@ -82,7 +82,7 @@ namespace BriroFen
                     ShowWindow(data.hideTargetWindow.preWindowID);
                 else if (data.backShowTargets != null)
                     foreach (WindowID id in data.backShowTargets)
-                        ShowWindow(id);
+                        RealShowWindow(GetGameWindow(id), id);
             });
             return true;
         }

@@ -33,6 +33,18 @@ namespace BriroFen
             windowData.showMode = UIWindowShowMode.NeedBack;
         }
 
+        public override void ShowWindow()
+        {
+            base.ShowWindow();
+            UIManager.GetInstance().ShowWindow(WindowID.WindowID_TopBar);
+        }
+
+        public override void HideWindow(System.Action action = null)
+        {
+            base.HideWindow(action);
+            UIManager.GetInstance().HideWindow(WindowID.WindowID_TopBar);
+        }
+
         /// <summary>
         /// The page is a ConfigData.ChargeTypeEnum value; only the coin page has goods.
         /// </summary>

@@ -20,7 +20,7 @@ namespace GameServer
             Console.WriteLine("listening on 127.0.0.1:" + server.Port);
             string line;
             while ((line = Console.ReadLine()) != null && line != "quit")
-                Console.WriteLine(server.Command(line));
+                Console.WriteLine("unknown command: " + line);
         }
     }
 
@@ -131,21 +131,10 @@ namespace GameServer
             }
         }
 
-        /// <summary>
-        /// A line typed on the console. "jdbuyer ACCOUNT" marks an account as a buyer of the
-        /// crowdfunding gift; only the server's operator (or a test) can.
-        /// </summary>
-        public string Command(string line)
+        /// <summary>Marks an account as a buyer of the crowdfunding gift: a purchase, set only by a test's own call.</summary>
+        internal void MarkBuyer(string name)
         {
-            string[] words = line.Split(' ');
-            Account account;
-            lock (gate)
-                if (words.Length == 2 && words[0] == "jdbuyer" && accounts.TryGetValue(words[1], out account))
-                {
-                    account.jdBuyer = true;
-                    return "ok";
-                }
-            return "unknown command: " + line;
+            lock (gate) accounts[name].jdBuyer = true;
         }
 
         Session SessionOf(Account account)

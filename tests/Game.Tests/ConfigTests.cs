@@ -11,6 +11,8 @@ namespace Game.Tests
             TestPlayer.ResetPlayer();
             PlayerPrefs.SetInt(GameDefine.REG_COIN, 1234);
             PlayerPrefs.SetString(GameDefine.REG_CARS, "1@3@1#0#-1!2@33@0#-1#-1");
+            // Today's task progress, as a race leaves it.
+            PlayerPrefs.SetString(GameDefine.REG_DAILY_TASK_PROCESS, "1@1@3@1");
 
             Start.Scenes.Build(GameDefine.SceneNameLogin);
 

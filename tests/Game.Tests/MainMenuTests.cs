@@ -101,11 +101,32 @@ namespace Game.Tests
             Upgrade("btnToTupo", "TupoContent/btnTupo", "Evolved");
             Assert.Equal(11, GameData.cars[0].carId);
             Assert.Equal(new[] { 4000, 0 }, new[] { GameData.coin, GameData.honor });
+            Upgrade("btnToTupo", "TupoContent/btnTupo", "The car is not at its top level");
+            Assert.Equal(11, GameData.cars[0].carId);
 
             GameData.cars[0].carId = 32;
             Window<UICarModify>(WindowID.WindowID_CarModify).UpdateWindow();
             Upgrade("btnToUpgrade", "UpgradeContent/btnUpgrade", "Top level reached");
             Upgrade("btnToTupo", "TupoContent/btnTupo", "The car is at its best class");
+        }
+
+        [Fact]
+        public void GoingBackReturnsWindowByWindowAndATimedBoxLeavesALaterBoxOpen()
+        {
+            LoginToMainMenu();
+            Click("Bottom/btnCarModify");
+            Upgrade("btnToUpgrade", "UpgradeContent/btnUpgrade", "Level up");
+            Click("skillSlot/slot3");
+            Frames(70);
+            Assert.Equal("Unlocks after evolving", Box());
+            Click("BG/BtnLeft");
+
+            Click("skillSlot/slot1");
+            Click("UISkillInlay/BtnClose");
+            Assert.NotNull(Start.Scenes.Find("UITopBar"));
+            Click("AttrContent/BtnClose");
+            Assert.NotNull(Start.Scenes.Find("UIMainMenu"));
+            Assert.Null(Start.Scenes.Find("UITopBar"));
         }
 
         [Fact]
@@ -178,6 +199,9 @@ namespace Game.Tests
             Click(Start.Scenes.Find("Grid").transform.GetChild(1).gameObject, "BtnBuy");
             Until(() => GameData.coin == 11000);
             Assert.Equal(90, GameData.diamond);
+            Assert.Equal("11000", Text("UITopBar/Coin/cnt"));
+            Click("UIShop/BtnClose");
+            Assert.Null(Start.Scenes.Find("UITopBar"));
         }
 
         [Fact]
@@ -203,7 +227,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheCrowdfundingGiftIsOnlyForAnAccountTheServerMarksAsABuyer()
+        public void TheCrowdfundingGiftIsOnlyForAnAccountMarkedAsABuyer()
         {
             string account = LoginToMainMenu();
             Assert.Null(Start.Scenes.Find("Icons/JdIcon"));
@@ -211,7 +235,7 @@ namespace Game.Tests
             Frames(20);
             Assert.Equal(10000, GameData.coin);
 
-            Assert.Equal("ok", ServerCommand("jdbuyer " + account));
+            MarkBuyer(account);
             StartAtLogin(true);
             Until(() => Start.Scenes.Find("Icons/JdIcon") != null);
             Click("Icons/JdIcon");

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -19,7 +18,7 @@ namespace Game.Tests
     {
         public static readonly string Root = FindRoot();
         static readonly Lazy<int> serverPort = new Lazy<int>(StartServer);
-        static Process server;
+        static GameServer.Server server;
         // The statics the game starts a process with.
         static Dictionary<FieldInfo, object> statics;
         static int accounts;
@@ -33,23 +32,15 @@ namespace Game.Tests
 
         static int StartServer()
         {
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + typeof(GameServer.Program).Assembly.Location + "\" 0")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                UseShellExecute = false,
-            };
-            server = Process.Start(info);
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => { if (!server.HasExited) server.Kill(); };
-            string line = server.StandardOutput.ReadLine();
-            return int.Parse(line.Substring(line.LastIndexOf(':') + 1));
+            server = new GameServer.Server(GameServer.Config.Load(), 0);
+            server.Start();
+            return server.Port;
         }
 
-        /// <summary>A command typed on the server stand-in's console, and its answer.</summary>
-        public static string ServerCommand(string line)
+        /// <summary>Marks an account as a buyer of the crowdfunding gift, as only a test may.</summary>
+        public static void MarkBuyer(string account)
         {
-            server.StandardInput.WriteLine(line);
-            return server.StandardOutput.ReadLine();
+            server.MarkBuyer(account);
         }
 
         /// <summary>A GM command through the game's chat, answered by the server.</summary>
