@@ -10,6 +10,7 @@ namespace Start
     /// Starts the game against a server: Start [server-ip] [port]. It builds the login scene,
     /// runs 30 frames a second, and takes commands on standard input:
     ///   click NAME-OR-PATH    click an active object (its UIEventListener.onClick); NAME#N: the Nth one
+    ///   press NAME-OR-PATH    tap a button that acts while held (its onPress, down for one frame)
     ///   type NAME TEXT        type text into an active input
     ///   send NAME MESSAGE [ARG]  what a phone plugin sends an object (SendMessage)
     ///   show                  the shown windows and the text of their labels
@@ -57,6 +58,8 @@ namespace Start
             {
                 case "click":
                     return Scenes.Click(target) ? "clicked " + words[1] : "nothing to click: " + line;
+                case "press":
+                    return Scenes.Press(target) ? "pressed " + words[1] : "nothing to press: " + line;
                 case "type":
                     UIInput input = target == null ? null : target.GetComponent<UIInput>();
                     if (input == null) return "no input: " + line;
@@ -77,7 +80,7 @@ namespace Start
                     }
                     return "waited " + words[1] + " s";
                 default:
-                    return "commands: click NAME, type NAME TEXT, send NAME MESSAGE [ARG], show, wait SECONDS, quit";
+                    return "commands: click NAME, press NAME, type NAME TEXT, send NAME MESSAGE [ARG], show, wait SECONDS, quit";
             }
         }
 

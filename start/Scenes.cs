@@ -194,6 +194,8 @@ namespace Start
                 modifyEvent.dizuo = Node(root, "UICarModify/BG_carMod/carPlace");
                 modifyEvent.up_1 = Node(root, "UICarModify/BG_carMod/CarMsg/AttrContent/btnToUpgrade");
                 modifyEvent.up_2 = Node(root, "UICarModify/BG_carMod/CarMsg/UpgradeContent/btnUpgrade");
+                // The race's card display, which the way back from a race closes.
+                Children(Root("UICardObj", "UICardObj"), "bg:UISprite");
                 GameObject tips = Node(root, "ShowTips");
                 Children(tips, "BG1/Tips:UILabel BG2:TweenAlpha,TweenPosition BG2/Cnt:UILabel BG2/Icon:UISprite");
                 tips.SetActive(false);
@@ -267,6 +269,7 @@ namespace Start
             chariot.bossPref.tag = GameDefine.ItemTagBoss;
             Add(chariot.bossPref, "BossItem", "BoxCollider", "Rigidbody");
             chariot.bossPref.GetComponent<BossItem>().maxHP = 3;
+            chariot.bossPref.GetComponent<BoxCollider>().size = new Vector3(3, 2, 2);
             Children(Root("UICardObj", "UICardObj"), "bg:UISprite");
             GameObject skill = Root("UIMatchSkill", "UIMatchSkill");
             Children(skill, "slot_1:BoxCollider" + Repeat("slot_{0}:TweenScale slot_{0}/mask:UISprite slot_{0}/Label:UILabel slot_{0}/skill_{0}:UISprite,TweenScale", 3));
@@ -312,14 +315,28 @@ namespace Start
                     // A card level keeps drawing from its last six platforms.
                     int platforms = levelItem.mode == GameDefine.GameModeKapai ? 8 : 4;
                     for (int platform = 1; platform < platforms; platform++) levelItem.platforms.Add(new PatternSystem.PlatformItem());
+                    mapItem.levels.Add(levelItem);
+                    if (map == 3)
+                    {
+                        // The bonus stretch (map 4): coins in every lane.
+                        PatternSystem.PlatformItem stretch = levelItem.platforms[0];
+                        for (int cell = 20; cell <= 60; cell += 10)
+                            stretch.leftItems[cell] = stretch.subleftItems[cell] = stretch.subrightItems[cell] = stretch.rightItems[cell] = 1;
+                        continue;
+                    }
+                    // Platform p holds z -20 + 124 p to 104 + 124 p, its cell c at z 103 + 124 p - c; the finish is at 248.
                     for (int cell = 20; cell < 25; cell++) levelItem.platforms[1].leftItems[cell] = 1;
-                    levelItem.platforms[2].subrightItems[60] = 2;
-                    if (levelItem.mode == GameDefine.GameModePutong) levelItem.platforms[2].rightItems[90] = 8;
+                    // Cars where the tutorial steers the player from the second lane (z 60, 100, 140), and seven more in
+                    // the third lane (z 70 to 130) for the third star's ten.
+                    levelItem.platforms[0].subleftItems[43] = 2;
+                    levelItem.platforms[0].leftItems[3] = 2;
+                    levelItem.platforms[1].subleftItems[87] = 2;
+                    for (int z = 70; z <= 130; z += 10) levelItem.platforms[z < 104 ? 0 : 1].subrightItems[(z < 104 ? 103 : 227) - z] = 2;
+                    if (levelItem.mode == GameDefine.GameModePutong) levelItem.platforms[1].rightItems[67] = 8;
                     for (int item = 10; item <= 12; item++) levelItem.platforms[1].rightItems[30 + item] = item;
                     if (levelItem.mode == GameDefine.GameModeKapai) levelItem.platforms[1].subleftItems[30] = 3;
                     if (levelItem.mode == GameDefine.GameModeZhancheBoss) levelItem.platforms[1].subleftItems[30] = 7;
                     if (levelItem.mode == GameDefine.GameModeZhanche) levelItem.platforms[1].subleftItems[30] = 9;
-                    mapItem.levels.Add(levelItem);
                 }
                 pattern.maps.Add(mapItem);
             }
@@ -340,6 +357,19 @@ namespace Start
             controller.comboEffectObj = Node(player, "comboEffect");
             controller.defenseEffectObj = Node(player, "defenseEffect");
             controller.windEffectObj = Node(player, "windEffect");
+            // The trigger of each node: the car's length and its flanks, the guide's look ahead, and the reach of
+            // the magnets, the shields and the missiles; the combo takes a car passing in the next lane.
+            Box(player, "Front", 0, new Vector3(0.8f, 1, 3));
+            Box(player, "Side", 0, new Vector3(1.4f, 1, 1));
+            Box(player, "GuideCheck", 6f, new Vector3(0.8f, 1, 6));
+            foreach (string node in new[] { "magnet", "magnetGem", "changeGem", "springShiledOver", "rewardOut" })
+                Box(player, node, 0, new Vector3(6, 2, 16));
+            Box(player, "guidedMissileCollision", 20f, new Vector3(6, 2, 40));
+            Box(player, "combo", 0, new Vector3(2.4f, 1, 2));
+            Combo combo = Node(player, "combo").GetComponent<Combo>();
+            combo.comboEff = Prefab("ComboEffect", null, "Sprite/Label:UILabel");
+            combo.sparkEff = Prefab("Spark", null, "");
+            combo.comboWindEff = Prefab("ComboWind", null, "");
 
             GameController game = Root("GameController", "GameController").GetComponent<GameController>();
             game.patSysm = pattern;
@@ -350,9 +380,13 @@ namespace Start
             game.pk_enemyPref = Prefab("PKEnemy", null, "Car");
             Resources.prefabs["Effect/PKMissile"] = Prefab("PKMissile", null, "");
             Add((GameObject)Resources.prefabs["Effect/PKMissile"], "PKMissileItem", "BoxCollider");
-            Resources.prefabs["Effect/PKEnemyMissile"] = Prefab("PKEnemyMissile", null, "");
-            Add((GameObject)Resources.prefabs["Effect/PKEnemyMissile"], "PKEnemyMissileItem", "BoxCollider");
+            GameObject enemyMissile = Prefab("PKEnemyMissile", null, "");
+            Add(enemyMissile, "PKEnemyMissileItem", "BoxCollider");
+            enemyMissile.GetComponent<PKEnemyMissileItem>().effectHit = Prefab("Explosion", null, "");
+            Resources.prefabs["Effect/PKEnemyMissile"] = enemyMissile;
             Resources.prefabs["Effect/Aim"] = Prefab("Aim", null, "");
+            Resources.prefabs["Effect/Effect_Lightning"] = Prefab("Effect_Lightning", null, "");
+            Add((GameObject)Resources.prefabs["Effect/Effect_Lightning"], "DestroyEffect");
 
             Activate();
         }
@@ -364,8 +398,17 @@ namespace Start
             Add(go, "BulletItem", "BoxCollider", "Rigidbody");
             go.GetComponent<BulletItem>().bulletType = type;
             go.GetComponent<BulletItem>().hurtHP = 1;
-            go.GetComponent<BulletItem>().flySpeed = 30;
+            // The player's bullets outrun the car to the boss ahead of it.
+            go.GetComponent<BulletItem>().flySpeed = type == BulletItem.BulletTypeEnum.BulletTypePlayer ? 100 : 30;
             return go;
+        }
+
+        /// <summary>A trigger box under the parent, its centre z ahead of it.</summary>
+        static void Box(GameObject parent, string path, float z, Vector3 size)
+        {
+            GameObject go = Node(parent, path, "BoxCollider");
+            go.transform.localPosition = new Vector3(0, 0, z);
+            go.GetComponent<BoxCollider>().size = size;
         }
 
         /// <summary>A pickup, traffic or card prefab: its item script, a trigger collider, a rigid body and its animation.</summary>
@@ -545,26 +588,46 @@ namespace Start
         /// <summary>A click as NGUI delivers it: only to an active object whose collider and button are enabled.</summary>
         public static bool Click(GameObject go)
         {
-            if (go == null || !go.activeInHierarchy) return false;
-            Collider collider = go.GetComponent<Collider>();
-            UIButton button = go.GetComponent<UIButton>();
-            UIEventListener listener = go.GetComponent<UIEventListener>();
-            if ((collider != null && !collider.enabled) || (button != null && !button.isEnabled) || listener == null || listener.onClick == null)
-                return false;
+            UIEventListener listener = Listener(go);
+            if (listener == null || listener.onClick == null) return false;
+            Input.Touch();
             listener.onClick(go);
             return true;
         }
 
-        /// <summary>The shown windows and the text of their active labels.</summary>
+        /// <summary>A tap on a button that acts while held: pressed for one frame, then released.</summary>
+        public static bool Press(GameObject go)
+        {
+            UIEventListener listener = Listener(go);
+            if (listener == null || listener.onPress == null) return false;
+            Input.Touch();
+            listener.onPress(go, true);
+            Engine.Step(1f / 30);
+            listener.onPress(go, false);
+            return true;
+        }
+
+        static UIEventListener Listener(GameObject go)
+        {
+            if (go == null || !go.activeInHierarchy) return null;
+            Collider collider = go.GetComponent<Collider>();
+            UIButton button = go.GetComponent<UIButton>();
+            if ((collider != null && !collider.enabled) || (button != null && !button.isEnabled)) return null;
+            return go.GetComponent<UIEventListener>();
+        }
+
+        /// <summary>The shown windows and the text of their active labels, and the guide's tips.</summary>
         public static string Screen()
         {
+            List<MonoBehaviour> shown = new List<MonoBehaviour>(UnityEngine.Object.FindObjectsOfType<UIBaseWindow>());
+            shown.AddRange(UnityEngine.Object.FindObjectsOfType<GuideManager>());
             List<string> lines = new List<string>();
-            foreach (UIBaseWindow window in UnityEngine.Object.FindObjectsOfType<UIBaseWindow>())
+            foreach (MonoBehaviour window in shown)
             {
                 List<string> texts = new List<string>();
                 foreach (UILabel label in window.GetComponentsInChildren<UILabel>())
                     if (!string.IsNullOrEmpty(label.text)) texts.Add(label.name + "=" + label.text);
-                lines.Add(window.GetType().Name + ": " + string.Join(", ", texts));
+                if (window is UIBaseWindow || texts.Count > 0) lines.Add(window.GetType().Name + ": " + string.Join(", ", texts));
             }
             return string.Join("\n", lines);
         }

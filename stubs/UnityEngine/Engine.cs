@@ -1,7 +1,7 @@
 // Plain stand-in for the Unity engine's player loop. The host (the start program or a test)
 // builds scenes through Engine.sceneBuilder and calls Engine.Step once a frame; the engine
-// calls Awake, OnEnable, Start, Update, LateUpdate, OnDisable and OnDestroy, runs coroutines
-// and Invoke, and carries out Destroy and scene loads at the end of the frame.
+// calls Awake, OnEnable, Start, the trigger messages, Update, LateUpdate, OnDisable and OnDestroy,
+// runs coroutines and Invoke, and carries out Destroy and scene loads at the end of the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -80,6 +80,7 @@ namespace UnityEngine
             additive.Clear();
             pendingLoad = null;
             loadedScene = null;
+            touching.Clear();
             Time.Reset();
         }
 
@@ -96,6 +97,7 @@ namespace UnityEngine
                 object r = Send(mb, "Start");
                 if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r, null);
             }
+            Triggers();
             foreach (MonoBehaviour mb in live) if (mb.started && mb.isActiveAndEnabled) Send(mb, "Update");
             RunRoutines(false);
             foreach (Invocation i in invokes.ToArray())
@@ -120,6 +122,58 @@ namespace UnityEngine
                 additive.Remove(name);
                 if (sceneBuilder != null) sceneBuilder(name);
             }
+        }
+
+        /// <summary>
+        /// Unity's trigger messages in their plainest form: two enabled box colliders of active
+        /// objects on different bodies (a rigid body, or else the root object) get OnTriggerEnter
+        /// when they start to overlap and OnTriggerExit when they part. No other physics.
+        /// </summary>
+        static void Triggers()
+        {
+            List<BoxCollider> boxes = new List<BoxCollider>();
+            foreach (GameObject root in roots.ToArray())
+                foreach (BoxCollider box in root.GetComponentsInChildren<BoxCollider>())
+                    if (box.enabled) boxes.Add(box);
+            List<BoxCollider[]> now = new List<BoxCollider[]>();
+            for (int i = 0; i < boxes.Count; i++)
+                for (int j = i + 1; j < boxes.Count; j++)
+                    if (Body(boxes[i]) != Body(boxes[j]) && Overlap(boxes[i], boxes[j])) now.Add(new[] { boxes[i], boxes[j] });
+            foreach (BoxCollider[] pair in now)
+                if (Find(touching, pair) == null) Trigger(pair, "OnTriggerEnter");
+            foreach (BoxCollider[] pair in touching)
+                if (Find(now, pair) == null) Trigger(pair, "OnTriggerExit");
+            touching = now;
+        }
+
+        static List<BoxCollider[]> touching = new List<BoxCollider[]>();
+
+        static BoxCollider[] Find(List<BoxCollider[]> pairs, BoxCollider[] pair)
+        {
+            return pairs.Find(p => ReferenceEquals(p[0], pair[0]) && ReferenceEquals(p[1], pair[1]));
+        }
+
+        static void Trigger(BoxCollider[] pair, string message)
+        {
+            for (int k = 0; k < 2; k++)
+                if (pair[0] && pair[1] && pair[0].enabled && pair[1].enabled && pair[0].gameObject.activeInHierarchy && pair[1].gameObject.activeInHierarchy)
+                    pair[k].SendMessage(message, pair[1 - k]);
+        }
+
+        static Object Body(Collider c)
+        {
+            for (Transform t = c.transform; t != null; t = t.parent)
+            {
+                Rigidbody body = t.GetComponent<Rigidbody>();
+                if (body != null) return body;
+            }
+            return c.transform.root;
+        }
+
+        static bool Overlap(BoxCollider a, BoxCollider b)
+        {
+            Vector3 d = a.transform.position - b.transform.position, r = (a.size + b.size) * 0.5f;
+            return Mathf.Abs(d.x) < r.x && Mathf.Abs(d.y) < r.y && Mathf.Abs(d.z) < r.z;
         }
 
         internal static AsyncOperation LoadLevel(string name, bool allowActivation)
@@ -283,7 +337,7 @@ namespace UnityEngine
                 c.destroyed = true;
             }
             foreach (Transform child in t.children.ToArray()) Bury(child);
-            t.gameObject.destroyed = true;
+            t.go.destroyed = true;
         }
 
         static void DestroyComponent(Component c)

@@ -173,8 +173,13 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject go;
-        public GameObject gameObject { get { return go; } internal set { go = value; } }
-        public Transform transform { get { return go.transform; } }
+        public GameObject gameObject { get { Alive(); return go; } internal set { go = value; } }
+        public Transform transform { get { Alive(); return go.transform; } }
+
+        void Alive()
+        {
+            if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+        }
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
@@ -184,6 +189,11 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public bool CompareTag(string tag) { return go.tag == tag; }
         public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class Behaviour : Component

@@ -1,5 +1,5 @@
 // Plain stand-in for the Unity engine's runtime services: time, application, saved
-// preferences, logging, resources (art is missing: blank placeholders) and input (no keys).
+// preferences, logging, resources (art is missing: blank placeholders) and input (touches only).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -135,9 +135,12 @@ namespace UnityEngine
 
     public enum KeyCode { None = 0, A = 97, D = 100 }
 
+    /// <summary>No keyboard; a touch the host delivers (a press or a click) is a key going down on the coming frame.</summary>
     public static class Input
     {
-        public static bool anyKeyDown { get { return false; } }
+        static int touchFrame = -1;
+        public static void Touch() { touchFrame = Time.frameCount + 1; }
+        public static bool anyKeyDown { get { return Time.frameCount == touchFrame; } }
         public static bool GetKey(KeyCode key) { return false; }
     }
 

@@ -6,13 +6,6 @@ namespace Game.Tests
 {
     public class GuideTests
     {
-        // A traffic car entering the guide's trigger in front of the player's car.
-        static void CarAhead()
-        {
-            CarItem car = Object.FindObjectsOfType<CarItem>()[0];
-            Controller.instace.GetComponentInChildren<GuideCheckCollision>().SendMessage("OnTriggerEnter", car.GetComponent<Collider>());
-        }
-
         [Fact]
         public void TheTutorialLeadsANewPlayerThroughActivatingStartingPlayingAndUpgrading()
         {
@@ -37,15 +30,15 @@ namespace Game.Tests
             Assert.Equal(3, GameData.guideStep);
             Until(() => GameAttribute.gameAttribute != null && GameAttribute.gameAttribute.gameState == GameState.GAMESTATE_GAME_PLAY, 1500);
 
+            // The cars of level 1-1 meet the guide's trigger ahead of the car, one for each step.
             foreach (string press in new[] { "btnLeft(Clone)", "btnRight(Clone)" })
             {
-                CarAhead();
+                Until(() => Start.Scenes.Find("GuideManager/" + press) != null, 1500);
                 Assert.Equal(0f, Time.timeScale);
-                GameObject button = Start.Scenes.Find("GuideManager/" + press);
-                UIEventListener.Get(button).onPress(button, true);
+                Assert.True(Start.Scenes.Press(Start.Scenes.Find("GuideManager/" + press)));
                 Assert.Equal(1f, Time.timeScale);
             }
-            CarAhead();
+            Until(() => Start.Scenes.Find("GuideManager/btnJump(Clone)") != null, 1500);
             Click("GuideManager/btnJump(Clone)");
             Assert.Equal(4, GameData.guideStep);
 

@@ -23,19 +23,31 @@ namespace Game.Tests
             Until(() => GameAttribute.gameAttribute != null && GameAttribute.gameAttribute.gameState == GameState.GAMESTATE_GAME_PLAY, 1500);
         }
 
-        /// <summary>What the engine does when a pickup or a car enters the player's front trigger.</summary>
-        static void HitFront<T>() where T : Item
+        /// <summary>Puts an item in the car's lane just ahead of it, where the engine's trigger pass meets it.</summary>
+        static void Meet<T>() where T : Item
         {
-            HitFront(Object.FindObjectsOfType<T>()[0]);
+            Meet(Object.FindObjectsOfType<T>()[0]);
         }
 
-        static void HitFront(Item item)
+        static void Meet(Item item)
         {
-            Controller.instace.GetComponentInChildren<FrontColliderCheck>().SendMessage("OnTriggerEnter", item.GetComponent<Collider>());
+            Vector3 car = Controller.instace.transform.position;
+            item.transform.position = new Vector3(car.x, 0, car.z + 1.5f);
+            Frames(2);
+        }
+
+        static void DriveTo(float z)
+        {
+            Until(() => Controller.instace.transform.position.z >= z, 1500);
+        }
+
+        static void Press(string button)
+        {
+            Assert.True(Start.Scenes.Press(Start.Scenes.Find(button)), "could not press " + button);
         }
 
         [Fact]
-        public void ARaceStartsAfterTheCountdownAndTheCarSteersAndJumps()
+        public void ARaceStartsAfterTheCountdownAndTheCarSteersIntoTheCoinsATrafficCarAndTheBonusPlatform()
         {
             StartRace();
             Assert.Equal(GameDefine.GameModePutong, GameData.gameMode);
@@ -45,54 +57,59 @@ namespace Game.Tests
             Assert.True(GameAttribute.gameAttribute.speed > 0);
             Assert.True(Controller.instace.transform.position.z > 0);
 
-            GameObject left = Start.Scenes.Find("Bottom/btnLeft");
-            UIEventListener.Get(left).onPress(left, true);
-            Frames(30);
-            UIEventListener.Get(left).onPress(left, false);
-            Assert.True(Controller.instace.transform.position.x < 0);
+            // The start's level 1-1: a car in the left lane at z 100, coins there at z 203, the bonus trigger in the
+            // right lane at z 160.
+            DriveTo(40);
+            Press("Bottom/btnLeft");
+            Frames(15);
+            Assert.Equal(GameDefine.LeftPosX, Controller.instace.transform.position.x, 1);
+            float oil = GameAttribute.gameAttribute.oilChange;
+            DriveTo(110);
+            Assert.True(oil - GameAttribute.gameAttribute.oilChange >= GameData.myCar.frontColliderOil);
+            Assert.Equal(1, TaskModuleData.dailyList[0].taskValue);
+            Press("Bottom/btnRight");
+            DriveTo(135);
             Click("Center/btnJump");
             Frames(8);
             Assert.True(Controller.instace.transform.position.y > 0.6f);
-        }
-
-        [Fact]
-        public void CoinsAreCollectedAndACarHitCostsOil()
-        {
-            StartRace();
-            HitFront<CoinItem>();
-            Assert.Equal(1, GameAttribute.gameAttribute.coin);
-            float oil = GameAttribute.gameAttribute.oilChange;
-            HitFront<CarItem>();
-            Assert.True(GameAttribute.gameAttribute.oilChange < oil);
+            DriveTo(145);
+            Press("Bottom/btnRight");
+            Press("Bottom/btnRight");
+            Until(() => SpecialPlatformManager.instance.isSpPlatform);
+            Until(() => Controller.instace.transform.position.z > 0 && !SpecialPlatformManager.instance.isSpPlatform, 1500);
+            Assert.True(GameAttribute.gameAttribute.score >= 100);
+            for (int lane = 0; lane < 3; lane++) Press("Bottom/btnLeft");
+            DriveTo(210);
+            Assert.True(GameAttribute.gameAttribute.coin >= 5);
         }
 
         [Fact]
         public void DiamondsOilAndThePropBoxsSkillsArePickedUp()
         {
             StartRace();
-            HitFront<DiamondItem>();
+            Meet<DiamondItem>();
             Assert.Equal(1, GameAttribute.gameAttribute.diamond);
             GameAttribute.gameAttribute.oilChange = GameData.myCar.oil - 10;
-            HitFront<OilTankItem>();
-            Assert.Equal(GameData.myCar.oil, GameAttribute.gameAttribute.oilChange);
+            Meet<OilTankItem>();
+            Assert.Equal(GameData.myCar.oil, GameAttribute.gameAttribute.oilChange, 0.5f);
 
-            HitFront(PropBox(PropBoxItem.EPropType.EPropTypeShield));
+            Meet(PropBox(PropBoxItem.EPropType.EPropTypeShield));
             float oil = GameAttribute.gameAttribute.oilChange;
-            HitFront<CarItem>();
-            Assert.Equal(oil, GameAttribute.gameAttribute.oilChange);
+            Meet<CarItem>();
+            Assert.Equal(oil, GameAttribute.gameAttribute.oilChange, 0.5f);
             Assert.Equal(1, GameAttribute.gameAttribute.comboAllNum);
 
-            HitFront(PropBox(PropBoxItem.EPropType.EPropTypeDoubleCoin));
+            Meet(PropBox(PropBoxItem.EPropType.EPropTypeDoubleCoin));
             float coin = GameAttribute.gameAttribute.coin;
-            HitFront(PatternSystem.instance.GetItem(0).GetComponent<Item>());
+            Meet(PatternSystem.instance.GetItem(0).GetComponent<Item>());
             Assert.Equal(coin + Controller.instace.multiplyRate / 100f, GameAttribute.gameAttribute.coin);
 
-            HitFront(PropBox(PropBoxItem.EPropType.EPropTypeMagnet));
+            Meet(PropBox(PropBoxItem.EPropType.EPropTypeMagnet));
             Frames(2);
             Assert.True(Controller.instace.magnet.activeSelf);
             Assert.True(ExtraItemManager.instance.transform.childCount > 0);
 
-            HitFront(PropBox(PropBoxItem.EPropType.EPropTypeMissile));
+            Meet(PropBox(PropBoxItem.EPropType.EPropTypeMissile));
             Assert.True(Controller.instace.guidedMissileCollision.activeSelf);
         }
 
@@ -158,7 +175,7 @@ namespace Game.Tests
             StartRace("Mission_7");
             Assert.Equal(GameDefine.GameModeZhanche, GameData.gameMode);
             Until(() => Object.FindObjectsOfType<BulletItem>().Length > 0, 600);
-            HitFront<PlaneTriggerItem>();
+            Meet<PlaneTriggerItem>();
             PlaneItem plane = Object.FindObjectsOfType<PlaneItem>()[0];
             Until(() => System.Array.Exists(Object.FindObjectsOfType<BulletItem>(), b => b.bulletType == BulletItem.BulletTypeEnum.BulletTypePlane));
             Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
@@ -171,12 +188,14 @@ namespace Game.Tests
             StartRace();
             Click("slot_1");
             Assert.True(Controller.instace.timeSprint > 0);
+            Assert.True(GameAttribute.gameAttribute.speed > GameData.myCar.limitSpeed);
             Assert.Equal(1, TaskModuleData.dailyList[2].status);
             Assert.False(Start.Scenes.Click(Start.Scenes.Find("slot_1")));
             float oil = GameAttribute.gameAttribute.oilChange;
-            HitFront<CarItem>();
-            Assert.Equal(oil, GameAttribute.gameAttribute.oilChange);
+            Meet<CarItem>();
+            Assert.Equal(oil, GameAttribute.gameAttribute.oilChange, 0.5f);
             Assert.Equal(1, GameAttribute.gameAttribute.comboAllNum);
+            Until(() => Time.timeScale == 1f, 200);
         }
 
         [Fact]
@@ -205,42 +224,37 @@ namespace Game.Tests
         public void InCardModeARightCardCountsAndAWrongOneEndsTheRace()
         {
             StartRace("Mission_Kapai", "SpecialContent/btnStart");
-            HitFront<CardTriggerItem>();
-            Assert.Equal(3, GameData.GoalCardItemIDs.Count);
-            Frames(2);
+            Until(() => GameData.GoalCardItemIDs.Count == 3, 1500);
             CardItem[] cards = Object.FindObjectsOfType<CardItem>();
             float firstRow = System.Linq.Enumerable.Min(cards, c => c.transform.position.z);
-            HitFront(System.Array.Find(cards, c => c.itemID == GameData.GoalCardItemIDs[0] && c.transform.position.z == firstRow));
+            SteerTo(System.Array.Find(cards, c => c.itemID == GameData.GoalCardItemIDs[0] && c.transform.position.z == firstRow));
+            Until(() => GameAttribute.gameAttribute.cardNum == 1, 600);
+            float secondRow = System.Linq.Enumerable.Min(System.Array.FindAll(cards, c => c.transform.position.z > firstRow + 10), c => c.transform.position.z);
+            SteerTo(System.Array.Find(cards, c => c.itemID != GameData.GoalCardItemIDs[0] && c.transform.position.z == secondRow));
+            Until(() => GameAttribute.gameAttribute.isOver, 600);
             Assert.Equal(1, GameAttribute.gameAttribute.cardNum);
-            HitFront(System.Array.Find(cards, c => c.itemID != GameData.GoalCardItemIDs[0] && c.transform.position.z > firstRow + 10));
-            Assert.True(GameAttribute.gameAttribute.isOver);
             Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
         }
-    
+
+        /// <summary>Steers lane by lane into the item's lane.</summary>
+        static void SteerTo(Item item)
+        {
+            float[] lanes = GameDefine.PosXDefault;
+            int from = System.Array.FindIndex(lanes, x => Mathf.Abs(x - Controller.instace.transform.position.x) < 0.1f);
+            int to = System.Array.FindIndex(lanes, x => Mathf.Abs(x - item.transform.position.x) < 0.1f);
+            for (int lane = from; lane != to; lane += to > from ? 1 : -1) Press(to > from ? "Bottom/btnRight" : "Bottom/btnLeft");
+        }
+
         [Fact]
         public void TheBossLevelEndsWhenTheBossIsShotDown()
         {
             StartRace("Mission_boss");
             Assert.Equal(GameDefine.GameModeZhancheBoss, GameData.gameMode);
-            HitFront<BossTriggerItem>();
+            Meet<BossTriggerItem>();
             Until(() => Object.FindObjectsOfType<BossItem>().Length > 0 && Object.FindObjectsOfType<BulletItem>().Length > 0, 600);
-            BossItem boss = Object.FindObjectsOfType<BossItem>()[0];
-            BulletItem bullet = System.Array.Find(Object.FindObjectsOfType<BulletItem>(), b => b.bulletType == BulletItem.BulletTypeEnum.BulletTypePlayer);
-            for (int shot = 0; shot < 3; shot++) boss.SendMessage("OnTriggerEnter", bullet.GetComponent<Collider>());
-            Assert.True(GameAttribute.gameAttribute.isOver);
+            Until(() => GameAttribute.gameAttribute.isOver, 600);
             Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
             Assert.True(GameAttribute.gameAttribute.isSuccess);
-        }
-    
-        [Fact]
-        public void ABonusPlatformTakesTheCarOutAndBackWithItsScore()
-        {
-            StartRace();
-            HitFront<SpPlatformTriggerItem>();
-            Assert.True(SpecialPlatformManager.instance.isSpPlatform);
-            Assert.True(Controller.instace.transform.position.z < -9000);
-            Until(() => Controller.instace.transform.position.z > 0 && !SpecialPlatformManager.instance.isSpPlatform, 1500);
-            Assert.True(GameAttribute.gameAttribute.score >= 100);
         }
     }
 }

@@ -45,7 +45,11 @@ for t = 1, 9 do
     })
 end
 
--- Skills: 14 types of 11 levels; types 1-5 are fired in a race, 6-14 are passive.
+-- Skills: 14 types of 11 levels; types 1-5 are fired in a race, 6-14 are passive. A value is what
+-- its reader takes: the sprint's speed (1), the shield's hits (3), double coins' percent (5), the
+-- acceleration bonus in tenths (12), and thousandths for the other passive skills.
+local skillValues = {[1] = function(lv) return 50 + 5 * lv end, [3] = function(lv) return lv end,
+    [5] = function(lv) return 200 end, [12] = function(lv) return lv end}
 local skillNames = {
     {"冲刺", "Sprint"}, {"磁铁", "Magnet"}, {"护盾", "Shield"}, {"导弹", "Missile"}, {"双倍金币", "Double coins"},
     {"省油", "Save oil"}, {"免撞", "Mute collide"}, {"完美加成", "Perfect bonus"}, {"得分加成", "Score bonus"},
@@ -57,7 +61,7 @@ for t = 1, 14 do
     for lv = 1, 11 do
         table.insert(cfg.SkillConfig, {
             type = t, zh_name = skillNames[t][1], en_name = skillNames[t][2], isPassive = t > 5 and 1 or 0,
-            lv = lv, effectTime = 1000 * (5 + lv), value = 10 * lv, lvUpNeedLv = 2 * (lv - 1), lvUpNeedCoin = 100 * lv,
+            lv = lv, effectTime = 1000 * (5 + lv), value = skillValues[t] and skillValues[t](lv) or 10 * lv, lvUpNeedLv = 2 * (lv - 1), lvUpNeedCoin = 100 * lv,
             lvUpNextId = lv < 11 and #cfg.SkillConfig + 2 or 0,
             zh_desc = skillNames[t][1] .. lv .. "级", en_desc = skillNames[t][2] .. " level " .. lv,
         })
