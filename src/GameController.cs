@@ -348,6 +348,7 @@ public class GameController : MonoBehaviour {
 							GameData.SetMapLevelRecord(GameData.GameTaskId, 1);
 					}
 				}
+				Message.CG_PLAY_GAME_RESULT(GameData.GameTaskId + 1, coin, exp, val);
 
 				if((int)ConfigData.instance.taskConfigs[GameData.GameTaskId].type == (int)ConfigData.LevelTypeEnum.LevelTypeNormal)
 				{

@@ -143,6 +143,7 @@ public class GuideManager : GuideEvent {
                 GameModel.getInstance().guide.NowTask = 0;
                 // This stores the next task number, not the one just finished.
                 GameData.guideStep = GameModel.getInstance().guide.Task;
+                Message.CG_SET_GUIDSTEP(GameData.guideStep);
             }
         }
     }

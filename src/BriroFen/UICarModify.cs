@@ -272,7 +272,7 @@ namespace BriroFen
 
         /// <summary>
         /// Level-up is applied locally: coins and experience are deducted and the car id advanced,
-        /// with no server call.
+        /// then reported to the server.
         /// </summary>
         private void OnUpgradeClick(GameObject o)
         {
@@ -320,6 +320,7 @@ namespace BriroFen
                             ConfigData.instance.SaveCars();
                         }
                     }
+                    Message.CG_CAR_UP(1);
                     isCanClick = false;
                     StartCoroutine(GameUtility.DelayToInvokeDo(() => { isCanClick = true; }, 0f));
                     UIManager.GetInstance().ShowMessageBox(
@@ -426,6 +427,7 @@ namespace BriroFen
                     ConfigData.instance.SaveCars();
                 }
             }
+            Message.CG_CAR_UP(2);
             isCanClick = false;
             StartCoroutine(GameUtility.DelayToInvokeDo(() => { isCanClick = true; }, 0f));
             SoundManager.instance.PlayingSound(SoundManager.SoundType.SOUND_CAR_TUPO, 1f);

@@ -111,6 +111,7 @@ namespace BriroFen
             //玩家已有的车，展示车辆的属性
             if (IsCarUsable(carType))
             {
+                Message.CG_CAR_USE(carType);
                 GameData.nowCarType = carType;
                 NGUITools.SetActive(unlockCost, false);
                 if (instantly) {

@@ -298,6 +298,7 @@ namespace BriroFen
 				GameData.SetPropSkill(skill_Type,ConfigData.instance.GetSkillByID(skill_ID).lvUpNextId);
 				ConfigData.instance.SavePropSkill();
 			}
+			Message.CG_SKILL_LV_UP(itemType, itemType == 1 ? slot : skill_Type, skill_ID);
 
 			// Windows refresh only if they exist and are active, and the sound plays only when the
 			// upgrade window is open.

@@ -29,21 +29,12 @@ namespace GameServer
         // Friends and the accounts that asked to be one, by account.
         public List<string> friends = new List<string>(), requests = new List<string>();
         public List<int> rankRewards = new List<int>(), signed = new List<int>(), newbie = new List<int>();
-        public DateTime created = DateTime.Now;
+        public DateTime created = DateTime.Now, played = DateTime.Now;
 
         /// <summary>The name others see: the nickname, or the account before one is set.</summary>
         public string Name()
         {
             return name == "" ? account : name;
-        }
-
-        /// <summary>
-        /// A billboard's score: 1 the PK score. The endless, gem and card records (2-4) stay on the
-        /// client, which never sends them, so nobody is ranked there.
-        /// </summary>
-        public int Score(int type)
-        {
-            return type == 1 ? pkScore : 0;
         }
 
         public Car NowCar()
@@ -75,6 +66,8 @@ namespace GameServer
 
         public Writer Info(Writer w)
         {
+            // The day's play counts start again on a new day, as the client's day check does.
+            if (played.Date != DateTime.Now.Date) playCnts.Clear();
             w.Int((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds()).Str(account).Str(pwd).Int(accType).Str(name);
             w.Int(diamond).Int(coin).Int(exp).Int(honor);
             w.List(records, (x, p) => x.Int(p.Key).Int(p.Value)).List(playCnts, (x, p) => x.Int(p.Key).Int(p.Value));

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-    /// <summary>The player's name, head, car skills, bag, shop, activation codes and the crowdfunding gift.</summary>
+    /// <summary>The player's name, head, races, cars and their skills, bag, shop, guide step, activation codes and the crowdfunding gift.</summary>
     public partial class Server
     {
         void AddCharacterHandlers()
@@ -25,8 +25,9 @@ namespace GameServer
             handlers[Msg.CG_CAR_SKILL_INLAY] = Inlay;
             handlers[Msg.CG_CAR_SKILL_TAKE_OFF] = (s, r) =>
             {
-                Car car = s.account.NowCar();
+                Car car = NowCar(s);
                 int slot = r.Int() - 1;
+                if (car == null) return;
                 if (car.skills[slot] > 0) car.bagSkills.Add(car.skills[slot]);
                 car.skills[slot] = 0;
                 SendCar(s, car);
@@ -43,6 +44,89 @@ namespace GameServer
                 s.Send(Msg.GC_JD_REWARD, new Writer().Int(0));
             };
             handlers[Msg.CG_CHAT] = Chat;
+            handlers[Msg.CG_PLAY_GAME_RESULT] = PlayResult;
+            handlers[Msg.CG_CAR_UP] = CarUp;
+            handlers[Msg.CG_SKILL_LV_UP] = SkillUp;
+            handlers[Msg.CG_CAR_USE] = (s, r) =>
+            {
+                // A car bought on the client is unknown here: nothing answers, and what the client
+                // reports of its current car changes nothing until it picks a known one again.
+                int carType = r.Int();
+                s.otherCar = s.account.cars.Find(c => c.carType == carType) == null;
+                if (s.otherCar) return;
+                s.account.nowCarType = carType;
+                s.Send(Msg.GC_CAR_USE_RESULT, new Writer().Int(carType));
+            };
+            handlers[Msg.CG_SET_GUIDSTEP] = (s, r) =>
+            {
+                s.account.guideStep = r.Int();
+                s.Send(Msg.GC_SET_GUIDSTEP, new Writer().Int(s.account.guideStep));
+            };
+        }
+
+        /// <summary>The client's current car, or null while it drives one the server does not know.</summary>
+        Car NowCar(Session s)
+        {
+            return s.otherCar ? null : s.account.NowCar();
+        }
+
+        /// <summary>
+        /// A race the client has rewarded already: its coins and experience, the level's honor, the
+        /// record (a normal level keeps its best, or 1 for a first clear without a score; the others
+        /// keep the last) and the day's play count. The client expects no answer.
+        /// </summary>
+        void PlayResult(Session s, Reader r)
+        {
+            int taskId = r.Int(), coin = r.Int(), exp = r.Int(), value = r.Int(), record, plays;
+            Account a = s.account;
+            a.records.TryGetValue(taskId, out record);
+            a.coin += coin;
+            a.exp += exp;
+            a.honor += config.Get("TaskConfig", taskId, record == 0 ? "firstHonor" : "againHonor");
+            if (config.Get("TaskConfig", taskId, "type") != 0) a.records[taskId] = value;
+            else if (record == 0) a.records[taskId] = config.Get("TaskConfig", taskId, "isScore") == 1 ? value : 1;
+            else a.records[taskId] = Math.Max(record, value);
+            int canPlayId = config.Get("TaskConfig", taskId, "canPlayId");
+            a.played = DateTime.Now;
+            a.playCnts.TryGetValue(canPlayId, out plays);
+            a.playCnts[canPlayId] = plays + 1;
+        }
+
+        /// <summary>A level-up (1) or an evolve (2) of the current car at its row's costs; an evolve opens the new grade's slots.</summary>
+        void CarUp(Session s, Reader r)
+        {
+            int type = r.Int();
+            Car car = NowCar(s);
+            if (car == null) return;
+            Account a = s.account;
+            int next = config.Get("CarConfig", car.carId, type == 1 ? "lvUpNextId" : "jjUpNextId");
+            int coin = config.Get("CarConfig", car.carId, type == 1 ? "lvUpNeedCoin" : "jjUpNeedCoin");
+            int need = config.Get("CarConfig", car.carId, type == 1 ? "lvUpNeedExp" : "jjUpNeedHonor");
+            if (next == 0 || a.coin < coin || (type == 1 ? a.exp : a.honor) < need) return;
+            a.coin -= coin;
+            if (type == 1) a.exp -= need;
+            else a.honor -= need;
+            car.carId = next;
+            for (int slot = 0; slot < config.Get("CarConfig", next, "skillSlotCnt"); slot++)
+                if (car.skills[slot] < 0) car.skills[slot] = 0;
+            s.Send(Msg.GC_CAR_UP_RESULT, new Writer().Int(type).Int(a.coin).Int(a.exp).Int(a.honor));
+            SendCar(s, car);
+        }
+
+        /// <summary>A skill one level up at its row's cost: 1 a slot of the current car, 2 its bag skill of a type, 3 a prop skill.</summary>
+        void SkillUp(Session s, Reader r)
+        {
+            int type = r.Int(), index = r.Int(), skillId = r.Int();
+            Account a = s.account;
+            Car car = NowCar(s);
+            List<int> skills = type == 3 ? a.propSkills : car == null ? null : type == 1 ? car.skills : car.bagSkills;
+            if (skills == null) return;
+            int at = type == 2 ? skills.FindIndex(id => config.Get("SkillConfig", id, "type") == index) : index - 1;
+            int next = config.Get("SkillConfig", skillId, "lvUpNextId"), cost = config.Get("SkillConfig", skillId, "lvUpNeedCoin");
+            if (at < 0 || at >= skills.Count || skills[at] != skillId || next == 0 || a.coin < cost) return;
+            a.coin -= cost;
+            skills[at] = next;
+            s.Send(Msg.GC_SKILL_LV_UP_RESULT, new Writer().Int(type).Int(index).Int(next).Int(a.coin));
         }
 
         void ChangeName(Session s, Reader r)
@@ -66,9 +150,9 @@ namespace GameServer
         /// <summary>A bag skill of the car goes into a slot; the skill it replaces goes back to the bag.</summary>
         void Inlay(Session s, Reader r)
         {
-            Car car = s.account.NowCar();
+            Car car = NowCar(s);
             int slot = r.Int() - 1, skillType = r.Int(), skillId = r.Int();
-            if (car.skills[slot] < 0 || !car.bagSkills.Remove(skillId)) return;
+            if (car == null || car.skills[slot] < 0 || !car.bagSkills.Remove(skillId)) return;
             if (car.skills[slot] > 0) car.bagSkills.Add(car.skills[slot]);
             car.skills[slot] = skillId;
             SendCar(s, car);
@@ -79,9 +163,9 @@ namespace GameServer
         {
             int itemId = r.Int();
             int need = config.Get("ItemConfig", itemId, "value2");
-            if (s.account.Count(itemId) < need) return;
+            Car car = NowCar(s);
+            if (car == null || s.account.Count(itemId) < need) return;
             Change(s, 2, new[] { itemId, -need });
-            Car car = s.account.NowCar();
             car.bagSkills.Add(config.Get("ItemConfig", itemId, "value1"));
             SendCar(s, car);
         }

@@ -29,6 +29,8 @@ namespace GameServer
     {
         readonly NetworkStream stream;
         public Account account;
+        // The client drives a car bought on it, which this server does not know.
+        public bool otherCar;
 
         public Session(TcpClient client) { stream = client.GetStream(); }
 
@@ -184,6 +186,8 @@ namespace GameServer
         public const int CG_CAR_SKILL_INLAY = 10020, CG_CAR_SKILL_TAKE_OFF = 10021, CG_CAR_SKILL_COMPOUND = 10022;
         public const int CG_CHANGE_ICON = 10027, GC_CHANGE_ICON = 10028, CG_ASK_LOGIN_OK_LATER = 10029;
         public const int GC_HUMAN_RESOURCE_CHANGE = 10030, CG_CHARGE_BUY = 10033, CG_JD_REWARD = 10034, GC_JD_REWARD = 10035;
+        public const int CG_PLAY_GAME_RESULT = 10016, CG_CAR_UP = 10018, GC_CAR_UP_RESULT = 10019, CG_SKILL_LV_UP = 10023, GC_SKILL_LV_UP_RESULT = 10024;
+        public const int CG_CAR_USE = 10025, GC_CAR_USE_RESULT = 10026, CG_SET_GUIDSTEP = 10031, GC_SET_GUIDSTEP = 10032;
         public const int CG_CHAT = 10100, CG_ASK_PLAY_GAME = 10014, GC_ASK_PLAY_GAME_REPLY = 10015;
         public const int CG_ASK_PK_MATCHING = 10120, GC_ASK_PK_MATCHING = 10121, CG_PK_SEND_POS = 10122, GC_PK_SEND_POS = 10123;
         public const int CG_PK_FIRE_MISSILE = 10124, GC_PK_FIRE_MISSILE = 10125, CG_UP_MISSILE_RESULT = 10126, GC_UP_MISSILE_RESULT = 10127;

@@ -44,7 +44,7 @@ namespace GameServer
                 int type = r.Int();
                 List<Account> ranked = Ranking(type);
                 s.Send(Msg.GC_BILLBOARD_LIST, new Writer().Int(type).List(ranked,
-                    (w, a) => w.Int(ranked.IndexOf(a) + 1).Str(a.name).Int(a.icon).Str(a.iconUrl).Int(a.Score(type))).Int(ranked.IndexOf(s.account) + 1));
+                    (w, a) => w.Int(ranked.IndexOf(a) + 1).Str(a.name).Int(a.icon).Str(a.iconUrl).Int(Score(a, type))).Int(ranked.IndexOf(s.account) + 1));
                 SendRankReward(s, type);
             };
             handlers[Msg.CG_GET_BILLBOARD_REWARD] = (s, r) =>
@@ -126,9 +126,30 @@ namespace GameServer
             List<string> names = s.account.requests.ConvertAll(n => accounts[n].Name());
             if (names.Count > 0) s.Send(Msg.GC_FRIEND_ADD_TIP, new Writer().List(names, (w, n) => w.Str(n)));
             List<Account> friends = s.account.friends.ConvertAll(n => accounts[n]);
-            // The client keeps its level records to itself, so every friend stands at the first level.
+            // The furthest level a friend has cleared, and the friends who stand there.
+            int furthest = 0;
+            foreach (Account friend in friends) furthest = Math.Max(furthest, Progress(friend));
             if (friends.Count > 0)
-                s.Send(Msg.GC_FRIEND_MAPLEVEL_PROGRESS_LIST, Players(new Writer().Int(1), friends));
+                s.Send(Msg.GC_FRIEND_MAPLEVEL_PROGRESS_LIST, Players(new Writer().Int(furthest), friends.FindAll(f => Progress(f) == furthest)));
+        }
+
+        /// <summary>The last normal level (its task id) with a record, or the first level.</summary>
+        int Progress(Account a)
+        {
+            int last = 1;
+            foreach (KeyValuePair<int, int> record in a.records)
+                if (record.Value > 0 && config.Get("TaskConfig", record.Key, "type") == 0) last = Math.Max(last, record.Key);
+            return last;
+        }
+
+        /// <summary>A billboard's score: 1 the PK score; 2-4 the best record of the endless, gem and card levels.</summary>
+        int Score(Account a, int type)
+        {
+            int best = type == 1 ? a.pkScore : 0;
+            if (type > 1)
+                foreach (KeyValuePair<int, int> record in a.records)
+                    if (config.Get("TaskConfig", record.Key, "type") == type - 1) best = Math.Max(best, record.Value);
+            return best;
         }
 
         /// <summary>Accounts by billboard score, best first; a score of 0 is not ranked.</summary>
@@ -136,8 +157,8 @@ namespace GameServer
         {
             List<Account> ranked = new List<Account>();
             foreach (Account a in accounts.Values)
-                if (a.Score(type) > 0) ranked.Add(a);
-            ranked.Sort((a, b) => b.Score(type).CompareTo(a.Score(type)));
+                if (Score(a, type) > 0) ranked.Add(a);
+            ranked.Sort((a, b) => Score(b, type).CompareTo(Score(a, type)));
             return ranked;
         }
 

@@ -94,6 +94,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALevelUpASkillUpgradeAndAWonLevelReachTheServerAndComeBackAtTheNextLogin()
+        {
+            string account = LoginToMainMenu();
+            Click("Bottom/btnCarModify");
+            Click("AttrContent/btnToUpgrade");
+            Click("UpgradeContent/btnUpgrade");
+            Click("AttrContent/BtnClose");
+            Click("Bottom/btnSkill");
+            Frames(2);
+            Click(Row("UISkillUpgrade", "Magnet"), "BtnUp");
+            Click("UISkillUpgrade/BtnClose");
+            Click("Bottom/btnPlay");
+            Click("Missions/Mission_1");
+            Frames(2);
+            Click("Content/btnStart");
+            Until(() => Start.Scenes.Find("UIMatchResult") != null, 3000);
+            Frames(20);
+
+            LoginToMainMenu(account);
+            Assert.Equal(2, GameData.cars[0].carId);
+            Assert.Equal(13, GameData.propSkills[1]);
+            Assert.Equal(1, GameData.GetMapLevelRecord(0));
+            Assert.Equal(1, GameData.GetLevelPlayCnt(0));
+            Assert.Equal(new[] { 9900, 2000, 10 }, new[] { GameData.coin, GameData.exp, GameData.honor });
+        }
+
+        [Fact]
         public void ThePhoneSignInCallbacksLogInOrShowTheirFailure()
         {
             StartAtLogin();

@@ -82,6 +82,7 @@ namespace Game.Tests
             LoginToMainMenu();
             Click("Bottom/btnCarModify");
             Upgrade("btnToUpgrade", "UpgradeContent/btnUpgrade", "Level up");
+            Frames(20);
             Assert.Equal(2, GameData.cars[0].carId);
             Assert.Equal(new[] { 9900, 1950 }, new[] { GameData.coin, GameData.exp });
             Assert.Equal("1@2@1#0#-1", PlayerPrefs.GetString(GameDefine.REG_CARS));
@@ -116,6 +117,7 @@ namespace Game.Tests
             LoginToMainMenu();
             Click("Bottom/btnCarModify");
             Upgrade("btnToUpgrade", "UpgradeContent/btnUpgrade", "Level up");
+            Frames(20);
             Click("skillSlot/slot3");
             Frames(70);
             Assert.Equal("Unlocks after evolving", Box());

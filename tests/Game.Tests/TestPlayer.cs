@@ -180,19 +180,22 @@ namespace Game.Tests
             return UIManager.GetInstance().GetGameWindowScript<T>(id);
         }
 
-        /// <summary>Signs up and logs in a new account through the login windows, and waits for the main menu.</summary>
-        public static string LoginToMainMenu()
+        /// <summary>Signs up a new account, or logs in the given one, on a fresh device through the login windows, and waits for the main menu.</summary>
+        public static string LoginToMainMenu(string account = null)
         {
-            string account = NewAccount();
             StartAtLogin();
             Click("InputAccBtn");
-            Click("SignUpBtn");
-            Type("SignUpWin/Account", account);
-            Type("SignUpWin/Password", "secret1");
-            Type("SignUpWin/ConfirmPassWord", "secret1");
-            Click("SignUpWin/SignUpBtn");
-            Frames(20);
-            Click("SignUpWin/ReturnBtn");
+            if (account == null)
+            {
+                account = NewAccount();
+                Click("SignUpBtn");
+                Type("SignUpWin/Account", account);
+                Type("SignUpWin/Password", "secret1");
+                Type("SignUpWin/ConfirmPassWord", "secret1");
+                Click("SignUpWin/SignUpBtn");
+                Frames(20);
+                Click("SignUpWin/ReturnBtn");
+            }
             Type("ManulInputWin/Account", account);
             Type("ManulInputWin/Password", "secret1");
             Click("SignInBtn");
