@@ -98,7 +98,7 @@ namespace Start
             { "UIPK", "BtnClose EnemyInf/btnStartMatch EnemyInf/matchingObj/loop1 EnemyInf/matchingObj/loop2" + Player("MyInf") + Player("EnemyInf") },
             { "UIMatchingPK", Hud + " Top/EnemyProBg:UISlider Top/EnemyProBg/Thumb/car:UISprite PauseContent/btnContinue PauseContent/btnBack " +
                 "Center/bullet Center/btnFire" },
-            { "UIMainMenu", "Bottom/btnSkill Bottom/btnSetup Bottom/btnPlay Bottom/btnFriend Bottom/btnTask Bottom/btnTask/Hot " +
+            { "UIMainMenu", "Bottom/btnSkill Bottom/btnSetup Bottom/btnPlay Bottom/btnFriend Bottom/btnPK Bottom/btnTask Bottom/btnTask/Hot " +
                 "Bottom/btnCarModify Bottom/btnActivate Bottom/btnSet Top/Coin/btnPlus Top/Diamond/btnPlus Top/Coin/cnt:UILabel " +
                 "Top/Diamond/cnt:UILabel Top/dikuang_name/Label:UILabel Top/dikuang_name/quality:UISprite " +
                 "Top/Head/headTexture:UITexture Top/Head/headSprite:UISprite Top/GlobalScore/Score:UILabel " +

@@ -17,6 +17,7 @@ namespace BriroFen
         private GameObject btnTask;             //任务按钮
         private GameObject btnRisk;             //赛车开始按钮
         private GameObject btnFriend;           //好友
+        private GameObject btnPK;
         private GameObject btnCarModify;        //改装按钮
         private GameObject btnActivate;         //激活按钮
         private UILabel lblCoin;                //金币
@@ -215,6 +216,7 @@ namespace BriroFen
             btnSetup = GameUtility.FindDeepChild(gameObject, "Bottom/btnSetup").gameObject;
             btnRisk = GameUtility.FindDeepChild(gameObject, "Bottom/btnPlay").gameObject;
             btnFriend = GameUtility.FindDeepChild(gameObject, "Bottom/btnFriend").gameObject;
+            btnPK = GameUtility.FindDeepChild(gameObject, "Bottom/btnPK").gameObject;
             btnTask = GameUtility.FindDeepChild(gameObject, "Bottom/btnTask").gameObject;
             btnCarModify = GameUtility.FindDeepChild(gameObject, "Bottom/btnCarModify").gameObject;
             btnActivate = GameUtility.FindDeepChild(gameObject, "Bottom/btnActivate").gameObject;
@@ -337,6 +339,11 @@ namespace BriroFen
             UIEventListener.Get(btnFriend).onClick = (delegate(GameObject go)
             {
                 UIManager.GetInstance().ShowWindow(WindowID.WindowID_Friend);
+            });
+
+            UIEventListener.Get(btnPK).onClick = (delegate(GameObject go)
+            {
+                UIManager.GetInstance().ShowWindow(WindowID.WindowID_PK);
             });
 
             //技能按钮
@@ -670,6 +677,7 @@ namespace BriroFen
 
         public void UpdateActivityIconHot()
         {
+            activityIcon.SetActive(GameData.IsActivityOpen());
             // The hot badge is left as it is while no activity is open.
             if (GameData.IsActivityOpen() == false)
             {
@@ -701,6 +709,7 @@ namespace BriroFen
 
         public void UpdateRankIconHot()
         {
+            rankIcon.SetActive(true);
             GameObject hotIcon = GameUtility.FindDeepChild(rankIcon, "Hot").gameObject;
             hotIcon.SetActive(GameData.IsHasRankRewards());
         }

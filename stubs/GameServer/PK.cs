@@ -40,7 +40,14 @@ namespace GameServer
             handlers[Msg.CG_ASK_PLAY_GAME] = (s, r) => s.Send(Msg.GC_ASK_PLAY_GAME_REPLY, new Writer().Int(1));
             handlers[Msg.CG_PK_SEND_POS] = (s, r) => Relay(s, Msg.GC_PK_SEND_POS, new Writer().Int(r.Int()));
             handlers[Msg.CG_PK_FIRE_MISSILE] = (s, r) => Relay(s, Msg.GC_PK_FIRE_MISSILE, new Writer());
-            handlers[Msg.CG_UP_MISSILE_RESULT] = (s, r) => Relay(s, Msg.GC_UP_MISSILE_RESULT, new Writer().Int(r.Int()));
+            handlers[Msg.CG_UP_MISSILE_RESULT] = (s, r) =>
+            {
+                Writer body = new Writer().Int(r.Int());
+                Session other;
+                // Against the robot, the hit comes back to the one who fired.
+                if (opponents.TryGetValue(s, out other) && other == null) s.Send(Msg.GC_UP_MISSILE_RESULT, body);
+                else Relay(s, Msg.GC_UP_MISSILE_RESULT, body);
+            };
             handlers[Msg.CG_PK_SEND_SUCCESS] = (s, r) => EndPK(s);
             handlers[Msg.CG_QUICK_PK] = (s, r) =>
             {

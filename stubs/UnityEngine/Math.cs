@@ -53,6 +53,15 @@ namespace UnityEngine
         public static Quaternion identity { get { return new Quaternion(); } }
         public static Quaternion Euler(float x, float y, float z) { return new Quaternion { eulerAngles = new Vector3(x, y, z) }; }
         public static Quaternion Euler(Vector3 euler) { return new Quaternion { eulerAngles = euler }; }
+
+        /// <summary>The point turned by the rotation: about z, then x, then y, as Unity orders Euler angles.</summary>
+        public static Vector3 operator *(Quaternion rotation, Vector3 point)
+        {
+            Vector3 e = rotation.eulerAngles * Mathf.Deg2Rad;
+            float x = point.x * (float)Math.Cos(e.z) - point.y * (float)Math.Sin(e.z), y = point.x * (float)Math.Sin(e.z) + point.y * (float)Math.Cos(e.z), z = point.z;
+            float y2 = y * (float)Math.Cos(e.x) - z * (float)Math.Sin(e.x), z2 = y * (float)Math.Sin(e.x) + z * (float)Math.Cos(e.x);
+            return new Vector3(x * (float)Math.Cos(e.y) + z2 * (float)Math.Sin(e.y), y2, -x * (float)Math.Sin(e.y) + z2 * (float)Math.Cos(e.y));
+        }
     }
 
     public struct Color

@@ -286,8 +286,8 @@ namespace UnityEngine
 
         public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
         public Quaternion localRotation { get { return Quaternion.Euler(localEulerAngles); } set { localEulerAngles = value.eulerAngles; } }
-        public Vector3 right { get { return Vector3.right; } }
-        public Vector3 forward { get { return Vector3.forward; } }
+        public Vector3 right { get { return rotation * Vector3.right; } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
@@ -306,12 +306,12 @@ namespace UnityEngine
 
         public Transform FindChild(string name) { return Find(name); }
 
-        public void Translate(Vector3 translation) { position += translation; }
-        public void Translate(Vector3 translation, Space relativeTo) { position += translation; }
+        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+        public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : rotation * translation; }
         public void Rotate(Vector3 euler) { localEulerAngles += euler; }
         public void Rotate(Vector3 axis, float angle) { localEulerAngles += axis * angle; }
         public void Rotate(Vector3 axis, float angle, Space relativeTo) { localEulerAngles += axis * angle; }
-        public Vector3 TransformDirection(Vector3 direction) { return direction; }
+        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
         public Vector3 InverseTransformPoint(Vector3 point) { return point - position; }
         public void LookAt(Transform target) { LookAt(target.position); }
 

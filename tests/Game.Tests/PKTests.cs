@@ -18,7 +18,7 @@ namespace Game.Tests
             LoginToMainMenu();
             RawClient other = new RawClient(NewAccount());
             AskMatch(other);
-            UIManager.GetInstance().ShowWindow(WindowID.WindowID_PK);
+            Click("Bottom/btnPK");
             Click("EnemyInf/btnStartMatch");
             Until(() => Window<UIPK>(WindowID.WindowID_PK).isMatched);
             Until(() => GameAttribute.gameAttribute != null && GameAttribute.gameAttribute.gameState == GameState.GAMESTATE_GAME_PLAY, 1500);
@@ -31,11 +31,15 @@ namespace Game.Tests
         public void AWaitingPlayerIsMatchedAndOthersRaceARobot()
         {
             LoginToMainMenu();
-            UIManager.GetInstance().ShowWindow(WindowID.WindowID_PK);
+            Click("Bottom/btnPK");
             Click("EnemyInf/btnStartMatch");
             Until(() => GameData.isPKRobot == 1, 1500);
             Until(() => Engine.loadedScene == GameDefine.SceneNameGamePlay);
             Assert.Equal(90, GameData.GameTaskId);
+            // The robot's side of a missile that reaches it comes back from the server.
+            Until(() => GameAttribute.gameAttribute != null && GameAttribute.gameAttribute.gameState == GameState.GAMESTATE_GAME_PLAY, 1500);
+            Click("Center/btnFire");
+            Until(() => System.Array.Exists(Object.FindObjectsOfType<PKEnemyMissileItem>(), m => m.mType == PKEnemyMissileItem.MissileType.Player));
         }
 
         [Fact]
@@ -59,8 +63,11 @@ namespace Game.Tests
             {
                 Click("Center/btnFire");
                 Assert.NotEmpty(Object.FindObjectsOfType<PKMissileItem>());
+                Frames(150);
                 other.Send(MsgType.CG_PK_FIRE_MISSILE, w => { });
                 Until(() => Object.FindObjectsOfType<PKEnemyMissileItem>().Length > 0);
+                // It comes down on the car, which carries its explosion.
+                Until(() => Controller.instace.transform.Find("Explosion(Clone)") != null);
             }
         }
 

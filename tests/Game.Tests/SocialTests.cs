@@ -104,7 +104,7 @@ namespace Game.Tests
         public void TheLeaderboardRanksByScoreAndPaysItsRewardOnce()
         {
             LoginToMainMenu();
-            UIManager.GetInstance().ShowWindow(WindowID.WindowID_Rank);
+            Click("Icons/RankIcon");
             Until(() => Text("RankPanel/Content/lblMyRank").StartsWith("My rank: ") && Text("RankPanel/Content/lblMyRank") != "My rank: Not ranked");
             Until(() => GameData.IsHasRankRewards());
             int coin = GameData.coin;
@@ -122,7 +122,7 @@ namespace Game.Tests
         {
             LoginToMainMenu();
             Until(() => GameData.activityTypes.Count == 2);
-            UIManager.GetInstance().ShowWindow(WindowID.WindowID_Activity);
+            Click("Icons/ActivityIcon");
             Until(() => Start.Scenes.Find("Content1/ScrollView/Grid") != null && Start.Scenes.Find("Content1/ScrollView/Grid").transform.childCount > 0);
             int today = DateTime.Now.Day;
             Transform days = Start.Scenes.Find("Content1/ScrollView/Grid").transform;
