@@ -63,6 +63,8 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal static AsyncOperation pendingLoad;
         static readonly List<string> additive = new List<string>();
+        // The pairs of trigger boxes that overlapped in the last frame.
+        static List<BoxCollider[]> touching = new List<BoxCollider[]>();
 
         /// <summary>Builds the named scene's objects; set by the host.</summary>
         public static Action<string> sceneBuilder;
@@ -146,11 +148,9 @@ namespace UnityEngine
             touching = now;
         }
 
-        static List<BoxCollider[]> touching = new List<BoxCollider[]>();
-
         static BoxCollider[] Find(List<BoxCollider[]> pairs, BoxCollider[] pair)
         {
-            return pairs.Find(p => ReferenceEquals(p[0], pair[0]) && ReferenceEquals(p[1], pair[1]));
+            return pairs.Find(p => ReferenceEquals(p[0], pair[0]) && ReferenceEquals(p[1], pair[1]) || ReferenceEquals(p[0], pair[1]) && ReferenceEquals(p[1], pair[0]));
         }
 
         static void Trigger(BoxCollider[] pair, string message)
