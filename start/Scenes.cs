@@ -289,7 +289,8 @@ namespace Start
                 new[] { "Card2", "CardItem", GameDefine.ItemTagCard }, new[] { "Card3", "CardItem", GameDefine.ItemTagCard },
                 new[] { "BossTrigger", "BossTriggerItem", GameDefine.ItemTagBossTrigger }, new[] { "BonusTrigger", "SpPlatformTriggerItem", "Untagged" },
                 new[] { "PlaneTrigger", "PlaneTriggerItem", GameDefine.ItemTagPlaneTrigger }, new[] { "Diamond", "DiamondItem", GameDefine.ItemTagDiamond },
-                new[] { "OilTank", "OilTankItem", "OilTankItem" }, new[] { "PropBox", "PropBoxItem", GameDefine.ItemTagPrpBox } })
+                new[] { "OilTank", "OilTankItem", "OilTankItem" }, new[] { "PropBox", "PropBoxItem", GameDefine.ItemTagPrpBox },
+                new[] { "Gem", "GemItem", GameDefine.ItemTagGem } })
                 pattern.item_Pref.Add(Item(item[0], item[1], item[2], pattern.item_Pref.Count));
             pattern.item_Pref[2].GetComponent<CardTriggerItem>().cardItemIDs.AddRange(new[] { 3, 4, 5 });
             BossTriggerItem bossTrigger = pattern.item_Pref[6].GetComponent<BossTriggerItem>();
@@ -302,6 +303,10 @@ namespace Start
             pattern.item_Pref[9].GetComponent<DiamondItem>().diamondAdd = 1;
             pattern.item_Pref[10].GetComponent<OilTankItem>().addOil = 20;
             pattern.item_Pref[11].GetComponent<PropBoxItem>().propType = PropBoxItem.EPropType.EpropTypeRandom;
+            GemItem gem = pattern.item_Pref[12].GetComponent<GemItem>();
+            gem.gemType = GemItem.GemTypeEnum.GemType1;
+            gem.gemAdd = 10;
+            gem.labelEff = Prefab("GemLabel", null, "Label:UILabel");
             for (int map = 0; map < 4; map++)
             {
                 PatternSystem.MapItem mapItem = new PatternSystem.MapItem();
@@ -337,6 +342,9 @@ namespace Start
                     if (levelItem.mode == GameDefine.GameModeKapai) levelItem.platforms[1].subleftItems[30] = 3;
                     if (levelItem.mode == GameDefine.GameModeZhancheBoss) levelItem.platforms[1].subleftItems[30] = 7;
                     if (levelItem.mode == GameDefine.GameModeZhanche) levelItem.platforms[1].subleftItems[30] = 9;
+                    // The gem level's twenty gems in the second lane (z 118 to 137).
+                    if (levelItem.mode == GameDefine.GameModeHouzidao)
+                        for (int cell = 90; cell < 110; cell++) levelItem.platforms[1].subleftItems[cell] = 13;
                 }
                 pattern.maps.Add(mapItem);
             }
