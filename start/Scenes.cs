@@ -342,7 +342,7 @@ namespace Start
                     if (levelItem.mode == GameDefine.GameModeKapai) levelItem.platforms[1].subleftItems[30] = 3;
                     if (levelItem.mode == GameDefine.GameModeZhancheBoss) levelItem.platforms[1].subleftItems[30] = 7;
                     if (levelItem.mode == GameDefine.GameModeZhanche) levelItem.platforms[1].subleftItems[30] = 9;
-                    // The gem level's twenty gems in the second lane (z 118 to 137).
+                    // The gem level's gems, which make its record, in the second lane (z 118 to 137).
                     if (levelItem.mode == GameDefine.GameModeHouzidao)
                         for (int cell = 90; cell < 110; cell++) levelItem.platforms[1].subleftItems[cell] = 13;
                 }
