@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
@@ -127,10 +128,10 @@ namespace GameServer
             if (names.Count > 0) s.Send(Msg.GC_FRIEND_ADD_TIP, new Writer().List(names, (w, n) => w.Str(n)));
             List<Account> friends = s.account.friends.ConvertAll(n => accounts[n]);
             // The furthest level a friend has cleared, and the friends who stand there.
-            int furthest = 0;
-            foreach (Account friend in friends) furthest = Math.Max(furthest, Progress(friend));
+            List<int> progress = friends.ConvertAll(Progress);
+            int furthest = progress.Count > 0 ? progress.Max() : 0;
             if (friends.Count > 0)
-                s.Send(Msg.GC_FRIEND_MAPLEVEL_PROGRESS_LIST, Players(new Writer().Int(furthest), friends.FindAll(f => Progress(f) == furthest)));
+                s.Send(Msg.GC_FRIEND_MAPLEVEL_PROGRESS_LIST, Players(new Writer().Int(furthest), friends.FindAll(f => progress[friends.IndexOf(f)] == furthest)));
         }
 
         /// <summary>The last normal level (its task id) with a record, or the first level.</summary>
@@ -155,10 +156,14 @@ namespace GameServer
         /// <summary>Accounts by billboard score, best first; a score of 0 is not ranked.</summary>
         List<Account> Ranking(int type)
         {
-            List<Account> ranked = new List<Account>();
+            Dictionary<Account, int> scores = new Dictionary<Account, int>();
             foreach (Account a in accounts.Values)
-                if (Score(a, type) > 0) ranked.Add(a);
-            ranked.Sort((a, b) => Score(b, type).CompareTo(Score(a, type)));
+            {
+                int score = Score(a, type);
+                if (score > 0) scores[a] = score;
+            }
+            List<Account> ranked = new List<Account>(scores.Keys);
+            ranked.Sort((a, b) => scores[b].CompareTo(scores[a]));
             return ranked;
         }
 

@@ -134,13 +134,18 @@ namespace UnityEngine
         static void Triggers()
         {
             List<BoxCollider> boxes = new List<BoxCollider>();
+            List<Object> bodies = new List<Object>();
             foreach (GameObject root in roots.ToArray())
                 foreach (BoxCollider box in root.GetComponentsInChildren<BoxCollider>())
-                    if (box.enabled) boxes.Add(box);
+                    if (box.enabled)
+                    {
+                        boxes.Add(box);
+                        bodies.Add(Body(box));
+                    }
             List<BoxCollider[]> now = new List<BoxCollider[]>();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
-                    if (Body(boxes[i]) != Body(boxes[j]) && Overlap(boxes[i], boxes[j])) now.Add(new[] { boxes[i], boxes[j] });
+                    if (bodies[i] != bodies[j] && Overlap(boxes[i], boxes[j])) now.Add(new[] { boxes[i], boxes[j] });
             foreach (BoxCollider[] pair in now)
                 if (Find(touching, pair) == null) Trigger(pair, "OnTriggerEnter");
             foreach (BoxCollider[] pair in touching)
