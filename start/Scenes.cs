@@ -332,11 +332,11 @@ namespace Start
                     // Platform p holds z -20 + 124 p to 104 + 124 p, its cell c at z 103 + 124 p - c; the finish is at 248.
                     for (int cell = 20; cell < 25; cell++) levelItem.platforms[1].leftItems[cell] = 1;
                     // Cars where the tutorial steers the player from the second lane (z 60, 100, 140), and seven more in
-                    // the third lane (z 70 to 130) for the third star's ten.
+                    // the third lane past them (z 156 to 216): a sprint along that path destroys the third star's ten.
                     levelItem.platforms[0].subleftItems[43] = 2;
                     levelItem.platforms[0].leftItems[3] = 2;
                     levelItem.platforms[1].subleftItems[87] = 2;
-                    for (int z = 70; z <= 130; z += 10) levelItem.platforms[z < 104 ? 0 : 1].subrightItems[(z < 104 ? 103 : 227) - z] = 2;
+                    for (int z = 156; z <= 216; z += 10) levelItem.platforms[1].subrightItems[227 - z] = 2;
                     if (levelItem.mode == GameDefine.GameModePutong) levelItem.platforms[1].rightItems[67] = 8;
                     for (int item = 10; item <= 12; item++) levelItem.platforms[1].rightItems[30 + item] = item;
                     if (levelItem.mode == GameDefine.GameModeKapai) levelItem.platforms[1].subleftItems[30] = 3;

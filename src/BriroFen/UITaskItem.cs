@@ -177,6 +177,7 @@ namespace BriroFen
             // Status is set before saving, so the saved progress and the rebuilt rows both show
             // the task as done.
             _status = 2;
+            Message.CG_GET_TASK_REWARD(_type, _taskID);
             // This call also refreshes the hot markers.
             TaskModuleData.UpdateTaskList(_type, _taskID, _status);
             ConfigData.instance.SaveTaskProcess();

@@ -24,8 +24,6 @@ namespace GameServer
         public List<BagItem> bag = new List<BagItem>();
         public List<int> propSkills = new List<int>();
         public List<Car> cars = new List<Car>();
-        // Reported tasks by type * 1000 + id: type, id, value, status.
-        public Dictionary<int, int[]> tasks = new Dictionary<int, int[]>();
         // Friends and the accounts that asked to be one, by account.
         public List<string> friends = new List<string>(), requests = new List<string>();
         public List<int> rankRewards = new List<int>(), signed = new List<int>(), newbie = new List<int>();

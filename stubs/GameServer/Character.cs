@@ -11,7 +11,6 @@ namespace GameServer
             handlers[Msg.CG_ASK_LOGIN_OK_LATER] = (s, r) =>
             {
                 s.Send(Msg.GC_JD_REWARD, new Writer().Int(s.account.jdBuyer ? 1 : 0));
-                SendTaskLists(s);
                 SendRelations(s);
                 s.Send(Msg.GC_ACTIVITY_TYPE_LIST, new Writer().Short(2).Int(1).Int(s.account.signed.Contains(DateTime.Now.Day) ? 0 : 1).Int(2).Int(0));
             };
@@ -25,7 +24,7 @@ namespace GameServer
             handlers[Msg.CG_CAR_SKILL_INLAY] = Inlay;
             handlers[Msg.CG_CAR_SKILL_TAKE_OFF] = (s, r) =>
             {
-                Car car = NowCar(s);
+                Car car = s.account.NowCar();
                 int slot = r.Int() - 1;
                 if (car == null) return;
                 if (car.skills[slot] > 0) car.bagSkills.Add(car.skills[slot]);
@@ -49,11 +48,15 @@ namespace GameServer
             handlers[Msg.CG_SKILL_LV_UP] = SkillUp;
             handlers[Msg.CG_CAR_USE] = (s, r) =>
             {
-                // A car bought on the client is unknown here: nothing answers, and what the client
-                // reports of its current car changes nothing until it picks a known one again.
+                // The client uses only a car it owns: one the account lacks has just been bought there.
                 int carType = r.Int();
-                s.otherCar = s.account.cars.Find(c => c.carType == carType) == null;
-                if (s.otherCar) return;
+                if (s.account.cars.Find(c => c.carType == carType) == null)
+                {
+                    int coin = config.Get("CarQrcodeConfig", carType, "costCoin");
+                    if (coin != 0) s.account.coin -= coin;
+                    else s.account.diamond -= config.Get("CarQrcodeConfig", carType, "costDiamond");
+                    s.account.cars.Add(config.NewCar(carType));
+                }
                 s.account.nowCarType = carType;
                 s.Send(Msg.GC_CAR_USE_RESULT, new Writer().Int(carType));
             };
@@ -62,12 +65,6 @@ namespace GameServer
                 s.account.guideStep = r.Int();
                 s.Send(Msg.GC_SET_GUIDSTEP, new Writer().Int(s.account.guideStep));
             };
-        }
-
-        /// <summary>The client's current car, or null while it drives one the server does not know.</summary>
-        Car NowCar(Session s)
-        {
-            return s.otherCar ? null : s.account.NowCar();
         }
 
         /// <summary>
@@ -96,7 +93,7 @@ namespace GameServer
         void CarUp(Session s, Reader r)
         {
             int type = r.Int();
-            Car car = NowCar(s);
+            Car car = s.account.NowCar();
             if (car == null) return;
             Account a = s.account;
             int next = config.Get("CarConfig", car.carId, type == 1 ? "lvUpNextId" : "jjUpNextId");
@@ -118,7 +115,7 @@ namespace GameServer
         {
             int type = r.Int(), index = r.Int(), skillId = r.Int();
             Account a = s.account;
-            Car car = NowCar(s);
+            Car car = a.NowCar();
             List<int> skills = type == 3 ? a.propSkills : car == null ? null : type == 1 ? car.skills : car.bagSkills;
             if (skills == null) return;
             int at = type == 2 ? skills.FindIndex(id => config.Get("SkillConfig", id, "type") == index) : index - 1;
@@ -150,7 +147,7 @@ namespace GameServer
         /// <summary>A bag skill of the car goes into a slot; the skill it replaces goes back to the bag.</summary>
         void Inlay(Session s, Reader r)
         {
-            Car car = NowCar(s);
+            Car car = s.account.NowCar();
             int slot = r.Int() - 1, skillType = r.Int(), skillId = r.Int();
             if (car == null || car.skills[slot] < 0 || !car.bagSkills.Remove(skillId)) return;
             if (car.skills[slot] > 0) car.bagSkills.Add(car.skills[slot]);
@@ -163,7 +160,7 @@ namespace GameServer
         {
             int itemId = r.Int();
             int need = config.Get("ItemConfig", itemId, "value2");
-            Car car = NowCar(s);
+            Car car = s.account.NowCar();
             if (car == null || s.account.Count(itemId) < need) return;
             Change(s, 2, new[] { itemId, -need });
             car.bagSkills.Add(config.Get("ItemConfig", itemId, "value1"));

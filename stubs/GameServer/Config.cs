@@ -43,15 +43,15 @@ namespace GameServer
             return ((NLua.LuaTable)getConfig.Call(table)[0]).Keys.Count;
         }
 
-        /// <summary>A new player, as a fresh install starts: coins, experience, the default prop skills and car 1.</summary>
+        /// <summary>A new player, as a fresh install starts: coins, experience and the default prop skills; the first car is bought on the client.</summary>
         public Account NewAccount(string name, string pwd, int accType)
         {
             Account account = new Account { account = name, pwd = pwd, accType = accType, coin = 10000, exp = 2000, pkScore = 1000 };
             account.propSkills.AddRange(new[] { 1, 12, 23, 34, 45 });
-            account.cars.Add(NewCar(1));
             return account;
         }
 
+        /// <summary>A car as the client's purchase makes it: the type's first id and its three default slots.</summary>
         public Car NewCar(int carType)
         {
             Car car = new Car { carType = carType, carId = Get("CarQrcodeConfig", carType, "carId") };

@@ -29,8 +29,6 @@ namespace GameServer
     {
         readonly NetworkStream stream;
         public Account account;
-        // The client drives a car bought on it, which this server does not know.
-        public bool otherCar;
 
         public Session(TcpClient client) { stream = client.GetStream(); }
 
@@ -197,6 +195,6 @@ namespace GameServer
         public const int GC_FRIEND_MAPLEVEL_PROGRESS_LIST = 10210, CG_BILLBOARD_LIST = 10280, GC_BILLBOARD_LIST = 10281;
         public const int CG_GET_BILLBOARD_REWARD = 10282, GC_GET_BILLBOARD_REWARD = 10283;
         public const int GC_ACTIVITY_TYPE_LIST = 10300, CG_ACTIVITY_LIST = 10301, GC_ACTIVITY_LIST = 10302, CG_ACTIVITY_SIGN_ON = 10303, GC_ACTIVITY_SIGN_ON = 10304;
-        public const int GC_TASK_LIST = 10250, CG_UPDATE_TASK = 10251, GC_UPDATE_TASK = 10252, CG_GET_TASK_REWARD = 10253, GC_GET_TASK_REWARD = 10254;
+        public const int CG_GET_TASK_REWARD = 10253, GC_GET_TASK_REWARD = 10254;
     }
 }

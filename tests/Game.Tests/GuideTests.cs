@@ -9,7 +9,7 @@ namespace Game.Tests
         [Fact]
         public void TheTutorialLeadsANewPlayerThroughActivatingStartingPlayingAndUpgrading()
         {
-            LoginToMainMenu();
+            LoginToMainMenu(activate: false);
             Frames(2);
             Type("UISetNickname/Nickname", "Guide" + NewAccount());
             Click("UISetNickname/ConfirmBtn");
@@ -18,6 +18,7 @@ namespace Game.Tests
             Assert.Equal(1, GameData.guideStep);
 
             Click("GuideManager/btnActivate(Clone)");
+            Assert.Single(GameData.cars);
             Assert.Equal(2, GameData.guideStep);
             Assert.Equal(2, UnityEngine.PlayerPrefs.GetInt(GameDefine.REG_GUIDE_STEP));
             Assert.Equal("Tap to start", Text("GuideManager/tips/Label"));

@@ -31,14 +31,14 @@ namespace Game.Tests
         [Fact]
         public void SignUpThenLogInReachesTheMainMenuWithTheServersProfile()
         {
-            string account = LoginToMainMenu();
+            string account = LoginToMainMenu(activate: false);
 
             Assert.True(GameData.isLoginOK);
             Assert.True(GameData.isFirstTimeLogin);
             Assert.Equal(account, GameData.account);
             Assert.Equal(account, PlayerPrefs.GetString("localAccount"));
             Assert.Equal(10000, GameData.coin);
-            Assert.Equal(new[] { 1, 0, -1 }, GameData.cars[0].skills);
+            Assert.Empty(GameData.cars);
             Assert.Equal("10000", Start.Scenes.Find("UIMainMenu/Top/Coin/cnt").GetComponent<UILabel>().text);
             Assert.NotNull(Start.Scenes.Find("UISetNickname"));
         }
@@ -94,12 +94,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALevelUpASkillUpgradeAndAWonLevelReachTheServerAndComeBackAtTheNextLogin()
+        public void ABoughtCarAClaimedRewardALevelUpASkillUpgradeAndAWonLevelReachTheServerAndComeBackAtTheNextLogin()
         {
             string account = LoginToMainMenu();
+            Click("Center/btnRight");
+            Click("Bottom/btnActivate");
+            Frames(31);
+            Click("Center/btnLeft");
+            GameData.SendTaskMessage(ConfigData.TaskEnum.TASK_DESTROY_CAR, 3);
+            Click("Bottom/btnTask");
+            Frames(2);
+            Click(Row("DailyView/UIGrid", "Destroy 3 cars"), "BtnGet");
+            Click("UIAchievement/BtnClose");
             Click("Bottom/btnCarModify");
             Click("AttrContent/btnToUpgrade");
             Click("UpgradeContent/btnUpgrade");
+            Frames(20);
+            Assert.Equal(4100, GameData.coin);
             Click("AttrContent/BtnClose");
             Click("Bottom/btnSkill");
             Frames(2);
@@ -113,11 +124,12 @@ namespace Game.Tests
             Frames(20);
 
             LoginToMainMenu(account);
+            Assert.Equal(new[] { 1, 2 }, GameData.cars.ConvertAll(c => c.carType));
             Assert.Equal(2, GameData.cars[0].carId);
             Assert.Equal(13, GameData.propSkills[1]);
             Assert.Equal(1, GameData.GetMapLevelRecord(0));
             Assert.Equal(1, GameData.GetLevelPlayCnt(0));
-            Assert.Equal(new[] { 9900, 2000, 10 }, new[] { GameData.coin, GameData.exp, GameData.honor });
+            Assert.Equal(new[] { 4100, 2000, 10 }, new[] { GameData.coin, GameData.exp, GameData.honor });
         }
 
         [Fact]

@@ -46,11 +46,11 @@ namespace Game.Tests
 
             Click("Center/btnRight");
             Click("Bottom/btnActivate");
-            Assert.Equal(6000, GameData.coin);
+            Assert.Equal(4000, GameData.coin);
             Assert.Equal(2, GameData.nowCarType);
             Assert.Equal(33, GameData.cars[1].carId);
-            Assert.Equal(6000, PlayerPrefs.GetInt(GameDefine.REG_COIN));
-            Assert.Equal("6000", Text("Top/Coin/cnt"));
+            Assert.Equal(4000, PlayerPrefs.GetInt(GameDefine.REG_COIN));
+            Assert.Equal("4000", Text("Top/Coin/cnt"));
 
             for (int type = 3; type <= 7; type++)
             {
@@ -84,7 +84,7 @@ namespace Game.Tests
             Upgrade("btnToUpgrade", "UpgradeContent/btnUpgrade", "Level up");
             Frames(20);
             Assert.Equal(2, GameData.cars[0].carId);
-            Assert.Equal(new[] { 9900, 1950 }, new[] { GameData.coin, GameData.exp });
+            Assert.Equal(new[] { 7900, 1950 }, new[] { GameData.coin, GameData.exp });
             Assert.Equal("1@2@1#0#-1", PlayerPrefs.GetString(GameDefine.REG_CARS));
 
             GameData.exp = 0;
@@ -168,7 +168,7 @@ namespace Game.Tests
             Frames(2);
             Click(Row("UISkillUpgrade", "Magnet"), "BtnUp");
             Assert.Equal(13, GameData.propSkills[1]);
-            Assert.Equal(9900, GameData.coin);
+            Assert.Equal(7900, GameData.coin);
             Frames(2);
             Click(Row("UISkillUpgrade", "Magnet"), "BtnUp");
             Assert.Equal("Level too low", Box());
@@ -199,9 +199,9 @@ namespace Game.Tests
 
             Gm("additem 2 100", () => GameData.diamond == 100);
             Click(Start.Scenes.Find("Grid").transform.GetChild(1).gameObject, "BtnBuy");
-            Until(() => GameData.coin == 11000);
+            Until(() => GameData.coin == 9000);
             Assert.Equal(90, GameData.diamond);
-            Assert.Equal("11000", Text("UITopBar/Coin/cnt"));
+            Assert.Equal("9000", Text("UITopBar/Coin/cnt"));
             Click("UIShop/BtnClose");
             Assert.Null(Start.Scenes.Find("UITopBar"));
         }
@@ -235,14 +235,14 @@ namespace Game.Tests
             Assert.Null(Start.Scenes.Find("Icons/JdIcon"));
             Message.CG_JD_REWARD();
             Frames(20);
-            Assert.Equal(10000, GameData.coin);
+            Assert.Equal(8000, GameData.coin);
 
             MarkBuyer(account);
             StartAtLogin(true);
             Until(() => Start.Scenes.Find("Icons/JdIcon") != null);
             Click("Icons/JdIcon");
             Click("BG/BtnLeft");
-            Until(() => GameData.coin == 20000 && Start.Scenes.Find("Icons/JdIcon") == null);
+            Until(() => GameData.coin == 18000 && Start.Scenes.Find("Icons/JdIcon") == null);
         }
 
         [Fact]

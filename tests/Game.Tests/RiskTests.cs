@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using BriroFen;
-using Protocol;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.TestPlayer;
@@ -111,28 +109,12 @@ namespace Game.Tests
             Frames(2);
             Assert.NotNull(Start.Scenes.Find("tab1/Hot"));
             Click(Row("DailyView/UIGrid", "Destroy 3 cars"), "BtnGet");
-            Assert.Equal(10200, GameData.coin);
+            Assert.Equal(8200, GameData.coin);
             Assert.Equal(2, TaskModuleData.dailyList[0].status);
             Frames(2);
             Assert.NotNull(Start.Scenes.Find("ShowTips(Clone)"));
             Click(Row("DailyView/UIGrid", "Pass 2 normal levels"), "BtnGo");
             Assert.NotNull(Start.Scenes.Find("UIRisk"));
-        }
-
-        [Fact]
-        public void TheServersTaskMessagesReachTheTaskLists()
-        {
-            string account = LoginToMainMenu();
-            Message.CG_UPDATE_TASK(new List<PTaskItem> { new PTaskItem { type = 2, taskID = 1, taskValue = 10, status = 1 } });
-            Until(() => TaskModuleData.achivList[0].status == 1);
-            Message.CG_GET_TASK_REWARD(2, 1);
-            Until(() => TaskModuleData.achivList[0].status == 2);
-            Assert.Equal(10500, GameData.coin);
-
-            TaskModuleData.ResetData(2);
-            StartAtLogin(true);
-            Until(() => TaskModuleData.achivList[0].status == 2);
-            Assert.Equal(10, TaskModuleData.achivList[0].taskValue);
         }
     }
 }

@@ -127,7 +127,7 @@ namespace Game.Tests
             int today = DateTime.Now.Day;
             Transform days = Start.Scenes.Find("Content1/ScrollView/Grid").transform;
             Start.Scenes.Click(days.GetChild(today - 1).gameObject);
-            Until(() => GameData.coin == 10000 + 100 * today);
+            Until(() => GameData.coin == 8000 + 100 * today);
             Click("CommonContent/BtnGetReward");
             Assert.StartsWith("Needs ", Box());
             if (today > 1)

@@ -67,6 +67,8 @@ namespace Game.Tests
             {
                 Send(MsgType.CG_ASK_REGISTER, w => { WriteMsg.writeString(account); WriteMsg.writeString("secret1"); WriteMsg.writeString(""); });
                 Send(MsgType.CG_ASK_LOGIN, w => { WriteMsg.writeString(account); WriteMsg.writeString("secret1"); WriteMsg.writeInt(1); WriteMsg.writeString(""); });
+                // The first car, as the client reports it once activated.
+                Send(MsgType.CG_CAR_USE, w => WriteMsg.writeInt(1));
             }
 
             public void Send(int type, Action<object> body)
@@ -180,8 +182,11 @@ namespace Game.Tests
             return UIManager.GetInstance().GetGameWindowScript<T>(id);
         }
 
-        /// <summary>Signs up a new account, or logs in the given one, on a fresh device through the login windows, and waits for the main menu.</summary>
-        public static string LoginToMainMenu(string account = null)
+        /// <summary>
+        /// Signs up a new account, or logs in the given one, on a fresh device through the login windows, and waits for the main
+        /// menu; a new account activates its first car there unless told not to.
+        /// </summary>
+        public static string LoginToMainMenu(string account = null, bool activate = true)
         {
             StartAtLogin();
             Click("InputAccBtn");
@@ -200,6 +205,7 @@ namespace Game.Tests
             Type("ManulInputWin/Password", "secret1");
             Click("SignInBtn");
             Until(() => Engine.loadedScene == GameDefine.SceneNameUI && Start.Scenes.Find("UIMainMenu") != null);
+            if (activate && GameData.cars.Count == 0) Click("Bottom/btnActivate");
             return account;
         }
     }
