@@ -43,7 +43,15 @@ namespace Start
                 if (commands.TryTake(out line, 33))
                 {
                     if (line.Trim() == "quit") break;
-                    Console.WriteLine(Run(line.Trim(), commands));
+                    // As in Unity, a script's exception in a click or a press is logged and the game goes on.
+                    try
+                    {
+                        Console.WriteLine(Run(line.Trim(), commands));
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
                 }
                 Engine.Step(1f / 30);
             }

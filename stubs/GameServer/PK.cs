@@ -20,7 +20,8 @@ namespace GameServer
             {
                 r.Int();
                 bool robot = r.Int() == 1;
-                Session other = waiting.Find(w => w != s && w.account != null && SessionOf(w.account) == w);
+                // A player who has not activated a car yet is not an opponent.
+                Session other = waiting.Find(w => w != s && w.account != null && SessionOf(w.account) == w && w.account.NowCar() != null);
                 waiting.Remove(s);
                 if (other != null)
                 {
