@@ -131,7 +131,7 @@ namespace GameServer
             List<int> progress = friends.ConvertAll(Progress);
             int furthest = progress.Count > 0 ? progress.Max() : 0;
             if (friends.Count > 0)
-                s.Send(Msg.GC_FRIEND_MAPLEVEL_PROGRESS_LIST, Players(new Writer().Int(furthest), friends.FindAll(f => progress[friends.IndexOf(f)] == furthest)));
+                s.Send(Msg.GC_FRIEND_MAPLEVEL_PROGRESS_LIST, Players(new Writer().Int(furthest), friends.Where((f, i) => progress[i] == furthest).ToList()));
         }
 
         /// <summary>The last normal level (its task id) with a record, or the first level.</summary>
