@@ -612,6 +612,7 @@ public class ConfigData {
 
         // 物品配置
         itemConfigs.Clear();
+        skillPiecesConfigs.Clear();
         returnVal = luaFunc.Call("ItemConfig");
         rets = (LuaTable)returnVal[0];
         for (int i = 1; i <= rets.Count; i++) {

@@ -728,8 +728,12 @@ public class GameData
     }
     public static int GetCarJJ()
     {
-        int cl = myCar.jieji;
-        return cl;
+        if (myCar != null)
+        {
+            int cl = myCar.jieji;
+            return cl;
+        }
+        return 0;
     }
     public static string GetCarQuality(int quality)
     {
@@ -875,9 +879,12 @@ public class GameData
     {
         if (loginDay != DateTime.Now.DayOfYear)
         {
+            // A Monday has passed when the days since the last login outnumber those since this
+            // week's Monday.
+            bool newWeek = (DateTime.Now.DayOfYear - loginDay + 365) % 365 > ((int)DateTime.Now.DayOfWeek + 6) % 7;
             loginDay = DateTime.Now.DayOfYear;
             PlayerPrefs.SetInt(GameDefine.REG_LOGIN_DAY, loginDay);
-            if (DateTime.Now.DayOfWeek == DayOfWeek.Monday)
+            if (newWeek)
             {
                 List<int> ids = ConfigData.instance.GetSpecialTaskId();
                 foreach (int pass in ids)

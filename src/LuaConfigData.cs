@@ -25,10 +25,11 @@ public class LuaConfigData : MonoBehaviour
 
         function.Release();
 
-        // The returned values are printed only after the Lua state is closed.
-        lua.Close();
-
+        // The returned values are printed before the Lua state is closed, since a table among
+        // them is read through it.
         PrintLua(myvalues);	
+
+        lua.Close();
     }
 
     void PrintLua(object[] values)

@@ -35,7 +35,7 @@ public class MsgList
     }
     /// <summary>
     /// Handles at most one message per call, always the oldest. A command id with no matching
-    /// branch is still dequeued at the end, with no effect.
+    /// branch is still dequeued, with no effect.
     /// </summary>
     public static void GetRecMsg()
     {
@@ -44,9 +44,10 @@ public class MsgList
         {
             return;
         }
-        // The head is only peeked here. It stays queued while its handler runs and is removed at
-        // the bottom.
+        // The head is taken off before its handler runs, so a handler that throws does not leave
+        // it queued to be handled again.
         MsgStruct msg = recMsgList.First.Value;
+        recMsgList.RemoveFirst();
         Debug.Log("getRecMsg cmd = " + msg.cmd);
 
         if (MsgType.GC_ASK_REGISTER == msg.cmd)
@@ -846,8 +847,5 @@ public class MsgList
                 BriroFen.UIManager.GetInstance().GetGameWindowScript<BriroFen.UIMainMenu>(BriroFen.WindowID.WindowID_MainMenu).ShowJDIcon();
             }
         }
-        // Dequeued only after its handler returns, so every branch including unknown commands
-        // consumes exactly one message.
-        recMsgList.RemoveFirst();
     }
 }

@@ -36,6 +36,8 @@ public class SocketManager
     private byte[] byteBuffer = new byte[MAX_READ];
     //接收数据缓冲  
     private byte[] msgBuffer = new byte[MAX_READ];   
+    // Bytes of a message not yet whole, kept at the front of byteBuffer for the next read.
+    private int keptLen = 0;
     
 
     public SocketManager()
@@ -57,7 +59,7 @@ public class SocketManager
             IPAddress ip = IPAddress.Parse(ConfigData.server_ip);
             IPEndPoint ipEndpoint = new IPEndPoint(ip, ConfigData.server_port);//获取ip和端口  
 
-            IAsyncResult result = clientSocket.BeginConnect(ipEndpoint, new AsyncCallback(connectCallback), null);//开始连接了，但现在还连接中  
+            IAsyncResult result = clientSocket.BeginConnect(ipEndpoint, new AsyncCallback(connectCallback), clientSocket);//开始连接了，但现在还连接中  
             // Blocks the calling thread for up to 3000 ms. On timeout the socket is closed and no
             // receive is started.
             bool success = result.AsyncWaitHandle.WaitOne(3000, true);
@@ -87,7 +89,17 @@ public class SocketManager
     //连接回调  
     private void connectCallback(IAsyncResult asyncConnect)
     {
-        socketState = GameDefine.SocketStateOK;
+        // Only a connection that was made sets the state to OK; a refused, timed-out or closed one
+        // keeps the state its failure set.
+        try
+        {
+            ((Socket)asyncConnect.AsyncState).EndConnect(asyncConnect);
+            socketState = GameDefine.SocketStateOK;
+        }
+        catch (Exception e)
+        {
+            Debug.Log(e.ToString());
+        }
     }
 
     //接收回调  
@@ -109,6 +121,7 @@ public class SocketManager
                 socketState = GameDefine.SocketStatePacketWrong;
                 return;
             }
+            packetLen += keptLen;
 
 
             //粘包
@@ -134,7 +147,12 @@ public class SocketManager
                     socketState = GameDefine.SocketStatePacketWrong;
                     return;
                 }
-                if (packetLen >= msgLen - 2 && msgLen <= msgBuffer.Length)
+                // A message not yet whole waits for the next read.
+                if (packetLen < msgLen)
+                {
+                    break;
+                }
+                if (msgLen <= msgBuffer.Length)
                 {
                     //数据正确，则分发消息
                     Int16 msgType = ReadMsg.readShort();
@@ -147,9 +165,12 @@ public class SocketManager
                 packetLen -= msgLen;
             }
                
-            Array.Clear(byteBuffer, 0, byteBuffer.Length);  
+            // The rest moves to the front and the next read lands after it.
+            Array.Copy(byteBuffer, offSet, byteBuffer, 0, packetLen);
+            keptLen = packetLen;
+            Array.Clear(byteBuffer, keptLen, byteBuffer.Length - keptLen);  
             // Receiving continues only by re-arming here; any exit above stops further reads.
-            socket.BeginReceive(byteBuffer, 0, MAX_READ, SocketFlags.None, new AsyncCallback(receiveCallback), socket);
+            socket.BeginReceive(byteBuffer, keptLen, MAX_READ - keptLen, SocketFlags.None, new AsyncCallback(receiveCallback), socket);
         }  
         catch (Exception e)
         {

@@ -54,6 +54,22 @@ namespace Game.Tests
             }
             Assert.Contains("value = 288", output.ToString());
             Assert.Contains("QRCode = " + Environment.NewLine, output.ToString());
+
+            // A table among the results is printed while its Lua state is open.
+            Application.dataPath = Path.Combine(Application.persistentDataPath, "lua");
+            Directory.CreateDirectory(Path.Combine(Application.dataPath, "uLua/MyLua"));
+            File.WriteAllText(Path.Combine(Application.dataPath, "uLua/MyLua/Main.lua"), "function GetValue() return { speed = 7 } end");
+            Console.SetOut(output);
+            try
+            {
+                new GameObject("DeveloperTools").AddComponent<LuaConfigData>();
+                Engine.Step(1f / 30);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+                        Assert.Contains("key = speed, value = 7", output.ToString());
         }
     }
 }

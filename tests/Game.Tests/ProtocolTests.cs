@@ -1,3 +1,7 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Protocol;
 using Xunit;
 
@@ -45,6 +49,36 @@ namespace Game.Tests
             Assert.Equal(1200, info.pkScore);
             Assert.Equal("http://head", info.iconUrl);
             Assert.Equal(4, info.guidStep);
+        }
+
+        [Fact]
+        public void AMessageSplitAcrossReadsIsHandledWholeOneWhoseHandlerThrowsIsNotHandledAgainAndARefusedConnectionStaysFailed()
+        {
+            TestPlayer.ResetPlayer();
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            ConfigData.server_port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            SocketManager.CreateInstance();
+            using (TcpClient server = listener.AcceptTcpClient())
+            {
+                // Two GC_SET_GUIDSTEP frames: the first without its step, the second sent in two reads.
+                byte[] frames = { 0, 8, 0x27, 0x30, 0, 0, 0x27, 0x38, 0, 12, 0x27, 0x30, 0, 0, 0x27, 0x3C, 0, 0, 0, 4 };
+                server.GetStream().Write(frames, 0, 18);
+                Thread.Sleep(300);
+                Assert.ThrowsAny<Exception>(() => MsgList.GetRecMsg());
+                server.GetStream().Write(frames, 18, 2);
+                Thread.Sleep(300);
+                MsgList.GetRecMsg();
+                Assert.Equal(4, GameData.guideStep);
+            }
+            SocketManager.ClearInstance();
+            listener.Stop();
+
+            // A refused connection stays failed after its callback.
+            SocketManager.CreateInstance();
+            Thread.Sleep(300);
+            Assert.NotEqual(GameDefine.SocketStateOK, SocketManager.socketState);
+            SocketManager.ClearInstance();
         }
     }
 }

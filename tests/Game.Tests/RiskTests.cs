@@ -84,7 +84,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASpecialLevelStartsWithoutAPlayCount()
+        public void ASpecialLevelStartsWithoutAPlayCountAndItsRecordIsClearedInANewWeek()
         {
             OpenMap();
             Click("Missions/Mission_Wuxian");
@@ -93,6 +93,12 @@ namespace Game.Tests
             Click("SpecialContent/btnStart");
             Assert.Equal(81, GameData.GameTaskId);
             Until(() => Engine.loadedScene == GameDefine.SceneNameGamePlay);
+
+            // Its record is cleared in a new week, whichever day the first login falls on.
+            GameData.SetMapLevelRecord(80, 3);
+            GameData.loginDay = System.DateTime.Now.DayOfYear - 7;
+            GameData.CheckDayChange();
+            Assert.Equal(0, GameData.GetMapLevelRecord(80));
         }
 
         [Fact]
