@@ -82,10 +82,10 @@ public class Announce : MonoBehaviour {
     IEnumerator StartCountDown()
     {
         countDownNum = 3;
-        // "3" shows for 0.9 s. Each later number shows for 1 s, and the loop ends once the number
-        // drops below zero.
+        // "3" shows for 0.9 s. Each later number shows for 1 s, and the loop ends once "0" has
+        // shown.
         yield return new WaitForSeconds(0.9f);
-        while (countDownNum >= 0)
+        while (countDownNum > 0)
         {
             countDownNum--;
             countDown.spriteName = "" + countDownNum;

@@ -147,6 +147,7 @@ public class BulletItem : Item
         // first pitch matches the starting value.
         eulerX -= frameRotate * Time.deltaTime;
 
+        float time = 0;
         while (true)
         {
             while (GameAttribute.gameAttribute.gameState != GameState.GAMESTATE_GAME_PLAY)
@@ -177,6 +178,14 @@ public class BulletItem : Item
             }
 
             transform.Translate(Vector3.forward * Time.deltaTime * flySpeed);
+
+            // Like the other bullets, a missile that has met nothing lives for at most 8 whole
+            // seconds.
+            time += Time.deltaTime;
+            if ((int)time >= 8)
+            {
+                HideObj();
+            }
 
             yield return 0;
         }

@@ -9,9 +9,9 @@ public class ChangeGem : MonoBehaviour {
     void OnTriggerEnter(Collider col){
         if (col.CompareTag(GameDefine.ItemTagGem)){
             GameObject objGem = PatternSystem.instance.GetItem(changeGem.GetComponent<GemItem>().itemID);
-            GemItem gem = objGem.GetComponent<GemItem>();
-            objGem.transform.position = col.gameObject.transform.position;
             if (objGem != null){
+                GemItem gem = objGem.GetComponent<GemItem>();
+                objGem.transform.position = col.gameObject.transform.position;
                 // Only gems more than 2 units ahead of the player on z are swapped. Otherwise the
                 // old gem stays and the new one is not added.
                 if (col.transform.position.z > Controller.instace.transform.position.z + 2){

@@ -150,8 +150,7 @@ public class Combo : MonoBehaviour {
         }
 
 		// Mirrors FinishCombo's scoring without its sounds, task message or extra effects, so
-		// scoring changes belong in both. If nothing is awarded, comboTime stays at or below 0 and
-		// the next countdown ends at once.
+		// scoring changes belong in both.
 		if (isComboReady && !isCarHit) {
             GameAttribute.gameAttribute.comboAllNum ++;
             GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType8 , ConfigData.instance.GetScoreItemByID(ConfigData.ScoreTypeEnum.PERFECT).addScore);
@@ -180,10 +179,11 @@ public class Combo : MonoBehaviour {
 			}
             GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType6, (float)0);
             lastComboTime = Time.time;
-			comboTime = 0.4f;
 			eff = (GameObject)Instantiate(comboEff,this.transform.position,Quaternion.identity);
             BriroFen.GameUtility.FindDeepChild(eff, "Sprite/Label").gameObject.GetComponent<UILabel>().text = "x" + GameAttribute.gameAttribute.comboNum.ToString();
 			Debug.Log("comboNum = " + GameAttribute.gameAttribute.comboNum + ",  comboAllNum = " + GameAttribute.gameAttribute.comboAllNum);
 		}
+		// Awarded or not, the next countdown lasts 0.4 s again.
+		comboTime = 0.4f;
 	}
 }

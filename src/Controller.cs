@@ -132,7 +132,7 @@ public class Controller : MonoBehaviour
 		StopAllCoroutines();
 		// A sprint may have left timeScale at 0.01, so it is put back here.
 		Time.timeScale = 1;
-		transform.position = new Vector3(0, transform.position.y, -5);
+		transform.position = new Vector3(0, 0, -5);
 		positionStand = Position.Middle;
 
 		timeSprint = 0;
@@ -367,7 +367,8 @@ public class Controller : MonoBehaviour
 
 				if(id > 0)
 				{
-					ConfigData.SkillItemTypeEnum type = (ConfigData.SkillItemTypeEnum)id;
+					// The list holds a skill id per type, at the type minus one.
+					ConfigData.SkillItemTypeEnum type = (ConfigData.SkillItemTypeEnum)(i + 1);
 					DoSkillByType(type);
 				}
 			}
@@ -697,6 +698,7 @@ public class Controller : MonoBehaviour
         StopCoroutine("CancleMagnet");
 		magnet.SetActive(true);
 		timeMagnet = time;
+		StopCoroutine("DropItem");
 		StartCoroutine("CancleMagnet");
 		StartCoroutine("DropItem");
 	}
@@ -934,7 +936,8 @@ public class Controller : MonoBehaviour
 		// was.
 		guidedMissileCollision.transform.localPosition += (0 - guidedMissileCollision.transform.localPosition.z + GetSecondDistance(5f)) * Vector3.forward;
 		guidedMissileCollision.SetActive(true);
-		StartCoroutine(MissileFire());
+		StopCoroutine("MissileFire");
+		StartCoroutine("MissileFire");
 	}
 
 	IEnumerator MissileFire()
@@ -962,12 +965,13 @@ public class Controller : MonoBehaviour
 		float aSpeed = GameData.myCar.aSpeed;
 		float distance = 0f;
 
-		// When SpeedMax is 0, highSpeed alone sets the time, with current speed not subtracted.
-		float accedTime = (GameData.SpeedMax == 0f ? GameData.myCar.highSpeed : GameData.SpeedMax - curSpeed) / aSpeed;
+		// When SpeedMax is 0, the car's highSpeed is the top speed.
+		float maxSpeed = GameData.SpeedMax == 0f ? GameData.myCar.highSpeed : GameData.SpeedMax;
+		float accedTime = (maxSpeed - curSpeed) / aSpeed;
 
 		if (accedTime < second) {
 			distance = curSpeed * accedTime + accedTime * accedTime * aSpeed / 2;
-			distance += GameData.SpeedMax * (second - accedTime);
+			distance += maxSpeed * (second - accedTime);
 		} else {
 			distance = curSpeed * second + aSpeed * second * second / 2;
 		}

@@ -52,10 +52,17 @@ public class PKMissileItem : MonoBehaviour
             Message.CG_UP_MISSILE_RESULT(1);
         }
 
-        // Assumes the PK window exists; it is not checked here.
-        UIMatchingPK plane = UIManager.GetInstance().GetGameWindowScript<UIMatchingPK>(WindowID.WindowID_Matching_PK);
+        // The missile is pooled, or destroyed without the window.
+        if (UIManager.GetInstance().GetGameWindow(WindowID.WindowID_Matching_PK) && UIManager.GetInstance().GetGameWindow(WindowID.WindowID_Matching_PK).isActiveAndEnabled)
+        {
+            UIMatchingPK plane = UIManager.GetInstance().GetGameWindowScript<UIMatchingPK>(WindowID.WindowID_Matching_PK);
 
-        plane.AddObj(1, gameObject);
+            plane.AddObj(1, gameObject);
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
     }
 
 

@@ -9,7 +9,7 @@ public class ParticleIgnoreTimeScale : MonoBehaviour {
 	
 	void Update() {
 		for (int i = 0; i < particles.Length; i++) {
-			particles[i].Simulate(Time.unscaledDeltaTime, true, false);
+			particles[i].Simulate(Time.unscaledDeltaTime, false, false);
 		}
 	}
 }

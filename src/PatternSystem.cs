@@ -547,10 +547,15 @@ public class PatternSystem : MonoBehaviour {
 				SpecialPlatformManager.instance.OnSpOver();
 				
 				// This stops every coroutine on this component, including the reward watchers and
-				// this one. The normal platform and game-over watchers are then started again.
+				// this one. The speed check and the normal watchers are then started again, as
+				// SetPosStart starts them.
 				StopAllCoroutines();
 				
+				StartCoroutine(CheckSpeed());
 				StartCoroutine(WaitCheckPlatform());
+				if (GameData.gameMode == GameDefine.GameModePK) {
+					StartCoroutine(PKWaitCheckEnemyPlatform());
+				}
 				StartCoroutine(WaitCheckGameOver());
 				break;
 			}
@@ -817,10 +822,8 @@ public class PatternSystem : MonoBehaviour {
 		int tmp_levelIndex;
 		
 		if (isRewardPlatform) {
-			mapIndex = 3;
-			tmp_mapIndex = mapIndex;
-			levelIndex = this.rewardType -1;
-			tmp_levelIndex = levelIndex;
+			tmp_mapIndex = 3;
+			tmp_levelIndex = this.rewardType -1;
 		}else{
 			mapIndex = ConfigData.instance.taskConfigs[GameData.GameTaskId].mapId-1;
 			tmp_mapIndex = mapIndex;
@@ -1116,6 +1119,7 @@ public class PatternSystem : MonoBehaviour {
 		platIndex = 0;
 		rewardPlatIndex = 0;
 		lastDisIndex = 0;
+		modeWuxianMyRandomList = new RandomItem<int>(false);
 		GameData.SpeedMax = maps [mapIndex].levels [levelIndex].speed;
 		// All coroutines stop before SetPosStart runs, so no old watcher moves a platform during
 		// the reset. SetPosStart then restarts them.

@@ -26,7 +26,7 @@ public class PlaneItem : Item
         // Plane appears 300 ahead of the racer and flies back until it is 50 behind.
         transform.position = new Vector3(0, 2, Controller.instace.transform.position.z + 300f);
 
-        transform.parent = transform;
+        transform.parent = ZhancheAILogic.instance.transform;
 
         Vector3 planeTarPos = new Vector3(0, 2, Controller.instace.transform.position.z - 50f);
         attackOver = false;
@@ -152,10 +152,12 @@ public class PlaneItem : Item
 
         leaveDirection = MyRandom.Range(0, 2) == 0 ? 1 : -1;
 
-        for (int i = 0; i < aimList.Count; ++i)
+        while (aimList.Count > 0)
         {
-            ZhancheAILogic.instance.AddObj(ZhancheAILogic.AIObjTypeEnum.AIPlaneAim, aimList[i]);
-            // Aims are returned to the pool one per second, in firing order.
+            ZhancheAILogic.instance.AddObj(ZhancheAILogic.AIObjTypeEnum.AIPlaneAim, aimList[0]);
+            // Aims are returned to the pool one per second, in firing order, and leave the list,
+            // so HideObj does not return them again.
+            aimList.RemoveAt(0);
             yield return new WaitForSeconds(1f);
         }
 

@@ -140,6 +140,8 @@ public class UICardObj : MonoBehaviour
     void PositiveFinished(int index)
     {
         this.kapaiSpriteList[index].spriteName = "card_8";
+        // The handler goes before the turn back, whose end would call it again.
+        kapaiTweens[index].onFinished.Clear();
         kapaiTweens[index].PlayReverse();
     }
 
@@ -154,6 +156,7 @@ public class UICardObj : MonoBehaviour
     void NagativeFinished(int index)
     {
         this.kapaiSpriteList[index].spriteName = "card_" + (kapaiList[index] + 1).ToString();
+        kapaiTweens[index].onFinished.Clear();
         kapaiTweens[index].PlayReverse();
     }
 

@@ -325,11 +325,12 @@ public class ZhancheAILogic : MonoBehaviour {
 			break;
 		case 7: {
 			int tarPosIndex = MyRandom.Range(0, position.Length);
+			float interval = 2;
 			for(int k = 0; k < 3; ++k) {
 				if(k != tarPosIndex) {
 					for(int i = 0; i < 2; ++i) {
 						GameObject bullet = GetObj (AIObjTypeEnum.AIBossFlashingBullet);
-						bullet.transform.position = new Vector3(position[k], 0.5f, bossObj.transform.position.z);
+						bullet.transform.position = new Vector3(position[k], 0.5f, bossObj.transform.position.z + interval * i);
 						bullet.transform.parent = this.transform;
 						Vector3 tarPos = new Vector3(position[k], 0.5f, Controller.instace.transform.position.z - 50);
 						bullet.GetComponent<BulletItem>().StartBulletFly(tarPos, 1, 1);

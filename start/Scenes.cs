@@ -260,6 +260,7 @@ namespace Start
             Root("EffectManager", "EffectManager");
             ZhancheAILogic chariot = Root("ZhancheAILogic", "ZhancheAILogic").GetComponent<ZhancheAILogic>();
             chariot.playerBulletPref = Bullet("PlayerBullet", BulletItem.BulletTypeEnum.BulletTypePlayer);
+            chariot.playerMissilePref = Bullet("PlayerMissile", BulletItem.BulletTypeEnum.BulletTypePlayerMissile);
             chariot.bossBulletPref = Bullet("BossBullet", BulletItem.BulletTypeEnum.BulletTypeBoss);
             chariot.planePref = Prefab("Plane", null, "Body");
             Add(chariot.planePref, "PlaneItem", "BoxCollider");
@@ -406,8 +407,8 @@ namespace Start
             Add(go, "BulletItem", "BoxCollider", "Rigidbody");
             go.GetComponent<BulletItem>().bulletType = type;
             go.GetComponent<BulletItem>().hurtHP = 1;
-            // The player's bullets outrun the car to the boss ahead of it.
-            go.GetComponent<BulletItem>().flySpeed = type == BulletItem.BulletTypeEnum.BulletTypePlayer ? 100 : 30;
+            // The player's bullets and missiles outrun the car to the boss or car ahead of it.
+            go.GetComponent<BulletItem>().flySpeed = type <= BulletItem.BulletTypeEnum.BulletTypePlayerMissile ? 100 : 30;
             return go;
         }
 

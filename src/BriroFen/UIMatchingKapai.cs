@@ -233,6 +233,8 @@ namespace BriroFen
 		private void PositiveFinished(int index)
 		{
 			this.kapaiSpriteList[index].spriteName = "card_8";
+			// The handler goes before the turn back, whose end would call it again.
+			this.kapaiTweens[index].onFinished.Clear();
 			this.kapaiTweens[index].PlayReverse();
 		}
 
@@ -248,6 +250,7 @@ namespace BriroFen
 		private void NagativeFinished(int index)
 		{
 			this.kapaiSpriteList[index].spriteName = "card_" + (this.kapaiList[index] + 1).ToString();
+			this.kapaiTweens[index].onFinished.Clear();
 			this.kapaiTweens[index].PlayReverse();
 		}
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using BriroFen;
 using UnityEngine;
 using Xunit;
@@ -78,6 +80,16 @@ namespace Game.Tests
             Until(() => SpecialPlatformManager.instance.isSpPlatform);
             Until(() => Controller.instace.transform.position.z > 0 && !SpecialPlatformManager.instance.isSpPlatform, 1500);
             Assert.True(GameAttribute.gameAttribute.score >= 100);
+            // Back on the road, the speed lines follow the speed again.
+            float speed = GameAttribute.gameAttribute.speed;
+            Platform[] road = System.Array.FindAll(Object.FindObjectsOfType<Platform>(), p => p.transform.position.z > -1000);
+            foreach (float shown in new[] { 0f, 60f })
+            {
+                GameAttribute.gameAttribute.speed = shown;
+                Frames(1);
+                Assert.All(road, p => Assert.Equal(shown > 25, p.transform.Find("Tx_suduxian").gameObject.activeSelf));
+            }
+            GameAttribute.gameAttribute.speed = speed;
             for (int lane = 0; lane < 3; lane++) Press("Bottom/btnLeft");
             DriveTo(210);
             Assert.True(GameAttribute.gameAttribute.coin >= 5);
@@ -111,6 +123,17 @@ namespace Game.Tests
 
             Meet(PropBox(PropBoxItem.EPropType.EPropTypeMissile));
             Assert.True(Controller.instace.guidedMissileCollision.activeSelf);
+            // A second missile box restarts the countdown, which still runs at one speed.
+            Meet(PropBox(PropBoxItem.EPropType.EPropTypeMissile));
+            float time = Controller.instace.timeMissile;
+            Frames(30);
+            Assert.Equal(time - 1000, Controller.instace.timeMissile, 50f);
+
+            // A homing missile whose target has gone returns to its pool.
+            CarItem target = Object.FindObjectsOfType<CarItem>()[0];
+            ZhancheAILogic.instance.Missile(target.transform, 0);
+            target.HideObj();
+            Until(() => ZhancheAILogic.instance.playerMissilePool.Count > 0, 300);
         }
 
         static PropBoxItem PropBox(PropBoxItem.EPropType type)
@@ -180,6 +203,10 @@ namespace Game.Tests
             Until(() => System.Array.Exists(Object.FindObjectsOfType<BulletItem>(), b => b.bulletType == BulletItem.BulletTypeEnum.BulletTypePlane));
             Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
             Assert.True(GameAttribute.gameAttribute.isSuccess);
+            // The plane's aims are each back in their pool once.
+            List<GameObject> aims = ZhancheAILogic.instance.planeAimPool;
+            Assert.Equal(4, aims.Count);
+            Assert.Equal(aims.Count, aims.Distinct().Count());
         }
     
         [Fact]
@@ -233,6 +260,11 @@ namespace Game.Tests
             SteerTo(System.Array.Find(cards, c => c.itemID != GameData.GoalCardItemIDs[0] && c.transform.position.z == secondRow));
             Until(() => GameAttribute.gameAttribute.isOver, 600);
             Assert.Equal(1, GameAttribute.gameAttribute.cardNum);
+            // The goal cards turn face up once and stay still.
+            Frames(20);
+            TweenRotation[] flips = Start.Scenes.Find("UIMatchingKapai").GetComponentsInChildren<TweenRotation>();
+            Assert.Equal(3, flips.Length);
+            Assert.DoesNotContain(flips, t => t.enabled);
             Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
         }
 
