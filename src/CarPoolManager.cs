@@ -103,6 +103,8 @@ public class CarPoolManager : MonoBehaviour
             if (loadDirection != 0 && changeFinished)
             {
                 currCar.position = new Vector3(0, -0.334f, 9.68f) / UIManager.ratio - uicam.transform.right.normalized * loadDirection * 2.5f;
+                // Closed at once, so a second ShowCar during the first wait starts no slide.
+                changeFinished = false;
                 StartCoroutine(loadCar(carListPool[carType - 1].transform, loadDirection));
             }
         }

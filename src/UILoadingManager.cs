@@ -64,6 +64,8 @@ public class UILoadingManager : MonoBehaviour {
 				loadingPro.value=displayProgress/100f;
 				yield return new WaitForEndOfFrame ();
 			}
+			// Waits a frame when the load has not moved, rather than spinning.
+			yield return new WaitForEndOfFrame ();
 		}
 		
 		toProgress = 100;

@@ -389,6 +389,12 @@ namespace BriroFen
         {
             if (type == (int)Activity.TYPE_SIGN)    // 签到
             {
+                // The all-days bonus (day 0) is no tile: its claim is kept and its blink ends.
+                if (dayId == 0 && signAllRewardItem != null)
+                {
+                    signAllRewardItem.status = status;
+                    StopCoroutine("_GetSignAllRewardIconBlink");
+                }
                 for (int i = 0; i < signItemScriptList.Count; i++)
                 {
                     if (signItemScriptList[i].GetDayID() == dayId)

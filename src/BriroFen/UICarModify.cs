@@ -209,12 +209,12 @@ namespace BriroFen
         }
 
         /// <summary>
-        /// Shows 3, 2, 1 at one-second intervals, then hides the label; the label is not
-        /// reactivated when the panel reopens.
+        /// Shows 3, 2, 1 at one-second intervals, then hides the label until the panel reopens.
         /// </summary>
         private IEnumerator UpgradeCountDown()
         {
             int countdown = 3;
+            this.lblUpgradeCountdown.gameObject.SetActive(true);
             while (countdown > 0)
             {
                 this.lblUpgradeCountdown.text = countdown.ToString();
@@ -227,6 +227,7 @@ namespace BriroFen
         private IEnumerator TupoCountDown()
         {
             int countdown = 3;
+            this.lblTupoCountdown.gameObject.SetActive(true);
             while (countdown > 0)
             {
                 this.lblTupoCountdown.text = countdown.ToString();
@@ -375,6 +376,10 @@ namespace BriroFen
         /// </summary>
         private void OnTupoClick(GameObject o)
         {
+            if (!isCanClick)
+            {
+                return;
+            }
             if (this._car.jjUpNextId == 0)
             {
                 if (this._car.lvUpNextId == 0)

@@ -202,7 +202,7 @@ namespace BriroFen
 			}else{
 				btnLeft.gameObject.SetActive(true);
 			}
-			if(index>=friendData.carIds.Count-1){
+			if(index<0||index>=friendData.carIds.Count-1){
 				btnRight.gameObject.SetActive(false);
 			}else{
 				btnRight.gameObject.SetActive(true);

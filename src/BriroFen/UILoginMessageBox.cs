@@ -56,11 +56,12 @@ namespace BriroFen
 		}
 		
 		/// <summary>
-		/// Colliders are enabled again because HideWindow turns them off.
+		/// Colliders are enabled again because HideWindow turns them off, inactive ones included,
+		/// since the box itself is still inactive here.
 		/// </summary>
 		public override void ShowWindow ()
 		{
-			Collider[] allCols = this.transform.GetComponentsInChildren<Collider>();
+			Collider[] allCols = this.transform.GetComponentsInChildren<Collider>(true);
 			for (int i = 0; i < allCols.Length; ++i)
 			{
 				allCols[i].enabled = true;

@@ -90,10 +90,14 @@ namespace BriroFen
         private void ShowCar(int carType, bool instantly) 
         {
             // StopAllCoroutines cancels any pending OpenLockBtn or CloseLockBtn, so a delayed
-            // toggle cannot override this instant state.
+            // toggle cannot override this instant state. The friend icon's blink, stopped with
+            // them, starts again while the icon shows.
             if (instantly) {
                 this.StopAllCoroutines();
                 lockSprite.transform.position = Vector3.zero;
+                if (friendIcon.activeSelf) {
+                    StartCoroutine("ShowBlinkIcon");
+                }
             }
 
             ConfigData.CarStruct car_s = null;

@@ -755,7 +755,7 @@ namespace BriroFen
             // After the loop, the score snaps to the exact final value, so per-frame steps cannot
             // leave the bar short or past the target.
             tmpScore =  GameData.pkScore;
-            ConfigData.PKItem it = ConfigData.instance.GetPKConfig((int)tmpScore);
+            item = ConfigData.instance.GetPKConfig((int)tmpScore);
             nextItem = ConfigData.instance.GetPkItemByID(item.id + 1);
             upNeed = nextItem != null ? nextItem.needScore - item.needScore : item.needScore;
             pkWinScorePro.value = ((tmpScore - item.needScore) / upNeed);

@@ -94,6 +94,9 @@ namespace BriroFen
 			this.infValue = GameUtility.FindDeepChild<UILabel>(base.gameObject, "Top/InfCon/Label");
 			UIEventListener.Get(this.btnRight).onPress = new UIEventListener.BoolDelegate(this.RightBtnPress);
 			UIEventListener.Get(this.btnLeft).onPress = new UIEventListener.BoolDelegate(this.LeftBtnPress);
+			UIEventListener.Get(this.btnJump).onClick = (GameObject a) => {
+				Controller.instace.Jump();
+			};
 			UIEventListener.Get(this.btnPause).onClick = delegate(GameObject a)
 			{
 				if (GameAttribute.gameAttribute.gameState != GameState.GAMESTATE_GAME_PLAY && GameAttribute.gameAttribute.gameState != GameState.GAMESTATE_COUNTDOWN)

@@ -141,9 +141,9 @@ namespace BriroFen
         /// </summary>
         public IEnumerator SynEnemyDis()
         {
-            // Runs only while the newest report is ahead of the snapshot. A report that is not
-            // greater ends the loop at once and sets flag again.
-            while (enemyDis > preDis)
+            // Runs only while the newest report is ahead of the shown distance, which stops at the
+            // report. A report that is not greater ends the loop at once and sets flag again.
+            while (enemyDis > tmpDis)
             {
                 if (GameAttribute.gameAttribute.gameState != GameState.GAMESTATE_GAME_PLAY)
                     yield break;
@@ -154,7 +154,7 @@ namespace BriroFen
                     preDis = tmpDis;//同步当前的距离
                     flag = false;
                 }
-                tmpDis += (enemyDis - preDis) * Time.deltaTime;
+                tmpDis = Mathf.Min(tmpDis + (enemyDis - preDis) * Time.deltaTime, enemyDis);
                 enemyDisPro.value = tmpDis / GameAttribute.gameAttribute.totalDistance;
                 if (GameController.instace != null)
                 {

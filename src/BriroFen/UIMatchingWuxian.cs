@@ -50,6 +50,9 @@ namespace BriroFen
 
             UIEventListener.Get(btnRight).onPress = this.RightBtnPress;
             UIEventListener.Get(btnLeft).onPress = this.LeftBtnPress;
+            UIEventListener.Get(btnJump).onClick = (GameObject a) => {
+                Controller.instace.Jump();
+            };
             UIEventListener.Get(btnPause).onClick = (GameObject a) =>
             {   //展示暂停界面
                 if (GameAttribute.gameAttribute.gameState == GameState.GAMESTATE_GAME_PLAY || GameAttribute.gameAttribute.gameState == GameState.GAMESTATE_COUNTDOWN)

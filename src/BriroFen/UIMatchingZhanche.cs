@@ -44,6 +44,9 @@ namespace BriroFen
 
             UIEventListener.Get(btnRight).onPress = this.RightBtnPress;
             UIEventListener.Get(btnLeft).onPress = this.LeftBtnPress;
+            UIEventListener.Get(btnJump).onClick = (GameObject a) => {
+                Controller.instace.Jump();
+            };
             // Pause opens a separate pause window, only while racing or counting down.
             UIEventListener.Get(btnPause).onClick = (GameObject a) =>
             {   //展示暂停界面

@@ -43,6 +43,9 @@ namespace BriroFen
 
             UIEventListener.Get(btnRight).onPress = this.RightBtnPress;
             UIEventListener.Get(btnLeft).onPress = this.LeftBtnPress;
+            UIEventListener.Get(btnJump).onClick = (GameObject a) => {
+                Controller.instace.Jump();
+            };
             // Pause opens only in play or countdown states.
             UIEventListener.Get(btnPause).onClick = (GameObject a) =>
             {   //展示暂停界面

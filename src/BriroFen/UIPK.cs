@@ -165,6 +165,12 @@ namespace BriroFen
             _enemyScore = pkScore;
             _enemyCarSkills = pkCarSkills;
 
+            ConfigData.CarStruct selectCar = ConfigData.instance.GetCarByID(_enemyCarId);
+            if (selectCar == null)
+            {
+                Debug.Log("配置表中找不到对应车");
+                return;
+            }
             enemyPlayerName.text = _enemyName;
             enemyCarName.text = ConfigData.instance.GetCarByID(_enemyCarId).name;
             enemyCarQuality.spriteName = "icon_word_" + GameData.GetCarQuality(ConfigData.instance.GetCarByID(_enemyCarId).jieji);
@@ -190,12 +196,6 @@ namespace BriroFen
                 enemyPKValue.text = (_enemyScore - myPKItem.needScore).ToString();
             }
 
-            ConfigData.CarStruct selectCar = ConfigData.instance.GetCarByID(_enemyCarId);
-            if (selectCar == null)
-            {
-                Debug.Log("配置表中找不到对应车");
-                return;
-            }
             GameData.pkEnemyCarType = selectCar.type;
             enemyCarName.text = selectCar.name;
             enemyCarQuality.spriteName = "icon_word_" + GameData.GetCarQuality(selectCar.jieji);

@@ -257,11 +257,15 @@ namespace BriroFen
 
             for (int i = 0; i < missionList.Count; i++)
             {
-                // AddComponent runs on every rebuild, so a node gains one more MissionStarItem
-                // each time. GetComponent elsewhere returns only one of them. The values set here
-                // are therefore fresh on each pass, and isCanPlay and starLevel start from the
-                // component's initial state.
-                MissionStarItem star = missionList[i].AddComponent<MissionStarItem>();
+                // A node keeps one MissionStarItem across rebuilds, the one GetComponent returns
+                // elsewhere; isCanPlay and starLevel start again from their initial state.
+                MissionStarItem star = missionList[i].GetComponent<MissionStarItem>();
+                if (star == null)
+                {
+                    star = missionList[i].AddComponent<MissionStarItem>();
+                }
+                star.isCanPlay = false;
+                star.starLevel = 0;
                 // Uses curMap rather than the map parameter, so the two must agree when this is
                 // called.
                 star.mapID = curMap;

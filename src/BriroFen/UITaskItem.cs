@@ -67,17 +67,18 @@ namespace BriroFen
             _action = t.action;
             this.taskName.text = t.name;
             this.taskDesc.text = t.desc;
-            // Only the first positive reward is shown, checked in this order: diamond, coin, exp,
-            // honor, item. Example: a task with 50 coin and 10 diamond shows only the diamond.
-            if (t.rewardDiamond > 0)
-            {
-                this.rewardIcon.spriteName = "item_" + GameDefine.ItemIdDiamond;
-                this.rewardCnt.text = t.rewardDiamond.ToString();
-            }
-            else if (t.rewardCoin > 0)
+            // Only the first positive reward is shown, checked in the order GetMethod grants it:
+            // coin, diamond, exp, honor, item. Example: a task with 50 coin and 10 diamond shows
+            // only the coin.
+            if (t.rewardCoin > 0)
             {
                 this.rewardIcon.spriteName = "item_" + GameDefine.ItemIdCoin;
                 this.rewardCnt.text = t.rewardCoin.ToString();
+            }
+            else if (t.rewardDiamond > 0)
+            {
+                this.rewardIcon.spriteName = "item_" + GameDefine.ItemIdDiamond;
+                this.rewardCnt.text = t.rewardDiamond.ToString();
             }
             else if (t.rewardExp > 0)
             {

@@ -50,6 +50,9 @@ namespace Game.Tests
                 Assert.Equal(0, GameData.isPKRobot);
                 other.Send(MsgType.CG_PK_SEND_POS, w => { WriteMsg.writeInt(50); WriteMsg.writeInt(248); });
                 Until(() => GameController.instace.PK_Eenmy.transform.position.z > 10);
+                // With no newer report, the enemy's bar stops at the reported distance.
+                Frames(60);
+                Assert.Equal(50f / 248, Start.Scenes.Find("Top/EnemyProBg").GetComponent<UISlider>().value, 3);
                 int score = GameData.pkScore;
                 Until(() => Start.Scenes.Find("PKWinContent") != null, 1500);
                 Assert.Equal(score + 20, GameData.pkScore);

@@ -185,6 +185,12 @@ namespace Game.Tests
             StartRace(mission, "SpecialContent/btnStart");
             Assert.Equal(mode, GameData.gameMode);
             Frames(60);
+            if (mode != GameDefine.GameModeHouzidao)
+            {
+                Click("Center/btnJump");
+                Frames(8);
+                Assert.True(Controller.instace.transform.position.y > 0.6f);
+            }
             GameAttribute.gameAttribute.oil = 0;
             Until(() => Start.Scenes.Find("UIMatchResult") != null, 1500);
             Assert.False(GameAttribute.gameAttribute.isSuccess);

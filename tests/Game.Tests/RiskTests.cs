@@ -31,6 +31,7 @@ namespace Game.Tests
             Assert.NotNull(Start.Scenes.Find("Charpter_2"));
             Click("UIRisk/Center/btnLeft");
             Assert.Equal("9/27", Text("Bottom/StarBg/Label"));
+            Assert.True(Start.Scenes.Find("Missions/Mission_1/star_3").activeSelf);
             Click("UIRisk/btnBack");
             Assert.NotNull(Start.Scenes.Find("UIMainMenu"));
         }
