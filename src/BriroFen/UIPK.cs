@@ -172,9 +172,9 @@ namespace BriroFen
                 return;
             }
             enemyPlayerName.text = _enemyName;
-            enemyCarName.text = ConfigData.instance.GetCarByID(_enemyCarId).name;
-            enemyCarQuality.spriteName = "icon_word_" + GameData.GetCarQuality(ConfigData.instance.GetCarByID(_enemyCarId).jieji);
-            string path = "UIResources/Textures/pkCar/icon_car_" + ConfigData.instance.GetCarByID(_enemyCarId).type;
+            enemyCarName.text = selectCar.name;
+            enemyCarQuality.spriteName = "icon_word_" + GameData.GetCarQuality(selectCar.jieji);
+            string path = "UIResources/Textures/pkCar/icon_car_" + selectCar.type;
             enemyCarImg.mainTexture = (Texture)Resources.Load(path, typeof(Texture));
             enemyCarImg.MakePixelPerfect();
             ConfigData.PKItem myPKItem = ConfigData.instance.GetPKConfig(_enemyScore);
