@@ -69,7 +69,7 @@ namespace Game.Tests
             {
                 Console.SetOut(console);
             }
-                        Assert.Contains("key = speed, value = 7", output.ToString());
+            Assert.Contains("key = speed, value = 7", output.ToString());
         }
     }
 }
