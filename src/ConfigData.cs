@@ -1507,8 +1507,7 @@ public class ConfigData {
         // The icon name comes from the skill's type value. Example: a skill of type Magnet (2)
         // gives "skill_2". isBig does not affect the result.
         int iconIndex = (int)ConfigData.instance.GetSkillByID(skillID).type;
-        string str = "skill_" + iconIndex;
-        return str;
+        return "skill_" + iconIndex;
     }
 
     // 根据得分数，获取PK配置
@@ -1587,8 +1586,6 @@ public class ConfigData {
             model.rate = item.dropRateList[i].rate;
             list.Add(model);
         }
-        int result = MyRandom.GetRandomKeyByRate(list);
-
-        return result;
+        return MyRandom.GetRandomKeyByRate(list);
     }
 }

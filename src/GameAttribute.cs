@@ -129,8 +129,7 @@ public class GameAttribute : MonoBehaviour
 
     float GetInitOil()
 	{
-		float tmpOil = GameData.myCar.oil * oilBoxDevelop;
-		return tmpOil;
+		return GameData.myCar.oil * oilBoxDevelop;
 	}
 
     void PassiveSetup()

@@ -721,8 +721,7 @@ public class GameData
     {
         if (myCar != null)
         {
-            int cl = myCar.lv;
-            return cl;
+            return myCar.lv;
         }
         return 0;
     }
@@ -730,8 +729,7 @@ public class GameData
     {
         if (myCar != null)
         {
-            int cl = myCar.jieji;
-            return cl;
+            return myCar.jieji;
         }
         return 0;
     }
@@ -824,26 +822,26 @@ public class GameData
     {
         for (int i = 0; i < TaskModuleData.dailyList.Count; i++)
         {
-           if( ConfigData.instance.dailyTaskConfigs[i].taskType == type && TaskModuleData.dailyList[i].status==0)
+           if( ConfigData.instance.dailyTaskConfigs[i].taskType == type && TaskModuleData.dailyList[i].status==TaskDefine.STATUS_UNDONE)
            {
                PTaskItem task = TaskModuleData.dailyList[i];
                task.taskValue += addValue;
                if (task.taskValue >= ConfigData.instance.dailyTaskConfigs[i].taskValue)
                {
-                   task.status = 1;
+                   task.status = TaskDefine.STATUS_GETABLE;
                }
            }
             
         }
         for (int i = 0; i < ConfigData.instance.achivTaskConfigs.Count; i++)
         {
-            if (ConfigData.instance.achivTaskConfigs[i].taskType == type && TaskModuleData.achivList[i].status==0)
+            if (ConfigData.instance.achivTaskConfigs[i].taskType == type && TaskModuleData.achivList[i].status==TaskDefine.STATUS_UNDONE)
             {
                 PTaskItem task = TaskModuleData.achivList[i];
                 task.taskValue += addValue;
                 if (task.taskValue >= ConfigData.instance.achivTaskConfigs[i].taskValue)
                 {
-                    task.status = 1;
+                    task.status = TaskDefine.STATUS_GETABLE;
                 }
             }
 
@@ -866,8 +864,7 @@ public class GameData
         ConfigData.CarStruct car = ConfigData.instance.GetCarByID(carID);
         if(car!=null)
         {
-            int score = (int)(car.oil * 0.5f + car.aSpeed * 50 + car.highSpeed * 20 + car.limitSpeed * 20);
-            return score;
+            return (int)(car.oil * 0.5f + car.aSpeed * 50 + car.highSpeed * 20 + car.limitSpeed * 20);
         }
         return 0; 
     }

@@ -54,9 +54,7 @@ public class LuaConfigData : MonoBehaviour
     /// </summary>
     void PrintLuaTable(LuaTable table)
     {
-        System.Collections.ICollection Keys = table.Keys;
-        
-        foreach (object key in Keys)
+        foreach (object key in table.Keys)
         {
             object val = table[key];
             if (val.GetType() == typeof(LuaInterface.LuaTable))

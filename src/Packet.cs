@@ -107,100 +107,96 @@ public class WriteMsg
 public class ReadMsg
 {
     static byte[] mReadMsg;
-    static int mPositon;
+    static int mPosition;
 
     public static void startRead(byte[] msg)
     {
         mReadMsg = msg;
-        mPositon = 0;
+        mPosition = 0;
     }
     
     public static int readInt()
     {
         byte[] tmpByte = new byte[4];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, 4);
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, 4);
         if (BitConverter.IsLittleEndian)
         {
             Array.Reverse(tmpByte);
         }
-        mPositon += 4;
-        int value = BitConverter.ToInt32(tmpByte, 0);
-        return value;
+        mPosition += 4;
+        return BitConverter.ToInt32(tmpByte, 0);
     }
     
     public static uint readUint()
     {
         byte[] tmpByte = new byte[4];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, 4);
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, 4);
         if (BitConverter.IsLittleEndian)
         {
             Array.Reverse(tmpByte);
         }
-        mPositon += 4;
-        uint value = BitConverter.ToUInt32(tmpByte, 0);
-        return value;
+        mPosition += 4;
+        return BitConverter.ToUInt32(tmpByte, 0);
     }
     
     public static short readShort()
     {
         byte[] tmpByte = new byte[2];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
         if (BitConverter.IsLittleEndian)
         {
             Array.Reverse(tmpByte);
         }
-        mPositon += 2;
-        short value = BitConverter.ToInt16(tmpByte, 0);
-        return value;
+        mPosition += 2;
+        return BitConverter.ToInt16(tmpByte, 0);
     }
     
     public static ushort readUshort()
     {
         byte[] tmpByte = new byte[2];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
         if (BitConverter.IsLittleEndian)
         {
             Array.Reverse(tmpByte);
         }
-        mPositon += 2;
-        ushort value = BitConverter.ToUInt16(tmpByte, 0);
-        return value;
+        mPosition += 2;
+        return BitConverter.ToUInt16(tmpByte, 0);
     }
     
     public static char readChar()
     {
-        char value = (char)mReadMsg[mPositon];
-        mPositon += 1;
+        char value = (char)mReadMsg[mPosition];
+        mPosition += 1;
         return value;
     }
 
 	public static string readString()
     {
         byte[] tmpByte = new byte[2];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
         if (BitConverter.IsLittleEndian)
         {
             Array.Reverse(tmpByte);
         }
         short length = BitConverter.ToInt16(tmpByte, 0);
-        mPositon += 2;
+        mPosition += 2;
         tmpByte = new byte[length];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, length);
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, length);
         string value = Encoding.UTF8.GetString(tmpByte);
-        mPositon += length;
+        mPosition += length;
         return value;
     }
 
 	public static List<string> readStringList()
     {
         byte[] tmpByte = new byte[2];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
         if (BitConverter.IsLittleEndian)
         {
             Array.Reverse(tmpByte);
         }
         short length = BitConverter.ToInt16(tmpByte, 0);
-        mPositon += 2;
+        mPosition += 2;
         List<string> value = new List<string>();
         for(int i=0; i<length; i++)
         {
@@ -217,21 +213,21 @@ public class ReadMsg
             return null;
         }
         byte[] tmpByte = new byte[length];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, length);
-        mPositon += length;
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, length);
+        mPosition += length;
         return tmpByte;
     }
     
     public static List<int> readIntList()
     {
         byte[] tmpByte = new byte[2];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
         if (BitConverter.IsLittleEndian)
         {
             Array.Reverse(tmpByte);
         }
         short length = BitConverter.ToInt16(tmpByte, 0);
-        mPositon += 2;
+        mPosition += 2;
         List<int> IntList = new List<int>();
         for(int i=0; i<length; i++)
         {
@@ -243,13 +239,13 @@ public class ReadMsg
     public static List<PRecordItem> readPRecordItemList()
     {
         byte[] tmpByte = new byte[2];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
         if (BitConverter.IsLittleEndian)
         {
             Array.Reverse(tmpByte);
         }
         short length = BitConverter.ToInt16(tmpByte, 0);
-        mPositon += 2;
+        mPosition += 2;
         List<PRecordItem> PRecordItemList = new List<PRecordItem>();
         for(int i=0; i<length; i++)
         {
@@ -264,13 +260,13 @@ public class ReadMsg
     public static List<PBagItem> readPBagItemList()
     {
         byte[] tmpByte = new byte[2];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
         if (BitConverter.IsLittleEndian)
         {
             Array.Reverse(tmpByte);
         }
         short length = BitConverter.ToInt16(tmpByte, 0);
-        mPositon += 2;
+        mPosition += 2;
         List<PBagItem> PBagItemList = new List<PBagItem>();
         for(int i=0; i<length; i++)
         {
@@ -286,13 +282,13 @@ public class ReadMsg
 	public static List<PCarItem> readPCarItemList()
     {
         byte[] tmpByte = new byte[2];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
         if (BitConverter.IsLittleEndian)
         {
             Array.Reverse(tmpByte);
         }
         short length = BitConverter.ToInt16(tmpByte, 0);
-        mPositon += 2;
+        mPosition += 2;
         List<PCarItem> carItemList = new List<PCarItem>();
         for(int i=0; i<length; i++)
         {
@@ -309,13 +305,13 @@ public class ReadMsg
     public static List<PFriendItem> readPFriendItemList()
     {
         byte[] tmpByte = new byte[2];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
         if (BitConverter.IsLittleEndian)
         {
             Array.Reverse(tmpByte);
         }
         short length = BitConverter.ToInt16(tmpByte, 0);
-        mPositon += 2;
+        mPosition += 2;
         List<PFriendItem> friendItemList = new List<PFriendItem>();
         for(int i=0; i<length; i++)
         {
@@ -332,13 +328,13 @@ public class ReadMsg
     public static List<PRankItem> readPRankItemList()
     {
         byte[] tmpByte = new byte[2];
-        Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+        Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
         if (BitConverter.IsLittleEndian)
         {
             Array.Reverse(tmpByte);
         }
         short length = BitConverter.ToInt16(tmpByte, 0);
-        mPositon += 2;
+        mPosition += 2;
         List<PRankItem> rankItemList = new List<PRankItem>();
         for(int i=0; i<length; i++)
         {
@@ -356,13 +352,13 @@ public class ReadMsg
 	public static List<PTaskItem> readPTaskItemList()
 	{
 		byte[] tmpByte = new byte[2];
-		Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+		Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
 		if (BitConverter.IsLittleEndian)
 		{
 			Array.Reverse(tmpByte);
 		}
 		short length = BitConverter.ToInt16(tmpByte, 0);
-		mPositon += 2;
+		mPosition += 2;
 		List<PTaskItem> taskList = new List<PTaskItem>();
 		for(int i=0; i<length; i++)
 		{
@@ -379,13 +375,13 @@ public class ReadMsg
 	public static List<PActivityType> readPActivityTypeList()
 	{
 		byte[] tmpByte = new byte[2];
-		Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+		Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
 		if (BitConverter.IsLittleEndian)
 		{
 			Array.Reverse(tmpByte);
 		}
 		short length = BitConverter.ToInt16(tmpByte, 0);
-		mPositon += 2;
+		mPosition += 2;
 		List<PActivityType> activityTypeList = new List<PActivityType>();
 		for(int i=0; i<length; i++)
 		{
@@ -400,13 +396,13 @@ public class ReadMsg
 	public static List<PRewardItem> readPRewardItemList()
 	{
 		byte[] tmpByte = new byte[2];
-		Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+		Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
 		if (BitConverter.IsLittleEndian)
 		{
 			Array.Reverse(tmpByte);
 		}
 		short length = BitConverter.ToInt16(tmpByte, 0);
-		mPositon += 2;
+		mPosition += 2;
 		List<PRewardItem> rewardItemList = new List<PRewardItem>();
 		for(int i=0; i<length; i++)
 		{
@@ -421,13 +417,13 @@ public class ReadMsg
 	public static List<PActivityItem> readPActivityItemList()
 	{
 		byte[] tmpByte = new byte[2];
-		Array.Copy(mReadMsg, mPositon, tmpByte, 0, 2);
+		Array.Copy(mReadMsg, mPosition, tmpByte, 0, 2);
 		if (BitConverter.IsLittleEndian)
 		{
 			Array.Reverse(tmpByte);
 		}
 		short length = BitConverter.ToInt16(tmpByte, 0);
-		mPositon += 2;
+		mPosition += 2;
 		List<PActivityItem> activityItemList = new List<PActivityItem>();
 		for(int i=0; i<length; i++)
 		{

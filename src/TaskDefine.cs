@@ -4,7 +4,7 @@ using UnityEngine;
 public class TaskDefine
 {
     /// <summary>
-    /// Status codes. TaskModuleData and UITaskItem compare against the raw values 0, 1 and 2.
+    /// Status codes of a task.
     /// </summary>
     public static int STATUS_UNDONE = 0;
     public static int STATUS_GETABLE = 1;

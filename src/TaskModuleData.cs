@@ -24,14 +24,14 @@ public class TaskModuleData
         List<PTaskItem> list = new List<PTaskItem>();
         for (int i = 0; i < dailyList.Count; i++)
         {
-            if (dailyList[i].status == 1)
+            if (dailyList[i].status == TaskDefine.STATUS_GETABLE)
             {
                 list.Add(dailyList[i]);
             }
         }
         for (int i = 0; i < dailyList.Count; i++)
         {
-            if (dailyList[i].status == 0)
+            if (dailyList[i].status == TaskDefine.STATUS_UNDONE)
             {
                 list.Add(dailyList[i]);
             }
@@ -39,7 +39,7 @@ public class TaskModuleData
 
         for (int i = 0; i < dailyList.Count; i++)
         {
-            if (dailyList[i].status == 2)
+            if (dailyList[i].status == TaskDefine.STATUS_DONE)
             {
                 list.Add(dailyList[i]);
             }
@@ -55,14 +55,14 @@ public class TaskModuleData
         List<PTaskItem> list = new List<PTaskItem>();
         for (int i = 0; i < achivList.Count; i++)
         {
-            if (achivList[i].status == 1)
+            if (achivList[i].status == TaskDefine.STATUS_GETABLE)
             {
                 list.Add(achivList[i]);
             }
         }
         for (int i = 0; i < achivList.Count; i++)
         {
-            if (achivList[i].status == 0)
+            if (achivList[i].status == TaskDefine.STATUS_UNDONE)
             {
                 list.Add(achivList[i]);
             }
@@ -70,7 +70,7 @@ public class TaskModuleData
 
         for (int i = 0; i < achivList.Count; i++)
         {
-            if (achivList[i].status == 2)
+            if (achivList[i].status == TaskDefine.STATUS_DONE)
             {
                 list.Add(achivList[i]);
             }
@@ -184,7 +184,7 @@ public class TaskModuleData
                 dailyList[i].taskID = i + 1;
                 dailyList[i].taskValue = 0;
                 dailyList[i].type = 1;
-                dailyList[i].status = 0;
+                dailyList[i].status = TaskDefine.STATUS_UNDONE;
             }
         }
         else if (type == 2)
@@ -194,7 +194,7 @@ public class TaskModuleData
                 achivList[i].taskID = i + 1;
                 achivList[i].taskValue = 0;
                 achivList[i].type = 2;
-                achivList[i].status = 0;
+                achivList[i].status = TaskDefine.STATUS_UNDONE;
             }
         }
 
@@ -207,14 +207,14 @@ public class TaskModuleData
     {
         for (int i = 0; i < dailyList.Count; i++)
         {
-            if (dailyList[i].status == 1)
+            if (dailyList[i].status == TaskDefine.STATUS_GETABLE)
             {
                 return true;
             }
         }
         for (int i = 0; i < achivList.Count; i++)
         {
-            if (achivList[i].status == 1)
+            if (achivList[i].status == TaskDefine.STATUS_GETABLE)
             {
                 return true;
             }
@@ -231,7 +231,7 @@ public class TaskModuleData
         {
             for (int i = 0; i < dailyList.Count; i++)
             {
-                if (dailyList[i].status == 1)
+                if (dailyList[i].status == TaskDefine.STATUS_GETABLE)
                 {
                     return true;
                 }
@@ -241,7 +241,7 @@ public class TaskModuleData
         {
             for (int i = 0; i < achivList.Count; i++)
             {
-                if (achivList[i].status == 1)
+                if (achivList[i].status == TaskDefine.STATUS_GETABLE)
                 {
                     return true;
                 }
