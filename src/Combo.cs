@@ -70,7 +70,7 @@ public class Combo : MonoBehaviour {
         if (GameAttribute.gameAttribute.comboNum > GameAttribute.gameAttribute.comboMaxNum)
         {
             GameAttribute.gameAttribute.comboMaxNum = GameAttribute.gameAttribute.comboNum;
-            GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType7, (float)0);
+            GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType7, 0);
 
             // Score is paid only when the chain sets a new maximum and the task has useScore 1.
             // With PERFECT at 100, PERFECT_COMBO at 20 and a new max of 3, the award is 100 + 20 *
@@ -82,10 +82,10 @@ public class Combo : MonoBehaviour {
                 int score = ConfigData.instance.GetScoreItemByID(ConfigData.ScoreTypeEnum.PERFECT).addScore +
                     ConfigData.instance.GetScoreItemByID(ConfigData.ScoreTypeEnum.PERFECT_COMBO).addScore * (mComboNum - 1);
                 GameAttribute.gameAttribute.score += score;
-                GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType8, (float)score);
+                GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType8, score);
             }
         }
-        GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType6, (float)0);
+        GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType6, 0);
         // This must come after the 2 s comparison, or the gap would always read 0.
         lastComboTime = Time.time;
         eff = (GameObject)Instantiate(comboEff, this.transform.position, Quaternion.identity );
@@ -165,7 +165,7 @@ public class Combo : MonoBehaviour {
 			//刷新最大combo数
 			if (GameAttribute.gameAttribute.comboNum > GameAttribute.gameAttribute.comboMaxNum){
 				GameAttribute.gameAttribute.comboMaxNum = GameAttribute.gameAttribute.comboNum;
-                GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType7, (float)0);
+                GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType7, 0);
 
                 if (ConfigData.instance.taskConfigs[GameData.GameTaskId].useScore == 1)
                 {
@@ -174,10 +174,10 @@ public class Combo : MonoBehaviour {
                     int score = ConfigData.instance.GetScoreItemByID(ConfigData.ScoreTypeEnum.PERFECT).addScore +
                         ConfigData.instance.GetScoreItemByID(ConfigData.ScoreTypeEnum.PERFECT_COMBO).addScore * (mComboNum - 1);
                     GameAttribute.gameAttribute.score += score;
-                    GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType8, (float)score);
+                    GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType8, score);
                 }
 			}
-            GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType6, (float)0);
+            GameData.UpdateMissionTaskValue(ConfigData.TaskTypeEnum.TaskType6, 0);
             lastComboTime = Time.time;
 			eff = (GameObject)Instantiate(comboEff,this.transform.position,Quaternion.identity);
             BriroFen.GameUtility.FindDeepChild(eff, "Sprite/Label").gameObject.GetComponent<UILabel>().text = "x" + GameAttribute.gameAttribute.comboNum.ToString();

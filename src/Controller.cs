@@ -934,7 +934,7 @@ public class Controller : MonoBehaviour
 
 		// Sets the trigger's local z to about five seconds of travel ahead, whatever its old z
 		// was.
-		guidedMissileCollision.transform.localPosition += (0 - guidedMissileCollision.transform.localPosition.z + GetSecondDistance(5f)) * Vector3.forward;
+		guidedMissileCollision.transform.localPosition += (-guidedMissileCollision.transform.localPosition.z + GetSecondDistance(5f)) * Vector3.forward;
 		guidedMissileCollision.SetActive(true);
 		StopCoroutine("MissileFire");
 		StartCoroutine("MissileFire");

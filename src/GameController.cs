@@ -350,7 +350,7 @@ public class GameController : MonoBehaviour {
 				}
 				Message.CG_PLAY_GAME_RESULT(GameData.GameTaskId + 1, coin, exp, val);
 
-				if((int)ConfigData.instance.taskConfigs[GameData.GameTaskId].type == (int)ConfigData.LevelTypeEnum.LevelTypeNormal)
+				if(ConfigData.instance.taskConfigs[GameData.GameTaskId].type == ConfigData.LevelTypeEnum.LevelTypeNormal)
 				{
 					//普通关卡胜利时。
 					GameData.SendTaskMessage(ConfigData.TaskEnum.TASK_PASS_NORMAL, 1);
@@ -373,7 +373,7 @@ public class GameController : MonoBehaviour {
 			}
 		}
 		// Normal levels that fail get a result window with no rewards and a zero record.
-		if((int)ConfigData.instance.taskConfigs[GameData.GameTaskId].type == (int)ConfigData.LevelTypeEnum.LevelTypeNormal && !GameAttribute.gameAttribute.isSuccess)
+		if(ConfigData.instance.taskConfigs[GameData.GameTaskId].type == ConfigData.LevelTypeEnum.LevelTypeNormal && !GameAttribute.gameAttribute.isSuccess)
 		{
 			// lose
 			UIManager.GetInstance().ShowWindow(WindowID.WindowID_MatchResult, null);

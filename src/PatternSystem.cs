@@ -99,8 +99,8 @@ public class PatternSystem : MonoBehaviour {
     private int lastDisIndex = 0;
     private RandomItem<int> modeWuxianMyRandomList = new RandomItem<int>(false);
 
-	private Vector3 tmpPos;
-	private float tmpSpeed;
+	private Vector3 bonusEnterPos;
+	private float bonusEnterSpeed;
 	private GameObject player;
 
     /// <summary>
@@ -214,14 +214,14 @@ public class PatternSystem : MonoBehaviour {
 	private bool isFirstReward = true;
 	private bool isFirstGame = true;
 
-	private int tmpPlatIndex = 0;
+	private int bonusEnterPlatIndex = 0;
 	public void EnterRewardPlatform(Vector3 pos,float speed, SpecialPlatformManager.SpecialPlatformType type = SpecialPlatformManager.SpecialPlatformType.REWARD_COIN){
 		SpecialPlatformManager.instance.isSpPlatform = true;
 		SpecialPlatformManager.instance.isSpOut = false;
 		rewardType = (int)type;
 		isRewardOut = false;
-		tmpPos = pos;
-		tmpSpeed = speed;
+		bonusEnterPos = pos;
+		bonusEnterSpeed = speed;
 		rewardPlatIndex = 0;
 		GameAttribute.gameAttribute.inBonusTime = true;
 
@@ -231,7 +231,7 @@ public class PatternSystem : MonoBehaviour {
 		}
 
 		// The main pattern index at the moment the bonus starts is kept here.
-		tmpPlatIndex = platIndex;
+		bonusEnterPlatIndex = platIndex;
 
 
 		StartCoroutine(InitRewardPlatform());
@@ -526,14 +526,14 @@ public class PatternSystem : MonoBehaviour {
 				}
 
 				// The player returns to the saved y and z but keeps the current lane x.
-				player.transform.position = new Vector3(player.transform.position.x, tmpPos.y, tmpPos.z);
+				player.transform.position = new Vector3(player.transform.position.x, bonusEnterPos.y, bonusEnterPos.z);
 
 				GameAttribute.gameAttribute.StopSpeedCheck();
 				// The speed cap saved on entering the reward stretch is restored before the speed
 				// check restarts.
-				GameData.SpeedMax = tmpSpeed;
+				GameData.SpeedMax = bonusEnterSpeed;
 				GameAttribute.gameAttribute.StartCoroutine("StartSpeedCheck");
-				tmpPos = Vector3.zero;
+				bonusEnterPos = Vector3.zero;
 
 				// The index is reset so the next reward stretch starts from slot 0.
 				first_reward_platform_index = 0;
@@ -726,9 +726,7 @@ public class PatternSystem : MonoBehaviour {
 	/////////////////////////////////////////////////////////////
 	public int GetPlatID() {
 		// The platform id is fixed at 0, so every platform uses the first prefab.
-		int id = 0;
-		
-		return id;
+		return 0;
 	}
 	
 	public GameObject GetPlatform(int platformID) {

@@ -68,7 +68,7 @@ public class UICardObj : MonoBehaviour
         kapaiBGSprite.width = 130 * kapaiList.Count;
         kapaiBGSprite.height = 120;
         // Centres the background, 130 units per card; three cards give width 390 at x -195.
-        this.kapaiBg.transform.localPosition = new Vector3(0 - kapaiBGSprite.width / 2, 440, 0);
+        this.kapaiBg.transform.localPosition = new Vector3(-kapaiBGSprite.width / 2, 440, 0);
         NGUITools.SetActive(this.kapaiBg.gameObject, true);
         StartCoroutine(ShowKapai(kapaiList));
     }
