@@ -138,7 +138,7 @@ public class MatchEvent : GuideEvent
 		if(guide.Agreement=="Guide")
 		{
 			//newbe
-			Guide guideData = (object)guide as  Guide;
+			Guide guideData = guide as Guide;
 			OnGuide(guideData);
 		}
 	}

@@ -16,26 +16,26 @@ public class ModifyEvent : GuideEvent {
     GameObject dizuo_clone;
 
     public GameObject up_1;
-    GameObject up_1_lone;
+    GameObject up_1_clone;
 
     public GameObject up_2;
-    GameObject up_2_lone;
+    GameObject up_2_clone;
     UILabel lblUpgradeCountdown;
 
     void Start()
     {
         dizuo_clone = GuideManager.ObjClone(dizuo);
 
-        up_1_lone = GuideManager.ObjClone(up_1);
+        up_1_clone = GuideManager.ObjClone(up_1);
         // The copies get the real buttons' click handlers first, so tapping a copy performs the
         // real upgrade before the guide reacts.
-        UIEventListener.Get(up_1_lone).onClick = UIEventListener.Get(up_1).onClick;
-        UIEventListener.Get(up_1_lone).onClick += OnUP_1Click;
+        UIEventListener.Get(up_1_clone).onClick = UIEventListener.Get(up_1).onClick;
+        UIEventListener.Get(up_1_clone).onClick += OnUP_1Click;
 
-        up_2_lone = GuideManager.ObjClone(up_2);
-        lblUpgradeCountdown = BriroFen.GameUtility.FindDeepChild<UILabel>(up_2_lone.gameObject, "lbltime");
-        UIEventListener.Get(up_2_lone).onClick = UIEventListener.Get(up_2).onClick;
-        UIEventListener.Get(up_2_lone).onClick += OnUP_2Click;
+        up_2_clone = GuideManager.ObjClone(up_2);
+        lblUpgradeCountdown = BriroFen.GameUtility.FindDeepChild<UILabel>(up_2_clone.gameObject, "lbltime");
+        UIEventListener.Get(up_2_clone).onClick = UIEventListener.Get(up_2).onClick;
+        UIEventListener.Get(up_2_clone).onClick += OnUP_2Click;
 
         GuideOrNot();
     }
@@ -78,12 +78,12 @@ public class ModifyEvent : GuideEvent {
     //协议数据在这里呢
     public override void CallBack(params System.Object[] args)
     {
-        Protocol.GuideProtocal pro = args[0] as Protocol.GuideProtocal;
+        Protocol.GuideProtocal guide = args[0] as Protocol.GuideProtocal;
 
-        if (pro.Agreement == "Guide")
+        if (guide.Agreement == "Guide")
         {
-            Guide p = pro as Guide;
-            OnGuide(p);
+            Guide guideData = guide as Guide;
+            OnGuide(guideData);
         }
     }
 
@@ -111,12 +111,12 @@ public class ModifyEvent : GuideEvent {
                 break;
             case "第一个升级":
                 GuideManager.instance.SpwanMask(true);
-                GuideManager.instance.AddObj(up_1_lone);
+                GuideManager.instance.AddObj(up_1_clone);
                 GuideManager.instance.ClickObj();
                 break;
             case "第二个升级":
                 GuideManager.instance.SpwanMask(true);
-                GuideManager.instance.AddObj(up_2_lone);
+                GuideManager.instance.AddObj(up_2_clone);
                 GuideManager.instance.ClickObj();
                 break;
             default:
@@ -131,8 +131,8 @@ public class ModifyEvent : GuideEvent {
     IEnumerator CountDown()
     {
         lblUpgradeCountdown.gameObject.SetActive(true);
-        GuideManager.instance.AddObj(up_2_lone);
-        up_2_lone.GetComponent<UIButton>().isEnabled = false;
+        GuideManager.instance.AddObj(up_2_clone);
+        up_2_clone.GetComponent<UIButton>().isEnabled = false;
         int countdown = 3;
         while(countdown > 0)
         {
@@ -143,7 +143,7 @@ public class ModifyEvent : GuideEvent {
         }
 
         lblUpgradeCountdown.gameObject.SetActive(false);
-        up_2_lone.GetComponent<UIButton>().isEnabled = true;
+        up_2_clone.GetComponent<UIButton>().isEnabled = true;
         GuideManager.instance.ClickObj();
     }
 }

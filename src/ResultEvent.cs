@@ -76,7 +76,7 @@ public class ResultEvent : GuideEvent
 		Protocol.GuideProtocal guide = args[0] as Protocol.GuideProtocal;
 		if(guide.Agreement=="Guide"){
 			//newbe
-			Guide guideData = (object)guide as  Guide;
+			Guide guideData = guide as Guide;
 			OnGuide(guideData);
 		}
 	}

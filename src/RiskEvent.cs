@@ -53,11 +53,11 @@ public class RiskEvent : GuideEvent
     }
     public override void CallBack(params object[] args)
     {
-        Protocol.GuideProtocal Gp = args[0] as Protocol.GuideProtocal;
-        if (Gp.Agreement == "Guide")
+        Protocol.GuideProtocal guide = args[0] as Protocol.GuideProtocal;
+        if (guide.Agreement == "Guide")
         {
-            Guide guide = Gp as Guide;
-            OnGuide(guide);
+            Guide guideData = guide as Guide;
+            OnGuide(guideData);
         }
     }
     void OnGuide(Guide args)

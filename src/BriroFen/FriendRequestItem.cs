@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using Debuger = Protocol.Debuger;
 using Protocol;
 
 namespace BriroFen

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debuger = Protocol.Debuger;
 using Protocol;
 
 namespace BriroFen

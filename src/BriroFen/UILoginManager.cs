@@ -141,9 +141,7 @@ namespace BriroFen
 		
 		public override bool ReturnWindow ()
 		{
-			bool ret = this.RealReturnWindow ();
-			
-			return ret;
+			return this.RealReturnWindow ();
 		}
 		
 		/// <summary>

@@ -36,7 +36,7 @@ namespace BriroFen
         private GameObject btnLeft;             // 左按钮
         private GameObject btnRight;            // 右按钮
         private GameObject friendIcon;          // 好友按钮
-        private GameObject frienBlinkIcon;      // 会闪烁的好友图标
+        private GameObject friendBlinkIcon;      // 会闪烁的好友图标
         private GameObject rankIcon;            // 排行榜按钮
         private GameObject activityIcon;        // 活动按钮
         private GameObject jdIcon;
@@ -241,9 +241,9 @@ namespace BriroFen
             GlobalScore = GameUtility.FindDeepChild(gameObject, "Top/GlobalScore").gameObject;
             lblLevelValue = GameUtility.FindDeepChild<UILabel>(gameObject, "Top/GlobalScore/levelValue");
             friendIcon = GameUtility.FindDeepChild(gameObject, "Icons/FriendIcon").gameObject;
-            frienBlinkIcon = GameUtility.FindDeepChild(gameObject, "Icons/FriendIcon/blinkSp").gameObject;
+            friendBlinkIcon = GameUtility.FindDeepChild(gameObject, "Icons/FriendIcon/blinkSp").gameObject;
             friendIcon.SetActive(false);
-            frienBlinkIcon.SetActive(false);
+            friendBlinkIcon.SetActive(false);
             rankIcon = GameUtility.FindDeepChild(gameObject, "Icons/RankIcon").gameObject;
             activityIcon = GameUtility.FindDeepChild(gameObject, "Icons/ActivityIcon").gameObject;
             jdIcon = GameUtility.FindDeepChild(gameObject, "Icons/JdIcon").gameObject;
@@ -606,7 +606,7 @@ namespace BriroFen
             // clicked.
             while (GameData.isFriendIconBlink)
             {
-                frienBlinkIcon.SetActive(!frienBlinkIcon.activeSelf);
+                friendBlinkIcon.SetActive(!friendBlinkIcon.activeSelf);
                 yield return new WaitForSeconds(0.5f);
             }
         }

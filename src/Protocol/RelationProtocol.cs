@@ -216,11 +216,4 @@ namespace Protocol
             }
         }
     }
-
-    /// <summary>
-    /// Named by the windows' Debuger aliases; they log through UnityEngine.Debug.
-    /// </summary>
-    public static class Debuger
-    {
-    }
 }
