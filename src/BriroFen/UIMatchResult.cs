@@ -632,7 +632,7 @@ namespace BriroFen
             // after them is a drop icon cloned on an earlier call.
             for (int i = 3; i < table.transform.childCount; i++)
             {//去掉第三个之后的物品
-                UnityEngine.Object.Destroy(table.transform.GetChild(i).gameObject);
+                Destroy(table.transform.GetChild(i).gameObject);
             }
 
             // Destroy only takes effect at the end of the frame. Waiting here stops the old icons

@@ -23,26 +23,20 @@ namespace BriroFen
 
 		private void Awake()
 		{
-			UIMatchSkill.instance = this;
-			this.curSkillBtn = GameUtility.FindDeepChild(base.gameObject, "slot_1").gameObject;
-			this.curMask = GameUtility.FindDeepChild(base.gameObject, "slot_1/mask").gameObject;
-			this.curLabel = GameUtility.FindDeepChild(base.gameObject, "slot_1/Label").gameObject;
+			instance = this;
+			this.curSkillBtn = GameUtility.FindDeepChild(gameObject, "slot_1").gameObject;
+			this.curMask = GameUtility.FindDeepChild(gameObject, "slot_1/mask").gameObject;
+			this.curLabel = GameUtility.FindDeepChild(gameObject, "slot_1/Label").gameObject;
 			// slotList[i] and skillSpriteList[i] refer to the same slot. UpdateSkill and
 			// UpdateIcon index both lists by skill position, so a car must have at most three
 			// skills.
 			for (int i = 0; i < 3; i++)
 			{
-				this.slotList.Add(GameUtility.FindDeepChild(base.gameObject, "slot_" + (i + 1)).gameObject);
-				this.skillSpriteList.Add(GameUtility.FindDeepChild(base.gameObject, string.Concat(new object[]
-				{
-					"slot_",
-					i + 1,
-					"/skill_",
-					i + 1
-				})).gameObject);
+				this.slotList.Add(GameUtility.FindDeepChild(gameObject, "slot_" + (i + 1)).gameObject);
+				this.skillSpriteList.Add(GameUtility.FindDeepChild(gameObject, "slot_" + (i + 1) + "/skill_" + (i + 1)).gameObject);
 			}
 			this.InitSkill();
-			UIEventListener.Get(this.curSkillBtn).onClick = new UIEventListener.VoidDelegate(this.OnSkillClick);
+			UIEventListener.Get(this.curSkillBtn).onClick = this.OnSkillClick;
 		}
 
 		public void OnSkillClick(GameObject o)
@@ -57,7 +51,7 @@ namespace BriroFen
 			// Blocks repeat clicks until UpdateSkill turns the collider back on after the
 			// countdown.
 			o.GetComponent<Collider>().enabled = false;
-			base.StartCoroutine(this.DoSkillCountDown());
+			StartCoroutine(this.DoSkillCountDown());
 		}
 
 		private IEnumerator DoSkillCountDown()
@@ -123,7 +117,7 @@ namespace BriroFen
 			}
 			// The 0.5 s delay matches the shrink tween, so the icons are swapped while they are
 			// invisible.
-			base.Invoke("ShowIcon", 0.5f);
+			Invoke("ShowIcon", 0.5f);
 		}
 
 		private void ShowIcon()
@@ -142,7 +136,7 @@ namespace BriroFen
 		{
 			// Stops any running countdown and resets tweens that were left mid-scale, so each
 			// match starts from full-size slots.
-			base.StopAllCoroutines();
+			StopAllCoroutines();
 			for (int i = 0; i < this.slotList.Count; i++)
 			{
 				this.skillSpriteList[i].GetComponent<UITweener>().enabled = false;
@@ -207,16 +201,16 @@ namespace BriroFen
 
 		public void ShowSkill(Vector3 pos)
 		{
-			base.gameObject.transform.localPosition = pos;
+			transform.localPosition = pos;
 			this.InitSkill();
 		}
 
 		public void HideSkill()
 		{
-			base.StopAllCoroutines();
+			StopAllCoroutines();
 			// The bar is moved far off-screen rather than deactivated. ShowSkill brings it back by
 			// setting localPosition.
-			base.transform.position = new Vector3(-1000f, -1000f, -1000f);
+			transform.position = new Vector3(-1000f, -1000f, -1000f);
 		}
 	}
 }

@@ -37,19 +37,19 @@ namespace BriroFen
 		{
 			this.windowID = WindowID.WindowID_Matching_Houzidao;
 			base.InitWindowOnAwake();
-			this.btnRight = GameUtility.FindDeepChild(base.gameObject, "Bottom/btnRight").gameObject;
-			this.btnLeft = GameUtility.FindDeepChild(base.gameObject, "Bottom/btnLeft").gameObject;
-			this.btnPause = GameUtility.FindDeepChild(base.gameObject, "Top/BtnPause").gameObject;
-			this.gemContainer = GameUtility.FindDeepChild(base.gameObject, "Top/GemContainer").gameObject;
-			this.gem_1 = GameUtility.FindDeepChild(base.gameObject, "Top/GemContainer/gem_1").gameObject;
-			this.gem_2 = GameUtility.FindDeepChild(base.gameObject, "Top/GemContainer/gem_2").gameObject;
-			this.gem_3 = GameUtility.FindDeepChild(base.gameObject, "Top/GemContainer/gem_3").gameObject;
-			this.lblSpeed = GameUtility.FindDeepChild(base.gameObject, "Top/Speed").gameObject.GetComponent<UILabel>();
-			this.lifePro = GameUtility.FindDeepChild(base.gameObject, "Top/LifeBg").gameObject.GetComponent<UISlider>();
-			this.infLabel = GameUtility.FindDeepChild<UILabel>(base.gameObject, "Top/InfCon/LabelInf");
-			this.infValue = GameUtility.FindDeepChild<UILabel>(base.gameObject, "Top/InfCon/Label");
-			UIEventListener.Get(this.btnRight).onPress = new UIEventListener.BoolDelegate(this.RightBtnPress);
-			UIEventListener.Get(this.btnLeft).onPress = new UIEventListener.BoolDelegate(this.LeftBtnPress);
+			this.btnRight = GameUtility.FindDeepChild(gameObject, "Bottom/btnRight").gameObject;
+			this.btnLeft = GameUtility.FindDeepChild(gameObject, "Bottom/btnLeft").gameObject;
+			this.btnPause = GameUtility.FindDeepChild(gameObject, "Top/BtnPause").gameObject;
+			this.gemContainer = GameUtility.FindDeepChild(gameObject, "Top/GemContainer").gameObject;
+			this.gem_1 = GameUtility.FindDeepChild(gameObject, "Top/GemContainer/gem_1").gameObject;
+			this.gem_2 = GameUtility.FindDeepChild(gameObject, "Top/GemContainer/gem_2").gameObject;
+			this.gem_3 = GameUtility.FindDeepChild(gameObject, "Top/GemContainer/gem_3").gameObject;
+			this.lblSpeed = GameUtility.FindDeepChild(gameObject, "Top/Speed").gameObject.GetComponent<UILabel>();
+			this.lifePro = GameUtility.FindDeepChild(gameObject, "Top/LifeBg").gameObject.GetComponent<UISlider>();
+			this.infLabel = GameUtility.FindDeepChild<UILabel>(gameObject, "Top/InfCon/LabelInf");
+			this.infValue = GameUtility.FindDeepChild<UILabel>(gameObject, "Top/InfCon/Label");
+			UIEventListener.Get(this.btnRight).onPress = this.RightBtnPress;
+			UIEventListener.Get(this.btnLeft).onPress = this.LeftBtnPress;
 			UIEventListener.Get(this.btnPause).onClick = delegate(GameObject a)
 			{
 				// Pause only opens during play or the start countdown.
@@ -57,24 +57,24 @@ namespace BriroFen
 				{
 					return;
 				}
-				UIManager.GetInstance().ShowWindow(WindowID.WindowID_MatchPause, null);
+				UIManager.GetInstance().ShowWindow(WindowID.WindowID_MatchPause);
 			};
 			this.InitWindowData();
 		}
 
 		private void Update()
 		{
-			float num = Time.time;
+			float now = Time.time;
 			// Release resets the press time to 0, so a new press fires on the next frame. Holding
 			// then repeats every 0.35 s, roughly at 0, 0.35 and 0.70 s. 1 is left and 2 is right.
-			if (this.left_btn_press_state && num - this.left_btn_press_time > this.multi_change_time)
+			if (this.left_btn_press_state && now - this.left_btn_press_time > this.multi_change_time)
 			{
-				this.left_btn_press_time = num;
+				this.left_btn_press_time = now;
 				Controller.instace.UIBtnClick(1);
 			}
-			if (this.right_btn_press_state && num - this.right_btn_press_time > this.multi_change_time)
+			if (this.right_btn_press_state && now - this.right_btn_press_time > this.multi_change_time)
 			{
-				this.right_btn_press_time = num;
+				this.right_btn_press_time = now;
 				Controller.instace.UIBtnClick(2);
 			}
 		}
@@ -106,11 +106,11 @@ namespace BriroFen
 		{
 			for (int i = 0; i < 3; i++)
 			{
-				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.comboEff, base.transform.position, Quaternion.identity);
-				gameObject.transform.parent = this.gemContainer.gameObject.transform;
-				gameObject.transform.localScale = Vector3.one;
+				GameObject eff = (GameObject)Instantiate(this.comboEff, transform.position, Quaternion.identity);
+				eff.transform.parent = this.gemContainer.transform;
+				eff.transform.localScale = Vector3.one;
 				// Three effects stacked at y = 90, 0 and -90 inside the gem container.
-				gameObject.transform.localPosition = new Vector3(-2f, (float)(90 - i * 90), 0f);
+				eff.transform.localPosition = new Vector3(-2f, 90 - i * 90, 0f);
 			}
 		}
 
@@ -125,7 +125,7 @@ namespace BriroFen
 			// The shared skill bar is placed at a fixed spot for this layout and reset for the
 			// match.
 			UIMatchSkill.instance.ShowSkill(new Vector3(-294f, -48f, 0f));
-			base.StartCoroutine(this.SynGamedata());
+			StartCoroutine(this.SynGamedata());
 		}
 
 		public override void HideWindow(Action action = null)
@@ -144,10 +144,8 @@ namespace BriroFen
 		{
 			while (true)
 			{
-				UILabel speedLabel = this.lblSpeed;
-				float num = GameAttribute.gameAttribute.speed;
 				// Speed is scaled by 3.6 and shown to one decimal. For example, 25 shows "90.0".
-				speedLabel.text = (num * 3.60f).ToString("0.0");
+				this.lblSpeed.text = (GameAttribute.gameAttribute.speed * 3.60f).ToString("0.0");
 				// Fuel is shown as a fraction of the oil captured in InitWindowData. For example,
 				// 30 left of 60 gives 0.5.
 				this.lifePro.value = GameAttribute.gameAttribute.oil / this.intialOil;
@@ -155,12 +153,12 @@ namespace BriroFen
 				// gem count.
 				if (ConfigData.instance.taskConfigs[GameData.GameTaskId].useScore == 1)
 				{
-					this.infLabel.text = OTManager.instance.GetOT("integral", new string[0]);
+					this.infLabel.text = OTManager.instance.GetOT("integral");
 					this.infValue.text = Mathf.CeilToInt(GameAttribute.gameAttribute.score).ToString();
 				}
 				else
 				{
-					this.infLabel.text = OTManager.instance.GetOT("gain_gem", new string[0]);
+					this.infLabel.text = OTManager.instance.GetOT("gain_gem");
 					this.infValue.text = GameAttribute.gameAttribute.gemScore.ToString();
 				}
 				// lastGem 0 means no gem yet, so all icons are hidden. During bonus time the icons
@@ -193,12 +191,11 @@ namespace BriroFen
 						NGUITools.SetActive(this.gem_2, true);
 						NGUITools.SetActive(this.gem_3, true);
 					}
-					UISprite component = this.gem_1.GetComponent<UISprite>();
 					// All three icons share the colour of the last gem collected.
-					string text = "image_Gem-" + this.GetIconName(GameAttribute.gameAttribute.lastGem);
-					this.gem_3.GetComponent<UISprite>().spriteName = text;
-					this.gem_2.GetComponent<UISprite>().spriteName = text;
-					component.spriteName = text;
+					string spriteName = "image_Gem-" + this.GetIconName(GameAttribute.gameAttribute.lastGem);
+					this.gem_3.GetComponent<UISprite>().spriteName = spriteName;
+					this.gem_2.GetComponent<UISprite>().spriteName = spriteName;
+					this.gem_1.GetComponent<UISprite>().spriteName = spriteName;
 				}
 				yield return 0;
 			}
@@ -232,11 +229,11 @@ namespace BriroFen
 			{
 				return "red";
 			}
-			if (gemID != 5)
+			if (gemID == 5)
 			{
-				return string.Empty;
+				return "yellow";
 			}
-			return "yellow";
+			return string.Empty;
 		}
 	}
 }

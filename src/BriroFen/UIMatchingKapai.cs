@@ -84,16 +84,16 @@ namespace BriroFen
 			this.windowID = WindowID.WindowID_Matching_Kapai;
 			base.InitWindowOnAwake();
 			this.InitWindowData();
-			this.btnRight = GameUtility.FindDeepChild(base.gameObject, "Bottom/btnRight").gameObject;
-			this.btnLeft = GameUtility.FindDeepChild(base.gameObject, "Bottom/btnLeft").gameObject;
-			this.btnJump = GameUtility.FindDeepChild(base.gameObject, "Center/btnJump").gameObject;
-			this.btnPause = GameUtility.FindDeepChild(base.gameObject, "Top/BtnPause").gameObject;
-			this.kapaiBg = GameUtility.FindDeepChild(base.gameObject, "Center/KapaiBg").gameObject;
-			this.lblKapai = GameUtility.FindDeepChild<UILabel>(base.gameObject, "Top/InfCon/LabelKapai");
-			this.infLabel = GameUtility.FindDeepChild<UILabel>(base.gameObject, "Top/InfCon/LabelInf");
-			this.infValue = GameUtility.FindDeepChild<UILabel>(base.gameObject, "Top/InfCon/Label");
-			UIEventListener.Get(this.btnRight).onPress = new UIEventListener.BoolDelegate(this.RightBtnPress);
-			UIEventListener.Get(this.btnLeft).onPress = new UIEventListener.BoolDelegate(this.LeftBtnPress);
+			this.btnRight = GameUtility.FindDeepChild(gameObject, "Bottom/btnRight").gameObject;
+			this.btnLeft = GameUtility.FindDeepChild(gameObject, "Bottom/btnLeft").gameObject;
+			this.btnJump = GameUtility.FindDeepChild(gameObject, "Center/btnJump").gameObject;
+			this.btnPause = GameUtility.FindDeepChild(gameObject, "Top/BtnPause").gameObject;
+			this.kapaiBg = GameUtility.FindDeepChild(gameObject, "Center/KapaiBg").gameObject;
+			this.lblKapai = GameUtility.FindDeepChild<UILabel>(gameObject, "Top/InfCon/LabelKapai");
+			this.infLabel = GameUtility.FindDeepChild<UILabel>(gameObject, "Top/InfCon/LabelInf");
+			this.infValue = GameUtility.FindDeepChild<UILabel>(gameObject, "Top/InfCon/Label");
+			UIEventListener.Get(this.btnRight).onPress = this.RightBtnPress;
+			UIEventListener.Get(this.btnLeft).onPress = this.LeftBtnPress;
 			UIEventListener.Get(this.btnJump).onClick = (GameObject a) => {
 				Controller.instace.Jump();
 			};
@@ -103,21 +103,21 @@ namespace BriroFen
 				{
 					return;
 				}
-				UIManager.GetInstance().ShowWindow(WindowID.WindowID_MatchPause, null);
+				UIManager.GetInstance().ShowWindow(WindowID.WindowID_MatchPause);
 			};
 		}
 
 		private void Update()
 		{
-			float num = Time.time;
-			if (this.left_btn_press_state && num - this.left_btn_press_time > this.multi_change_time)
+			float now = Time.time;
+			if (this.left_btn_press_state && now - this.left_btn_press_time > this.multi_change_time)
 			{
-				this.left_btn_press_time = num;
+				this.left_btn_press_time = now;
 				Controller.instace.UIBtnClick(1);
 			}
-			if (this.right_btn_press_state && num - this.right_btn_press_time > this.multi_change_time)
+			if (this.right_btn_press_state && now - this.right_btn_press_time > this.multi_change_time)
 			{
-				this.right_btn_press_time = num;
+				this.right_btn_press_time = now;
 				Controller.instace.UIBtnClick(2);
 			}
 		}
@@ -160,9 +160,9 @@ namespace BriroFen
 			// background is centred by shifting it left by half its width.
 			this.kapaiBGSprite.width = 130 * this.kapaiList.Count;
 			this.kapaiBGSprite.height = 120;
-			this.kapaiBg.transform.localPosition = new Vector3((float)(0 - this.kapaiBGSprite.width / 2), 440f, 0f);
-			NGUITools.SetActive(this.kapaiBg.gameObject, true);
-			base.StartCoroutine(this.ShowKapai(this.kapaiList));
+			this.kapaiBg.transform.localPosition = new Vector3(-this.kapaiBGSprite.width / 2, 440f, 0f);
+			NGUITools.SetActive(this.kapaiBg, true);
+			StartCoroutine(this.ShowKapai(this.kapaiList));
 		}
 
 		private IEnumerator ShowKapai(List<int> kapaiList)
@@ -170,8 +170,8 @@ namespace BriroFen
 			for (int i = 0; i < kapaiList.Count; i++)
 			{
 				GameObject kapai = new GameObject();
-				UISprite kapaiSprite = kapai.gameObject.AddComponent<UISprite>();
-				TweenRotation kapaiTween = kapai.gameObject.AddComponent<TweenRotation>();
+				UISprite kapaiSprite = kapai.AddComponent<UISprite>();
+				TweenRotation kapaiTween = kapai.AddComponent<TweenRotation>();
 				kapaiTween.duration = 0.3f;
 				// This delay is zeroed before play. The 3 s face-up time comes from the
 				// WaitForSeconds in this coroutine.
@@ -197,7 +197,7 @@ namespace BriroFen
 					// Each row is centred in the background. With 7 cards the width is 910. Row 1
 					// has 3 cards: (910-390)/2 = 260, giving x = 325, 455, 585. Row 2 has 4 cards:
 					// (910-520)/2 = 195, giving x = 260, 390, 520, 650.
-					this.kapaiSpriteList[j].transform.localPosition = new Vector3((float)(65 + (this.kapaiBGSprite.width - this.layoutArr[this.kapaiSpriteList.Count - 1, 0] * 130) / 2 + 130 * j), -60f, 0f);
+					this.kapaiSpriteList[j].transform.localPosition = new Vector3(65 + (this.kapaiBGSprite.width - this.layoutArr[this.kapaiSpriteList.Count - 1, 0] * 130) / 2 + 130 * j, -60f, 0f);
 				}
 			}
 			else
@@ -205,11 +205,11 @@ namespace BriroFen
 				int j;
 				for (j = 0; j < this.layoutArr[this.kapaiSpriteList.Count - 1, 0]; j++)
 				{
-					this.kapaiSpriteList[j].transform.localPosition = new Vector3((float)(65 + (this.kapaiBGSprite.width - this.layoutArr[this.kapaiSpriteList.Count - 1, 0] * 130) / 2 + 130 * j), -60f, 0f);
+					this.kapaiSpriteList[j].transform.localPosition = new Vector3(65 + (this.kapaiBGSprite.width - this.layoutArr[this.kapaiSpriteList.Count - 1, 0] * 130) / 2 + 130 * j, -60f, 0f);
 				}
 				while (j < this.kapaiSpriteList.Count)
 				{
-					this.kapaiSpriteList[j].transform.localPosition = new Vector3((float)(65 + (this.kapaiBGSprite.width - this.layoutArr[this.kapaiSpriteList.Count - 1, 1] * 130) / 2 + 130 * (j - this.layoutArr[this.kapaiSpriteList.Count - 1, 0])), -185f, 0f);
+					this.kapaiSpriteList[j].transform.localPosition = new Vector3(65 + (this.kapaiBGSprite.width - this.layoutArr[this.kapaiSpriteList.Count - 1, 1] * 130) / 2 + 130 * (j - this.layoutArr[this.kapaiSpriteList.Count - 1, 0]), -185f, 0f);
 					j++;
 				}
 			}
@@ -220,7 +220,6 @@ namespace BriroFen
 				this.PositivePlay(k);
 			}
 			yield return 0;
-			yield break;
 		}
 
 		private void PositivePlay(int index)
@@ -280,38 +279,38 @@ namespace BriroFen
 				{
 					this.NagativePlay(i);
 				}
-				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.wrongEff, Controller.instace.transform.position, Quaternion.identity);
-				gameObject.transform.parent = Controller.instace.transform;
-				base.Invoke("PlayBombEff", 2f);
-				base.Invoke("CloseKapaiContainer", 2f);
+				GameObject eff = (GameObject)Instantiate(this.wrongEff, Controller.instace.transform.position, Quaternion.identity);
+				eff.transform.parent = Controller.instace.transform;
+				Invoke("PlayBombEff", 2f);
+				Invoke("CloseKapaiContainer", 2f);
 			}
 			// Once every card has been hit, the container closes after 2 s and an encouragement
 			// sound plays.
 			if (this.hitCnt == this.kapaiList.Count)
 			{
-				base.Invoke("CloseKapaiContainer", 2f);
+				Invoke("CloseKapaiContainer", 2f);
 				SoundManager.instance.PlayEncourageSound();
 			}
 		}
 
 		private void PlayBombEff()
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.bombEff, Controller.instace.transform.position, Quaternion.identity);
-			gameObject.transform.parent = Controller.instace.transform;
+			GameObject eff = (GameObject)Instantiate(this.bombEff, Controller.instace.transform.position, Quaternion.identity);
+			eff.transform.parent = Controller.instace.transform;
 		}
 
 		private void PlayRightEff(int hitIndex)
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.rightEff, base.transform.position, Quaternion.identity);
-			gameObject.transform.parent = this.kapaiSpriteList[hitIndex].gameObject.transform;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = new Vector3(0f, -20f, 0f);
+			GameObject eff = (GameObject)Instantiate(this.rightEff, transform.position, Quaternion.identity);
+			eff.transform.parent = this.kapaiSpriteList[hitIndex].transform;
+			eff.transform.localScale = Vector3.one;
+			eff.transform.localPosition = new Vector3(0f, -20f, 0f);
 		}
 
 		public override void ShowWindow()
 		{
 			base.ShowWindow();
-			base.StartCoroutine(this.SynGamedata());
+			StartCoroutine(this.SynGamedata());
 		}
 
 		private IEnumerator SynGamedata()
@@ -322,12 +321,12 @@ namespace BriroFen
 				// number of cards finished.
 				if (ConfigData.instance.taskConfigs[GameData.GameTaskId].useScore == 1)
 				{
-					this.infLabel.text = OTManager.instance.GetOT("integral", new string[0]);
+					this.infLabel.text = OTManager.instance.GetOT("integral");
 					this.infValue.text = Mathf.CeilToInt(GameAttribute.gameAttribute.score).ToString();
 				}
 				else
 				{
-					this.infLabel.text = OTManager.instance.GetOT("finished_card", new string[0]);
+					this.infLabel.text = OTManager.instance.GetOT("finished_card");
 					this.infValue.text = GameAttribute.gameAttribute.cardNum.ToString();
 				}
 				yield return 0;
@@ -344,13 +343,12 @@ namespace BriroFen
 			// stay stable while this loop runs.
 			for (int i = 0; i < this.kapaiBg.transform.childCount; i++)
 			{
-				GameObject gameObject = this.kapaiBg.transform.GetChild(i).gameObject;
-				UnityEngine.Object.Destroy(gameObject);
+				Destroy(this.kapaiBg.transform.GetChild(i).gameObject);
 			}
 			this.hitCnt = 0;
 			if (this.isKapaiOpen)
 			{
-				NGUITools.SetActive(this.kapaiBg.gameObject, false);
+				NGUITools.SetActive(this.kapaiBg, false);
 			}
 		}
 	}

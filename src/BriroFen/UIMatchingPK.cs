@@ -18,7 +18,7 @@ namespace BriroFen
             set { _enemyDis = value; }
         }
         private float preDis;               //前一次同步的数值
-        private float tmpDis;               //临时数据    
+        private float shownDis;               //临时数据    
         public Camera uicam;
         
         //代号：1导弹2护盾
@@ -135,27 +135,27 @@ namespace BriroFen
             }
         }
         /// <summary>
-        /// Moves the shown rival distance (tmpDis) from the previous snapshot to the newest report.
+        /// Moves the shown rival distance (shownDis) from the previous snapshot to the newest report.
         /// Each frame adds (enemyDis - preDis) * deltaTime, so the gap closes in about one second.
         /// From 100 to 150: about +50 per second.
         /// </summary>
         public IEnumerator SynEnemyDis()
         {
             // Runs only while the newest report is ahead of the shown distance, which stops at the
-            // report. A report that is not greater ends the loop at once and sets flag again.
-            while (enemyDis > tmpDis)
+            // report. A report that is not greater ends the loop at once and sets isNewReport again.
+            while (enemyDis > shownDis)
             {
                 if (GameAttribute.gameAttribute.gameState != GameState.GAMESTATE_GAME_PLAY)
                     yield break;
                 // On the first frame after a new report, the eased value reached so far becomes
                 // the new starting point.
-                if (flag)//同步当前的距离
+                if (isNewReport)//同步当前的距离
                 {
-                    preDis = tmpDis;//同步当前的距离
-                    flag = false;
+                    preDis = shownDis;//同步当前的距离
+                    isNewReport = false;
                 }
-                tmpDis = Mathf.Min(tmpDis + (enemyDis - preDis) * Time.deltaTime, enemyDis);
-                enemyDisPro.value = tmpDis / GameAttribute.gameAttribute.totalDistance;
+                shownDis = Mathf.Min(shownDis + (enemyDis - preDis) * Time.deltaTime, enemyDis);
+                enemyDisPro.value = shownDis / GameAttribute.gameAttribute.totalDistance;
                 if (GameController.instace != null)
                 {
                     Vector3 tmpVec = GameController.instace.PK_Eenmy.transform.position;
@@ -166,17 +166,17 @@ namespace BriroFen
                 }
                 yield return 0;
             }
-            flag = true;
+            isNewReport = true;
         }
 
-        bool flag = true;
+        bool isNewReport = true;
         public void UpdateEnemyDis(int dis)
         {
             // Started and stopped by name, because Unity's string StopCoroutine only stops
             // coroutines started with the string overload.
             StopCoroutine("SynEnemyDis");
             enemyDis = dis;
-            flag = true;
+            isNewReport = true;
             StartCoroutine("SynEnemyDis");
         }
 
@@ -248,9 +248,9 @@ namespace BriroFen
         private IEnumerator EnemyCarRun()
         {
             Transform enmeyCar = GameController.instace.PK_Eenmy.transform;
-            // Rival advances 30 units per second until SynEnemyDis makes tmpDis nonzero; later the
+            // Rival advances 30 units per second until SynEnemyDis makes shownDis nonzero; later the
             // progress lerp places it.
-            while (tmpDis == 0)
+            while (shownDis == 0)
             {
                 enmeyCar.Translate(Vector3.forward * 30 * Time.deltaTime, Space.World);
                 yield return 0;

@@ -188,7 +188,7 @@ namespace BriroFen
                 cnt = itemsGrid.childCount - 1;
                 while (cnt > (membs.Count - 1))
                 {
-                    UnityEngine.Object.Destroy(itemsGrid.GetChild(cnt).gameObject);
+                    Destroy(itemsGrid.GetChild(cnt).gameObject);
                     cnt--;
                 }
                 // Destroy takes effect at the end of the frame. Waiting lets childCount drop to
@@ -264,7 +264,7 @@ namespace BriroFen
             RulePanel.SetActive(false);
             for (int i = 0; i < ruleGrid.childCount; i++)
             {
-                UnityEngine.Object.Destroy(ruleGrid.GetChild(i).gameObject);
+                Destroy(ruleGrid.GetChild(i).gameObject);
             }
             ruleGrid.GetComponent<UIGrid>().Reposition();
         }
@@ -285,7 +285,7 @@ namespace BriroFen
 
             for (int i = 0; i < ruleGrid.childCount; i++)
             {
-                UnityEngine.Object.Destroy(ruleGrid.GetChild(i).gameObject);
+                Destroy(ruleGrid.GetChild(i).gameObject);
             }
             ruleGrid.GetComponent<UIGrid>().Reposition();
 

@@ -253,7 +253,7 @@ namespace BriroFen
                 UISprite uiSprite = GameUtility.FindDeepChild<UISprite>(this.gameObject, "Charpter_" + map + "/Line/line_" + (i + 1) + "/arrow");
                 lineList.Add(uiSprite);
             }
-            int num = 0;
+            int unlockedCnt = 0;
 
             for (int i = 0; i < missionList.Count; i++)
             {
@@ -284,10 +284,10 @@ namespace BriroFen
                             if (GameData.CanPlayThisLevel(ConfigData.instance.taskConfigs[j].id - 1))
                             {
                                 star.isCanPlay = true;
-                                // num counts unlocked regular/boss nodes. It is later used as the
+                                // unlockedCnt counts unlocked regular/boss nodes. It is later used as the
                                 // position of the newest unlocked node, which assumes unlocks are
                                 // contiguous from Mission_1.
-                                num++;
+                                unlockedCnt++;
                                 NGUITools.SetActive(GameUtility.FindDeepChild(missionList[i], "disable").gameObject, false);
                                 NGUITools.SetActive(GameUtility.FindDeepChild(missionList[i], "able").gameObject, true);
                                 NGUITools.SetActive(GameUtility.FindDeepChild(missionList[i], "highlight").gameObject, false);
@@ -348,23 +348,23 @@ namespace BriroFen
                 }
             }
             // With nothing unlocked, the first node is still highlighted as the entry point.
-            if (num == 0)
+            if (unlockedCnt == 0)
             {
-                num = 1;
+                unlockedCnt = 1;
             }
 
             // Highlight replaces both the able and disable states on the furthest unlocked node.
             // It is applied after the loop so that it overrides the state set there.
-            NGUITools.SetActive(GameUtility.FindDeepChild(missionList[num - 1], "disable").gameObject, false);
-            NGUITools.SetActive(GameUtility.FindDeepChild(missionList[num - 1], "able").gameObject, false);
-            NGUITools.SetActive(GameUtility.FindDeepChild(missionList[num - 1], "highlight").gameObject, true);
-            // Arrows before the highlighted node are shown, the rest are hidden. For example, num
+            NGUITools.SetActive(GameUtility.FindDeepChild(missionList[unlockedCnt - 1], "disable").gameObject, false);
+            NGUITools.SetActive(GameUtility.FindDeepChild(missionList[unlockedCnt - 1], "able").gameObject, false);
+            NGUITools.SetActive(GameUtility.FindDeepChild(missionList[unlockedCnt - 1], "highlight").gameObject, true);
+            // Arrows before the highlighted node are shown, the rest are hidden. For example, unlockedCnt
             // = 3 shows line_1 and line_2 and hides line_3..line_8.
-            for (int i = 0; i < num - 1; i++)
+            for (int i = 0; i < unlockedCnt - 1; i++)
             {
                 NGUITools.SetActive(lineList[i].gameObject, true);
             }
-            for (int i = num - 1; i < 8; i++)
+            for (int i = unlockedCnt - 1; i < 8; i++)
             {
                 NGUITools.SetActive(lineList[i].gameObject, false);
             }

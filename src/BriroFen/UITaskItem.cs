@@ -105,16 +105,16 @@ namespace BriroFen
             }
             this.taskProValue.text = value.ToString() + "/" + t.taskValue.ToString();
             //status
-            if (status == 0)
+            if (status == TaskDefine.STATUS_UNDONE)
             {
                 // Status picks exactly one button: 0 shows Go, 1 shows Get, and 2 shows Done.
                 NGUITools.SetActive(this.btnGo, true);
             }
-            else if (status == 1)
+            else if (status == TaskDefine.STATUS_GETABLE)
             {
                 NGUITools.SetActive(this.btnGet, true);
             }
-            else if (status == 2)
+            else if (status == TaskDefine.STATUS_DONE)
             {
                 NGUITools.SetActive(this.btnDone, true);
             }
@@ -177,7 +177,7 @@ namespace BriroFen
             }
             // Status is set before saving, so the saved progress and the rebuilt rows both show
             // the task as done.
-            _status = 2;
+            _status = TaskDefine.STATUS_DONE;
             Message.CG_GET_TASK_REWARD(_type, _taskID);
             // This call also refreshes the hot markers.
             TaskModuleData.UpdateTaskList(_type, _taskID, _status);
