@@ -134,8 +134,8 @@ namespace BriroFen
                     carQualityImg.spriteName = "icon_word_" + GameData.GetCarQuality(car_s.jieji);
                     //(车辆性能值)计算公式
                     int score = (int)(car_s.oil * 0.5f + car_s.aSpeed * 50f + car_s.highSpeed * 20f + car_s.limitSpeed * 20f);
-                    lblCarScore.text = OTManager.instance.GetOT("car_score", new string[] { score.ToString() });
-                    lblLevelValue.text = OTManager.instance.GetOT("car_level", new string[] { car_s.lv.ToString() });
+                    lblCarScore.text = OTManager.instance.GetOT("car_score", score.ToString());
+                    lblLevelValue.text = OTManager.instance.GetOT("car_level", car_s.lv.ToString());
                     GlobalScore.SetActive(true);
                 }
             }
