@@ -254,6 +254,7 @@ namespace Start
             cards.wrongEff = Prefab("WrongEffect", null, "");
             cards.bombEff = Prefab("BombEffect", null, "");
             cards.kaiPaiUIAtalas = Node(root, "CardAtlas", "UIAtlas").GetComponent<UIAtlas>();
+            Node(root, "UIMatchingHouzidao").GetComponent<UIMatchingHouzidao>().comboEff = Prefab("GemComboEffect", null, "");
             Window(root, "UIMatchResult").GetComponent<UIMatchResult>().rewardTemplate = Prefab("ResultReward", null, "Icon:UISprite");
             Root("SpecialPlatformManager", "SpecialPlatformManager").GetComponent<SpecialPlatformManager>().SpResultEff = Prefab("BonusResult", null, "Label:UILabel");
             Root("ExtraItemManager", "ExtraItemManager");
