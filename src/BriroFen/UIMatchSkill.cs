@@ -96,7 +96,6 @@ namespace BriroFen
 			this.curLabel.SetActive(false);
 			this.curMask.SetActive(false);
 			this.UpdateSkill();
-			yield break;
 		}
 
 		private void HideIcon()
@@ -164,8 +163,7 @@ namespace BriroFen
 						// skipped.
 						if (GameData.cars[k].skills[l] > 0)
 						{
-							ConfigData.SkillItem skillByID = ConfigData.instance.GetSkillByID(GameData.cars[k].skills[l]);
-							this.skills.Add(skillByID);
+							this.skills.Add(ConfigData.instance.GetSkillByID(GameData.cars[k].skills[l]));
 						}
 					}
 				}
@@ -195,7 +193,7 @@ namespace BriroFen
 		{
 			for (int i = 0; i < this.skills.Count; i++)
 			{
-				this.skillSpriteList[i].GetComponent<UISprite>().spriteName = ConfigData.instance.GetSkillIconName(this.skills[i].id, true);
+				this.skillSpriteList[i].GetComponent<UISprite>().spriteName = ConfigData.instance.GetSkillIconName(this.skills[i].id);
 			}
 		}
 
