@@ -284,9 +284,9 @@ namespace BriroFen
                             if (GameData.CanPlayThisLevel(ConfigData.instance.taskConfigs[j].id - 1))
                             {
                                 star.isCanPlay = true;
-                                // unlockedCnt counts unlocked regular/boss nodes. It is later used as the
-                                // position of the newest unlocked node, which assumes unlocks are
-                                // contiguous from Mission_1.
+                                // unlockedCnt counts unlocked regular/boss nodes. It is later used
+                                // as the position of the newest unlocked node, which assumes
+                                // unlocks are contiguous from Mission_1.
                                 unlockedCnt++;
                                 NGUITools.SetActive(GameUtility.FindDeepChild(missionList[i], "disable").gameObject, false);
                                 NGUITools.SetActive(GameUtility.FindDeepChild(missionList[i], "able").gameObject, true);
@@ -358,8 +358,8 @@ namespace BriroFen
             NGUITools.SetActive(GameUtility.FindDeepChild(missionList[unlockedCnt - 1], "disable").gameObject, false);
             NGUITools.SetActive(GameUtility.FindDeepChild(missionList[unlockedCnt - 1], "able").gameObject, false);
             NGUITools.SetActive(GameUtility.FindDeepChild(missionList[unlockedCnt - 1], "highlight").gameObject, true);
-            // Arrows before the highlighted node are shown, the rest are hidden. For example, unlockedCnt
-            // = 3 shows line_1 and line_2 and hides line_3..line_8.
+            // Arrows before the highlighted node are shown, the rest are hidden. For example,
+            // unlockedCnt = 3 shows line_1 and line_2 and hides line_3..line_8.
             for (int i = 0; i < unlockedCnt - 1; i++)
             {
                 NGUITools.SetActive(lineList[i].gameObject, true);
