@@ -15,7 +15,7 @@ public class SpecialMove : MonoBehaviour
 	public float rotSpeed = 0.5f;
 	
 	private Vector3 originPos;
-	private Quaternion orginRot;
+	private Quaternion originRot;
 	private float curOffsetY = 0f;
 	private float curAngle = 0f;
 	
@@ -26,7 +26,7 @@ public class SpecialMove : MonoBehaviour
 	{
 		// Movement is measured from the starting local pose.
 		originPos = moveObj.transform.localPosition;
-		orginRot = moveObj.transform.localRotation;
+		originRot = moveObj.transform.localRotation;
 	}
 	
 	void Update()
